@@ -1,0 +1,57 @@
+using UnityEngine; 
+using System.Collections;
+
+public class LinkedSound : MonoBehaviour {
+	public bool on;
+	public float emitterOnDelay;
+	public float emitterOffDelay;
+	public bool negateDisassembly;
+	public bool canOn = true;
+
+	public void OnLinkedTouch(bool onState){
+		if(!canOn){return;}
+		if(!on && onState){
+			StartCoroutine(On());
+		}else if(on && !onState){
+			StartCoroutine(Off());
+		}
+	}
+	
+	private IEnumerator On(){
+		// on is set before the delay, so repeated touches during it start no second run.
+		if(canOn && !on){
+			on = true;
+			yield return new WaitForSeconds(emitterOnDelay);
+			
+			AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
+			foreach(AudioSource a in childSystems){
+				if(a){a.Play();}
+			}
+		}
+	}
+	
+	private IEnumerator Off(){
+		// Stops every AudioSource on this object and its children after emitterOffDelay.
+		on = false;
+		
+		yield return new WaitForSeconds(emitterOffDelay);
+		
+		AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
+		foreach(AudioSource a in childSystems){
+			if(a){a.Stop();}
+		}
+	}
+
+	//called by Assemble
+	public void OnLinkedDisassemble(DisassembleState distate){
+		// Leaving Assembled forces a final on or off, then locks out touches.
+		if(distate!=DisassembleState.Assembled){
+			if(negateDisassembly){
+				StartCoroutine(On());
+			}else{
+				StartCoroutine(Off());
+			}
+			canOn = false;
+		}
+	}
+}

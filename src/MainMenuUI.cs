@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[AddComponentMenu("UI/MainMenuUI")]
+public class MainMenuUI : BaseUI
+{
+	/// <summary>
+	/// Set on Start; LevelUI reads it to return to this menu.
+	/// </summary>
+	public static GameObject Instance = null;
+
+	protected void Start ()
+	{
+		Instance = gameObject;
+		DontDestroyOnLoad(this);
+	}
+	
+	private void Update()
+	{
+		if (Input.GetKeyUp(KeyCode.Escape))
+		{
+			OnBackButton();
+		}
+	}
+
+
+	public void OnBackButton()
+	{
+		// Back pops the active GUI from the stack.
+		PopActiveGUI();
+	}
+}
