@@ -95,6 +95,12 @@ public class ItemPreview : BaseScrollingGUI
     		purchaseManager.RequestProductData(productId);
     	}
     }
+    public void ProductDataUnavailable(string id)
+    {
+    	lastTitle = "Error";
+    	lastError = "Product not available: " + id;
+    	state = 1;
+    }
     public IEnumerator PurchaseFailed(string error)
     {
     	if (Application.isEditor)

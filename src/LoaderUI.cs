@@ -11,7 +11,7 @@ public class LoaderUI: BaseUI
 	private string expOBBPath;
 	public GameObject musicPlayer;
 	
-	private GameObject statusText;
+	public GameObject statusText;
 	
 	/// <summary>
 	/// Checked on every focus gain, since the user may return from a download or settings screen.
@@ -83,7 +83,7 @@ public class LoaderUI: BaseUI
 		{
 			status = "Error: External storage not available!";
 		}
-		if (string.IsNullOrEmpty(mainOBBPath))
+		else if (string.IsNullOrEmpty(mainOBBPath))
 		{
 			status = "Downloading data files, please wait...";
 		}

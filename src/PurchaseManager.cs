@@ -52,7 +52,7 @@ public class PurchaseManager : MonoBehaviour
 		return true;
     }
 
-    public bool IsPackAvailable(string valuePackId)
+    public bool IsValuePackAvailable(string valuePackId)
     {
 		return true;
     }

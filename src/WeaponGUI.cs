@@ -344,7 +344,7 @@ public class WeaponGUI : BaseGUI, SubGUI {
         foreach (GameObject go in listeners) {
             go.SendMessage("OnSetBombPrefab", GetWeapon(buttonIndex).gameObject, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnSetBombOffset", GetWeapon(buttonIndex).offset, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnSetBombCameraOffset", GetWeapon(buttonIndex).cameraOffset, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnSetBombCameraOffset", GetWeapon(buttonIndex).cameraOffsetDir, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnSetBombPurchased", purchased, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -366,7 +366,7 @@ public class WeaponGUI : BaseGUI, SubGUI {
             foreach (GameObject go in listeners) {
                 go.SendMessage("OnSetBombPrefab", weapon.gameObject, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnSetBombOffset", weapon.offset, SendMessageOptions.DontRequireReceiver);
-                go.SendMessage("OnSetBombCameraOffset", weapon.cameraOffset, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnSetBombCameraOffset", weapon.cameraOffsetDir, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnSetBombPurchased", false, SendMessageOptions.DontRequireReceiver);
             }
             yield return 0;

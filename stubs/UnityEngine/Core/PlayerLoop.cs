@@ -200,7 +200,7 @@ namespace UnityEngine
 		public static void CallAll(string message, object value)
 		{
 			foreach (MonoBehaviour mb in Scripts())
-				if (mb.awoken && !mb.destroyed && Messages.Has(mb, message))
+				if (mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy && Messages.Has(mb, message))
 					Messages.Call(mb, message, value);
 		}
 
@@ -219,6 +219,8 @@ namespace UnityEngine
 			Time.BeginFrame();
 			InputNewFrame();
 			RunStarts();
+			if (Time.frameCount == 1)
+				CallAll("OnApplicationFocus", true);
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				Time.BeginFixedStep();
