@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's API (Unity is not on this machine): GUILayoutOption, a fixed width or height for GUILayout.
+namespace UnityEngine
+{
+	public sealed class GUILayoutOption
+	{
+		internal readonly bool height;
+		internal readonly float value;
+
+		internal GUILayoutOption(bool height, float value)
+		{
+			this.height = height;
+			this.value = value;
+		}
+	}
+}
