@@ -13,6 +13,7 @@ namespace UnityEngine
 		static int suspended;
 
 		// The engine's areas hook into the frame here (input, physics, IMGUI, UI, rendering).
+		static partial void ClickInput();
 		static partial void InputNewFrame();
 		static partial void UiPass();
 		static partial void PhysicsStep();
@@ -217,6 +218,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.BeginFrame();
+			ClickInput();
 			InputNewFrame();
 			RunStarts();
 			if (Time.frameCount == 1)

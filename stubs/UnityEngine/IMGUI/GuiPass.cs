@@ -31,32 +31,37 @@ namespace UnityEngine
 			Event.current = null;
 		}
 
-		// The first frame of a host click presses the mouse on the control of that name shown by
-		// the last Repaint (unless the UI took the click); the second frame releases it.
-		static EventType? GuiClick()
+		// Before the input of the first frame of a host click, the mouse is pressed on the control of
+		// that name shown by the last Repaint; before the second frame's, it is released, so scripts
+		// that read Input see the press and the release in the frames of the GUI's events.
+		static partial void ClickInput()
 		{
-			if (Host.pendingClick == null)
-				return null;
+			if (Host.pendingClick == null || !(Host.clickReleasing ? guiPressed : !Host.clickTaken))
+				return;
 			if (Host.clickReleasing)
 			{
-				if (!guiPressed)
-					return null;
-				guiPressed = false;
 				HostInput.mouseButtons[0] = false;
-				return EventType.MouseUp;
+				return;
 			}
-			if (Host.clickTaken)
-				return null;
 			string name = Host.pendingClick;
 			GUIState.Shown target = GUIState.shown.FirstOrDefault(s => s.control && (s.text == name || s.image == name))
 				?? GUIState.shown.FirstOrDefault(s => s.text == name || s.image == name);
 			if (target == null)
-				return null;
+				return;
 			guiPressed = true;
 			guiMouse = target.rect.center;
 			HostInput.mousePosition = new Vector3(guiMouse.x, Screen.height - guiMouse.y, 0);
 			HostInput.mouseButtons[0] = true;
-			return EventType.MouseDown;
+		}
+
+		static EventType? GuiClick()
+		{
+			if (Host.pendingClick == null || !guiPressed)
+				return null;
+			if (!Host.clickReleasing)
+				return EventType.MouseDown;
+			guiPressed = false;
+			return EventType.MouseUp;
 		}
 
 		// Calls the script's OnGUI with Layout, then with the event; true when a control used it.
