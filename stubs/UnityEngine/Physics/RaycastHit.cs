@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine's API (Unity is not on this machine): RaycastHit, what a ray met.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; internal set; }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+		public Transform transform
+		{
+			get
+			{
+				Rigidbody body = rigidbody;
+				return body != null ? body.transform : collider != null ? collider.transform : null;
+			}
+		}
+	}
+}
