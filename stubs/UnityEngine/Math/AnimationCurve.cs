@@ -16,6 +16,10 @@ namespace UnityEngine
 
 		public AnimationCurve() { }
 
+		// Kept as set; the curve is always evaluated clamped outside its keys.
+		public WrapMode preWrapMode { get; set; }
+		public WrapMode postWrapMode { get; set; }
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			if (keys != null) m_Keys.AddRange(keys);
