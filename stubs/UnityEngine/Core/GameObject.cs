@@ -79,6 +79,7 @@ namespace UnityEngine
 				return transformValue;
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
+			Serialization.InitFields(c);
 			AttachComponent(c);
 			PlayerLoop.ComponentAdded(c);
 			return c;

@@ -92,7 +92,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.destroyed)
 						found.Add(c);
 			}
-			return found.ToArray();
+			// The array is of the type asked for, so it can be cast to that type's array.
+			var array = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
