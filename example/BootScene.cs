@@ -1,0 +1,23 @@
+// The boot scene: the start-up gate, the title waiting for it, the music player and the purchase manager.
+using UnityEngine;
+
+public static class BootScene
+{
+	public static void Build(bool ui)
+	{
+		Screens.Make();
+		var music = new GameObject("MusicPlayer") { tag = "DontDestroyOnLoad" };
+		music.AddComponent<AudioSource>().clip = Art.Sound("Music");
+		music.AddComponent<MusicPlayer>();
+		music.SetActive(false);
+		new GameObject("PurchaseManager") { tag = "DontDestroyOnLoad" }.AddComponent<PurchaseManager>();
+		var title = (GameObject)Object.Instantiate(Screens.title);
+		title.name = "TitleScreen";
+		title.SetActive(false);
+		var loader = new GameObject("Loader").AddComponent<LoaderGUI>();
+		Screens.Wire(loader);
+		loader.icons = new string[0];
+		loader.titleScreen = title;
+		loader.musicPlayer = music;
+	}
+}

@@ -1,0 +1,150 @@
+// The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle, a panel
+// that slides off once the latch is off, a lamp whose switch tells a listener), the ground, the camera with the
+// player's controls, the HUD with its weapon bar and control pad, and the weapons as prefabs.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class LevelScene
+{
+	static GameObject[] weapons;
+
+	public static void Build(int level, bool ui)
+	{
+		Screens.Make();
+		MakeWeapons();
+		var ground = new GameObject("Ground");
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+		Cabinet();
+		GameObject camera = Camera();
+		var events = new GameObject("EventSystem");
+		events.AddComponent<EventSystem>();
+		events.AddComponent<VRInputModule>().enabled = false;
+		Hud(level, camera);
+	}
+
+	static int PartsLayer { get { return LayerMask.NameToLayer("Weapon"); } }
+
+	static GameObject Block(string name, Transform parent, Vector3 position, Vector3 size)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = position;
+		go.transform.localScale = size;
+		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	static Disassemble Part(string name, Transform parent, Vector3 position, Vector3 size)
+	{
+		GameObject go = Block(name, parent, position, size);
+		go.layer = PartsLayer;
+		go.AddComponent<TouchAnim>();
+		go.AddComponent<PrepRigidbody>();
+		return go.AddComponent<Disassemble>();
+	}
+
+	static void Cabinet()
+	{
+		var cabinet = new GameObject("Cabinet").transform;
+		cabinet.position = new Vector3(0f, 1f, 2f);
+		Block("Body", cabinet, Vector3.zero, new Vector3(2f, 2f, 1f));
+		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.5f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
+		latch.rotationDirection = Vector3.forward;
+		latch.rotationAngle = 90f;
+		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));
+		panel.constrainDirection = Vector3.right;
+		panel.constrainDistance = 1.5f;
+		panel.prerequisites = new[] { latch.gameObject };
+		Disassemble lamp = Part("Lamp", cabinet, new Vector3(0f, 1.2f, 0f), new Vector3(0.4f, 0.4f, 0.4f));
+		lamp.constrainDirection = Vector3.up;
+		lamp.constrainDistance = 1f;
+		var light = new GameObject("Lamp light");
+		light.transform.SetParent(cabinet, false);
+		light.AddComponent<AudioSource>().clip = Art.Sound("Click");
+		light.AddComponent<LinkedSound>();
+		lamp.listeners = new[] { light };
+	}
+
+	static GameObject Camera()
+	{
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.transform.position = new Vector3(0f, 1f, -3f);
+		go.AddComponent<Camera>();
+		go.AddComponent<CharacterController>().height = 1.7f;
+		go.AddComponent<MouseOrbit>();
+		var orbit = go.AddComponent<VRMouseOrbit>();
+		var reticle = new GameObject("Reticle");
+		reticle.transform.SetParent(go.transform, false);
+		orbit.reticle = reticle.AddComponent<GvrReticle>();
+		reticle.SetActive(false);
+		return go;
+	}
+
+	static GameObject Weapon(string name, string productTag)
+	{
+		GameObject prefab = Host.Prefab(name);
+		prefab.layer = PartsLayer;
+		var weapon = prefab.AddComponent<Weapon>();
+		weapon.name = name;
+		weapon.productTag = productTag;
+		prefab.AddComponent<AudioSource>();
+		return prefab;
+	}
+
+	static void MakeWeapons()
+	{
+		if (weapons != null)
+			return;
+		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
+		dynamite.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.4f, 0.2f);
+		var bomb = dynamite.AddComponent<Bomb>();
+		bomb.power = 500f;
+		bomb.radius = 3f;
+		GameObject shell = Host.Prefab("Shell");
+		shell.AddComponent<SphereCollider>().radius = 0.1f;
+		shell.AddComponent<Rigidbody>();
+		shell.AddComponent<Projectile>().velocity = new Vector3(0f, 0f, 20f);
+		var shellBomb = shell.AddComponent<Bomb>();
+		shellBomb.power = 300f;
+		shellBomb.radius = 2f;
+		cannon.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.6f);
+		var launcher = cannon.AddComponent<ProjectileLauncher>();
+		launcher.projectilePrefab = shell;
+		launcher.repeatCount = 1;
+		launcher.repeatDelay = 1f;
+		weapons = new[] { eye, hand, dynamite, cannon };
+	}
+
+	static void Hud(int level, GameObject camera)
+	{
+		var hud = new GameObject("HUD");
+		var levelGui = hud.AddComponent<LevelGUI>();
+		Screens.Wire(levelGui);
+		levelGui.icons = System.Enum.GetNames(typeof(IconEnum)).Select(n => n[0] + n.Substring(1).ToLowerInvariant()).ToArray();
+		levelGui.level = level;
+		levelGui.levelName = "House " + level;
+		levelGui.mouseOrbit = camera.GetComponent<MouseOrbit>();
+		levelGui.completeSound = Art.Sound("Complete");
+		levelGui.cameraSound = Art.Sound("Camera");
+		var bar = new GameObject("Weapon bar");
+		bar.transform.SetParent(hud.transform, false);
+		bar.AddComponent<AudioSource>();
+		var weaponGui = bar.AddComponent<WeaponGUI>();
+		Screens.Wire(weaponGui);
+		weaponGui.icons = new[] { "Shop", "Less", "More", "Undo" };
+		weaponGui.buttonSound = Art.Sound("Button");
+		weaponGui.weaponList = weapons.Select(w => w.GetComponent<Weapon>()).ToArray();
+		weaponGui.weaponButtons = Enumerable.Range(0, weapons.Length).Select(i => new WeaponGUI.WeaponButton { weaponIdx = i, buttonKeyCode = KeyCode.Alpha1 + i }).ToArray();
+		weaponGui.listeners = new[] { camera, hud };
+		var pad = new GameObject("Control pad");
+		pad.transform.SetParent(hud.transform, false);
+		var controlGui = pad.AddComponent<ControlGUI>();
+		Screens.Wire(controlGui);
+		controlGui.icons = new[] { "Less", "More", "Forward", "Back", "Left", "Right" };
+		controlGui.listeners = new GameObject[0];
+		levelGui.subGUIs = new BaseGUI[] { weaponGui, controlGui };
+	}
+}
