@@ -586,7 +586,7 @@ public class Disassemble : MonoBehaviour
 		{
 			// A selected part can be dragged if it can come apart or already has. A blocked part
 			// can still move within its limits when it does not disassemble at the max limit,
-			// unless Reconstrain's current constraint is of the Max kind.
+			// unless Reconstrain's current constraint is one a limit sets off (Disassembled).
 			if (CanDisassemble() || GetDisassembled())
 			{
 				return true;
@@ -594,7 +594,7 @@ public class Disassemble : MonoBehaviour
 			if (!CanDisassemble())
 			{
 				Reconstrain component2 = GetComponent<Reconstrain>();
-				if (component2 != null && component2.GetCurrentConstraint() != null && component2.GetCurrentConstraint().constrainCondition == Reconstrain.ConstrainCondition.Max)
+				if (component2 != null && component2.GetCurrentConstraint() != null && component2.GetCurrentConstraint().constrainCondition == ConstraintCondition.Disassembled)
 				{
 					return false;
 				}

@@ -565,7 +565,7 @@ public class LevelUI: BaseUI
 	public void SwitchToPreview(string itemTitle, string productId, ItemPackImage[] previewImages)
 	{
 		GameObject prevObj = (GameObject)Instantiate(itemPreview, Vector3.zero, Quaternion.identity);
-		ItemPreviewUI prevUI = prevObj.GetComponent<ItemPreviewUI>();
+		ItemPreview prevUI = prevObj.GetComponent<ItemPreview>();
 		prevUI.productId = productId;
 		prevUI.itemTitle = itemTitle;
 		prevUI.itemImages = previewImages;

@@ -63,7 +63,7 @@ public class Reconstrain : MonoBehaviour {
 	}
 
 	public void OnLinkedMovement(float tempDistanceMoved) {
-		if (constraintIndex >= constraints.Length || constraints[constraintIndex].constrainCondition != ConstraintCondition.Detach)
+		if (constraintIndex >= constraints.Length || constraints[constraintIndex].constrainCondition != ConstraintCondition.Disassembled)
 		{
 			return;
 		}
@@ -77,7 +77,7 @@ public class Reconstrain : MonoBehaviour {
 	}
 	
 	public void OnLinkedRotation(float tempDistanceRotated) {
-		if (constraintIndex >= constraints.Length || constraints[constraintIndex].constrainCondition != ConstraintCondition.Detach)
+		if (constraintIndex >= constraints.Length || constraints[constraintIndex].constrainCondition != ConstraintCondition.Disassembled)
 		{
 			return;
 		}

@@ -206,7 +206,7 @@ public class SettingsUI : BaseUI {
     
 	protected void SwitchToPreview( string itemTitle, string productId, ItemPackImage[] previewImages  ) {
 		GameObject previewGUI = Instantiate( itemPreview, Vector3.zero, Quaternion.identity ) as GameObject;
-		ItemPreviewUI previewGUIScript = previewGUI.GetComponent<ItemPreviewUI>();
+		ItemPreview previewGUIScript = previewGUI.GetComponent<ItemPreview>();
 		previewGUIScript.productId = productId;
 		previewGUIScript.itemTitle = itemTitle;
 		previewGUIScript.itemImages = previewImages;

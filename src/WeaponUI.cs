@@ -301,7 +301,7 @@ public class WeaponUI : BaseUI {
             ItemPackImage[] previewImages ) {
         GameObject previewGUI = Instantiate( itemPreview, Vector3.zero, Quaternion.identity 
                 ) as GameObject;
-        ItemPreviewUI previewGUIScript = previewGUI.GetComponent<ItemPreviewUI>();
+        ItemPreview previewGUIScript = previewGUI.GetComponent<ItemPreview>();
         // This preview gets a product id mapped from the tag; SettingsUI passes its id as is.
         previewGUIScript.productId = ProductId.GetProductId(productTag);
         previewGUIScript.itemTitle = itemTitle;

@@ -1,0 +1,7 @@
+// Which linked message drives a LinkedMovement, LinkedMovementCurve or LinkedTexture.
+public enum LinkedMovementMode
+{
+	Rotation,
+	Translation,
+	FreeRotation
+}

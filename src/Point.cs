@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Point
+{
+	public Vector3 position;
+}
