@@ -13,6 +13,7 @@ namespace UnityEngine
 		static int suspended;
 
 		// The engine's areas hook into the frame here (input, physics, IMGUI, UI, rendering).
+		static partial void ClickInput();
 		static partial void InputNewFrame();
 		static partial void UiPass();
 		static partial void PhysicsStep();
@@ -200,7 +201,7 @@ namespace UnityEngine
 		public static void CallAll(string message, object value)
 		{
 			foreach (MonoBehaviour mb in Scripts())
-				if (mb.awoken && !mb.destroyed && Messages.Has(mb, message))
+				if (mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy && Messages.Has(mb, message))
 					Messages.Call(mb, message, value);
 		}
 
@@ -217,8 +218,11 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.BeginFrame();
+			ClickInput();
 			InputNewFrame();
 			RunStarts();
+			if (Time.frameCount == 1)
+				CallAll("OnApplicationFocus", true);
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				Time.BeginFixedStep();
