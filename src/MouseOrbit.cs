@@ -1,0 +1,185 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// Beside VRMouseOrbit on the camera object, which does the selecting, dragging, walking and looking.
+// This one turns 3D/VR on and off, hands VRMouseOrbit its second eye's camera and the HUD objects to
+// tell about placed tools and bombs, keeps the HUD's look pad and zones, and toggles fly mode.
+[AddComponentMenu("Camera-Control/MouseOrbit")]
+public class MouseOrbit : MonoBehaviour
+{
+	public bool turnOn3D = false;
+
+	const float doubleTapTime = 0.5f;	// seconds of real time between the two taps or Space presses
+
+	private VRMouseOrbit vrMouseOrbit;
+	private Camera secondaryCamera;
+	private bool applied3D;
+	private bool cameraLookFly;
+	private bool hitCameraLookDeadZone;
+	private float lastLookTapTime = -1f;
+	private float lastSpaceTime = -1f;
+	private Rect cameraLookZone = new Rect(0, 0, 0, 0);
+	private float cameraLookScale = 1;
+	private float scale = 1;
+	private Rect[] guiElements = new Rect[0];
+	private Rect[] deadZones = new Rect[0];
+
+	void Start()
+	{
+		vrMouseOrbit = GetComponent<VRMouseOrbit>();
+		if (vrMouseOrbit)
+		{
+			GameObject eye = new GameObject("Secondary Camera");
+			eye.transform.parent = transform;
+			secondaryCamera = eye.AddComponent<Camera>();
+			Camera main = GetComponent<Camera>();
+			if (main)
+			{
+				secondaryCamera.fieldOfView = main.fieldOfView;
+				secondaryCamera.nearClipPlane = main.nearClipPlane;
+				secondaryCamera.farClipPlane = main.farClipPlane;
+			}
+			secondaryCamera.enabled = false;
+			vrMouseOrbit.SetSecondaryCamera(secondaryCamera);
+
+			List<GameObject> listeners = new List<GameObject>();
+			foreach (MonoBehaviour hud in FindObjectsOfType<MonoBehaviour>())
+				if ((hud is LevelGUI || hud is LevelUI || hud is WeaponGUI || hud is WeaponUI) && !listeners.Contains(hud.gameObject))
+					listeners.Add(hud.gameObject);
+			vrMouseOrbit.SetListeners(listeners);
+		}
+		Apply3D();
+	}
+
+	void Update()
+	{
+		// LevelGUI flips turnOn3D itself.
+		if (turnOn3D != applied3D)
+			Apply3D();
+
+		// The look pad: held by the first finger or by the pressed mouse; a double tap on its centre,
+		// or Space pressed twice, toggles between walking and flying.
+		bool tapped = false;
+		Vector3 point = Input.mousePosition;
+		if (Input.touchCount > 0)
+		{
+			Touch touch = Input.GetTouch(0);
+			point = touch.position;
+			hitCameraLookDeadZone = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled && ProcessHitCameraLook(point);
+			tapped = touch.phase == TouchPhase.Ended && TouchTracker.GetTapCount(touch) == 1;
+		}
+		else
+		{
+			hitCameraLookDeadZone = Input.GetMouseButton(0) && ProcessHitCameraLook(point);
+			tapped = StylusTracker.touchPhase == TouchPhase.Ended && StylusTracker.GetTapCount() == 1;
+		}
+		Vector2 centre = new Vector2(cameraLookZone.center.x, Screen.height - cameraLookZone.center.y);
+		if (tapped && ProcessHitCameraLook(point) && Vector2.Distance(point, centre) <= 20 * cameraLookScale)
+		{
+			if (Time.realtimeSinceStartup - lastLookTapTime <= doubleTapTime)
+			{
+				cameraLookFly = !cameraLookFly;
+				lastLookTapTime = -1f;
+			}
+			else
+				lastLookTapTime = Time.realtimeSinceStartup;
+		}
+		if (Input.GetKeyDown(KeyCode.Space))
+		{
+			if (Time.realtimeSinceStartup - lastSpaceTime <= doubleTapTime)
+			{
+				cameraLookFly = !cameraLookFly;
+				lastSpaceTime = -1f;
+			}
+			else
+				lastSpaceTime = Time.realtimeSinceStartup;
+		}
+	}
+
+	private void Apply3D()
+	{
+		applied3D = turnOn3D;
+		if (!vrMouseOrbit)
+			return;
+		if (turnOn3D)
+			vrMouseOrbit.VREnable();
+		else
+		{
+			vrMouseOrbit.VRDisable();
+			// Undo VRMouseOrbit's side-by-side split.
+			if (Camera.main)
+				Camera.main.rect = new Rect(0, 0, 1, 1);
+			if (secondaryCamera)
+				secondaryCamera.enabled = false;
+		}
+	}
+
+	public bool IsTurnOn3D()
+	{
+		return turnOn3D;
+	}
+
+	public void TurnOn3D(bool on)
+	{
+		turnOn3D = on;
+		Apply3D();
+	}
+
+	public bool GetCameraLookFly()
+	{
+		return cameraLookFly;
+	}
+
+	public bool GetHitCameraLookDeadZone()
+	{
+		return hitCameraLookDeadZone;
+	}
+
+	// In GUI coordinates (y down).
+	public void SetCameraLookZone(Rect zone)
+	{
+		cameraLookZone = zone;
+	}
+
+	public void SetCameraLookScale(float lookScale)
+	{
+		cameraLookScale = lookScale;
+	}
+
+	// Whether a screen point (y up) is on the look pad; an interactive dead zone lying over the pad
+	// (the time slider) takes the point instead.
+	public bool ProcessHitCameraLook(Vector3 position)
+	{
+		Vector2 guiPoint = new Vector2(position.x, Screen.height - position.y);
+		foreach (Rect zone in deadZones)
+			if (zone.Contains(guiPoint))
+				return false;
+		return cameraLookZone.Contains(guiPoint);
+	}
+
+	public void SetScale(float guiScale)
+	{
+		scale = guiScale;
+	}
+
+	public void SetGuiElements(Rect[] elements)
+	{
+		guiElements = elements;
+	}
+
+	public void SetDeadZones(Rect[] zones)
+	{
+		deadZones = zones;
+	}
+
+	// Hides or shows again the highlight of the part VRMouseOrbit has selected.
+	public void HighlightSelected(bool show)
+	{
+		if (vrMouseOrbit && vrMouseOrbit.target)
+		{
+			TouchAnim touchAnim = vrMouseOrbit.target.GetComponent<TouchAnim>();
+			if (touchAnim)
+				touchAnim.ShowHighlight(show);
+		}
+	}
+}
