@@ -123,7 +123,7 @@ public static class LevelScene
 		var hud = new GameObject("HUD");
 		var levelGui = hud.AddComponent<LevelGUI>();
 		Screens.Wire(levelGui);
-		levelGui.icons = System.Enum.GetNames(typeof(IconEnum)).Select(n => n[0] + n.Substring(1).ToLowerInvariant()).ToArray();
+		levelGui.icons = new[] { "Restart", "Menu", "Save", "Share", "Cancel", "LessArrow", "MoreArrow", "Toggle3D", "Camera", "Bomb", "BombLocked", "LookLocked", "LookFar", "LookFarDeadZone", "LookHelp", "Reticle" };
 		levelGui.level = level;
 		levelGui.levelName = "House " + level;
 		levelGui.mouseOrbit = camera.GetComponent<MouseOrbit>();

@@ -20,7 +20,7 @@ public static class Program
 		}
 		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.1.disassembly.obb"), "game data");
 		Host.LoadScene("Boot");
-		Host.Step();
+		Host.Step(2);
 		string line;
 		while (!Host.Quitting && (line = Console.ReadLine()) != null)
 		{
@@ -57,7 +57,7 @@ public static class Program
 				Host.Step();
 				break;
 			case "axis":
-				Host.SetAxis(words[1], Number(words[2]));
+				Host.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), Number(words[words.Length - 1]));
 				break;
 			case "show":
 				foreach (string text in Host.ShownTexts())

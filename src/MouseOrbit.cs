@@ -48,7 +48,9 @@ public class MouseOrbit : MonoBehaviour
 					listeners.Add(hud.gameObject);
 			vrMouseOrbit.SetListeners(listeners);
 		}
-		Apply3D();
+		// VRMouseOrbit stays as the scene has it until 3D is turned on.
+		if (turnOn3D)
+			Apply3D();
 	}
 
 	void Update()

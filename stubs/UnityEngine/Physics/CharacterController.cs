@@ -17,6 +17,13 @@ namespace UnityEngine
 
 		internal override Bounds LocalBox() { return new Bounds(center, new Vector3(2f * radius, MathF.Max(height, 2f * radius), 2f * radius)); }
 
+		// The capsule stays upright whichever way its object turns.
+		internal override Bounds WorldBounds()
+		{
+			Bounds local = LocalBox();
+			return new Bounds(transform.position + local.center, Vector3.Scale(local.size, transform.lossyScale));
+		}
+
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Bounds b = WorldBounds();
