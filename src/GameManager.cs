@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections.Generic;
 
 // The level's parts, score, clock and records, and the settings; kept across scenes. Records and
 // settings are kept in PlayerPrefs.
@@ -9,8 +11,10 @@ public class GameManager : MonoBehaviour
 	private static GameManager instance;
 
 	private int level;
+	private string levelScene;
 	private bool levelRunning;
 	private bool recorded;
+	private List<Disassemble> levelParts = new List<Disassemble>();
 	private int parts;
 	private int score;
 	private bool timerOn;
@@ -31,20 +35,26 @@ public class GameManager : MonoBehaviour
 		return instance;
 	}
 
-	// Counts the level's parts (all but the optional ones and those already off) and starts the
-	// clock.
+	// Takes note of the level's parts still on, which alone score, and counts those that must come
+	// off (all but the optional ones); starts the clock.
 	public void OnLoadLevel(int level)
 	{
 		this.level = level;
+		levelScene = SceneManager.GetActiveScene().name;
 		levelRunning = true;
+		levelParts.Clear();
 		parts = 0;
 		score = 0;
 		foreach (Disassemble part in FindObjectsOfType<Disassemble>())
 		{
-			if (!part.isOptional && !part.GetDisassembled() && !part.GetAssembleCounted())
+			if (!part.GetDisassembled() && !part.GetAssembleCounted())
 			{
-				part.SetAssembleCounted();
-				parts++;
+				levelParts.Add(part);
+				if (!part.isOptional)
+				{
+					part.SetAssembleCounted();
+					parts++;
+				}
 			}
 		}
 		// A level with nothing to take off has nothing to record.
@@ -64,7 +74,8 @@ public class GameManager : MonoBehaviour
 	public void OnDisassemble(Disassemble part)
 	{
 		part.SetDisassembleCounted();
-		if (!levelRunning || parts == 0)
+		// Parts placed later (tools, weapons) and the level's parts after its end don't count.
+		if (!levelRunning || parts == 0 || !levelParts.Remove(part))
 		{
 			return;
 		}
@@ -82,12 +93,12 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	// The records are written a frame after the last part comes off. A scene load that destroys a
-	// level's remaining parts is followed by the next level's OnLoadLevel before that, so it never
-	// counts as completing the level.
+	// The records are written a frame after the last part comes off, in the level's scene. A scene
+	// load that destroys a level's remaining parts is followed by the next level's OnLoadLevel
+	// before that, or leaves the level's scene, so it never counts as completing the level.
 	protected void Update()
 	{
-		if (levelRunning && parts == 0 && !recorded)
+		if (levelRunning && parts == 0 && !recorded && SceneManager.GetActiveScene().name == levelScene)
 		{
 			recorded = true;
 			bool completedBefore = HasLevelBeenCompleted();

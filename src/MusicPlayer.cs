@@ -9,7 +9,10 @@ public class MusicPlayer : MonoBehaviour
 	protected void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
-		GetComponent<AudioSource>().loop = true;
+		AudioSource source = GetComponent<AudioSource>();
+		source.loop = true;
+		// RefreshState alone starts it, so it stays silent while the sound is off.
+		source.playOnAwake = false;
 	}
 
 	protected void OnEnable()
