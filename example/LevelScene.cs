@@ -53,7 +53,7 @@ public static class LevelScene
 		Block("Body", cabinet, Vector3.zero, new Vector3(2f, 2f, 1f));
 		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.5f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
 		latch.rotationDirection = Vector3.forward;
-		latch.rotationAngle = 90f;
+		latch.rotationAngle = 45f;
 		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));
 		panel.constrainDirection = Vector3.right;
 		panel.constrainDistance = 1.5f;

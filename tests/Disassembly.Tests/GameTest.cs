@@ -19,7 +19,8 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Host.Reset();
-		Directory.Delete(folder, true);
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
 	}
 
 	// A new start of the program on the same device: the same data folder, nothing else kept.
