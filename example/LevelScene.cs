@@ -16,6 +16,7 @@ public static class LevelScene
 		var ground = new GameObject("Ground");
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+		ground.layer = PartsLayer;	// a surface that tools and bombs are placed on
 		Cabinet();
 		GameObject camera = Camera();
 		var events = new GameObject("EventSystem");
@@ -96,21 +97,27 @@ public static class LevelScene
 
 	static void MakeWeapons()
 	{
-		if (weapons != null)
+		if (weapons != null && weapons[0])
 			return;
 		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
 		dynamite.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.4f, 0.2f);
 		var bomb = dynamite.AddComponent<Bomb>();
 		bomb.power = 500f;
 		bomb.radius = 3f;
-		GameObject shell = Host.Prefab("Shell");
+		cannon.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.6f);
+		// The shell waits, inactive, at the barrel's mouth: the launcher copies it for each shot.
+		var shell = new GameObject("Shell");
+		shell.transform.SetParent(cannon.transform, false);
+		shell.transform.localPosition = new Vector3(0f, 0.2f, 0.4f);
+		shell.SetActive(false);
 		shell.AddComponent<SphereCollider>().radius = 0.1f;
 		shell.AddComponent<Rigidbody>();
-		shell.AddComponent<Projectile>().velocity = new Vector3(0f, 0f, 20f);
+		var projectile = shell.AddComponent<Projectile>();
+		projectile.velocity = new Vector3(0f, 0f, 20f);
+		projectile.armTime = 0.1f;
 		var shellBomb = shell.AddComponent<Bomb>();
 		shellBomb.power = 300f;
 		shellBomb.radius = 2f;
-		cannon.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.6f);
 		var launcher = cannon.AddComponent<ProjectileLauncher>();
 		launcher.projectilePrefab = shell;
 		launcher.repeatCount = 1;

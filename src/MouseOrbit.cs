@@ -16,6 +16,7 @@ public class MouseOrbit : MonoBehaviour
 	private bool applied3D;
 	private bool cameraLookFly;
 	private bool hitCameraLookDeadZone;
+	private bool pressOnGui;
 	private float lastLookTapTime = -1f;
 	private float lastSpaceTime = -1f;
 	private Rect cameraLookZone = new Rect(0, 0, 0, 0);
@@ -74,6 +75,12 @@ public class MouseOrbit : MonoBehaviour
 		{
 			hitCameraLookDeadZone = Input.GetMouseButton(0) && ProcessHitCameraLook(point);
 			tapped = StylusTracker.touchPhase == TouchPhase.Ended && StylusTracker.GetTapCount() == 1;
+			// A press that began on the HUD is the HUD's: its tap does not reach VRMouseOrbit, which acts
+			// on taps in the scene.
+			if (StylusTracker.touchPhase == TouchPhase.Began)
+				pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
+			else if (StylusTracker.touchPhase == TouchPhase.Ended && pressOnGui)
+				StylusTracker.Reset();
 		}
 		Vector2 centre = new Vector2(cameraLookZone.center.x, Screen.height - cameraLookZone.center.y);
 		if (tapped && ProcessHitCameraLook(point) && Vector2.Distance(point, centre) <= 20 * cameraLookScale)
