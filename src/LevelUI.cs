@@ -464,9 +464,8 @@ public class LevelUI: BaseUI
 		// Ignore manual input override when in vr mode
 		if (vrIgnoreTimeslider)
 		{
-			// The flag stays set once true, so after VR has driven the slider, slider moves no
-			// longer change vrTimescale.
-			vrIgnoreTimeslider = true;
+			// The slider move VR input made is ignored once; later hand moves count again.
+			vrIgnoreTimeslider = false;
 		}
 		else // Update for vr
 		{

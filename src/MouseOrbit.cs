@@ -12,6 +12,7 @@ public class MouseOrbit : MonoBehaviour
 	const float doubleTapTime = 0.5f;	// seconds of real time between the two taps or Space presses
 
 	private VRMouseOrbit vrMouseOrbit;
+	private bool vrMouseOrbitInScene;
 	private Camera secondaryCamera;
 	private bool applied3D;
 	private bool cameraLookFly;
@@ -48,7 +49,10 @@ public class MouseOrbit : MonoBehaviour
 					listeners.Add(hud.gameObject);
 			vrMouseOrbit.SetListeners(listeners);
 		}
-		// VRMouseOrbit stays as the scene has it until 3D is turned on.
+		// VRMouseOrbit stays as the scene has it until 3D is turned on, and is put back so when it
+		// is turned off (VRDisable switches it off).
+		if (vrMouseOrbit)
+			vrMouseOrbitInScene = vrMouseOrbit.enabled;
 		if (turnOn3D)
 			Apply3D();
 	}
@@ -108,6 +112,7 @@ public class MouseOrbit : MonoBehaviour
 		else
 		{
 			vrMouseOrbit.VRDisable();
+			vrMouseOrbit.enabled = vrMouseOrbitInScene;
 			// Undo VRMouseOrbit's side-by-side split.
 			if (Camera.main)
 				Camera.main.rect = new Rect(0, 0, 1, 1);
