@@ -46,7 +46,11 @@ namespace UnityEngine
 				g.children.Add(made);
 				return made;
 			}
-			if (g.next >= g.children.Count || g.children[g.next].GetType() != made.GetType())
+			// Once a control has used the event, what the script draws after it may differ from the layout.
+			bool mismatch = g.next >= g.children.Count || g.children[g.next].GetType() != made.GetType();
+			if (mismatch && Event.current.type == EventType.Used)
+				return made;
+			if (mismatch)
 				throw new ArgumentException("Getting control " + g.next + "'s position in a group with only " + g.children.Count + " controls when doing " + Event.current.type);
 			return g.children[g.next++];
 		}
