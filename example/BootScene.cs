@@ -11,6 +11,11 @@ public static class BootScene
 		music.AddComponent<MusicPlayer>();
 		music.SetActive(false);
 		new GameObject("PurchaseManager") { tag = "DontDestroyOnLoad" }.AddComponent<PurchaseManager>();
+		if (ui)
+		{
+			UiScreens.Boot(music);
+			return;
+		}
 		var title = (GameObject)Object.Instantiate(Screens.title);
 		title.name = "TitleScreen";
 		title.SetActive(false);

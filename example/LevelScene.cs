@@ -21,7 +21,10 @@ public static class LevelScene
 		var events = new GameObject("EventSystem");
 		events.AddComponent<EventSystem>();
 		events.AddComponent<VRInputModule>().enabled = false;
-		Hud(level, camera);
+		if (ui)
+			UiScreens.Hud(level, camera, weapons);
+		else
+			Hud(level, camera);
 	}
 
 	static int PartsLayer { get { return LayerMask.NameToLayer("Weapon"); } }
@@ -96,7 +99,7 @@ public static class LevelScene
 
 	static void MakeWeapons()
 	{
-		if (weapons != null)
+		if (weapons != null && weapons[0])
 			return;
 		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
 		dynamite.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.4f, 0.2f);
