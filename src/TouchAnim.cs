@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 // A touchable part: whether it is selected, and its highlight while it is. The highlight swaps the
 // materials of the part's renderers (its own and its children's, down to the next TouchAnim) for
-// brighter copies, and puts the kept originals back afterwards.
+// copies tinted yellow, and puts the kept originals back afterwards.
 [AddComponentMenu("Objects/TouchAnim")]
 public class TouchAnim : MonoBehaviour
 {
@@ -87,7 +87,7 @@ public class TouchAnim : MonoBehaviour
 		if (!mat)
 			return mat;
 		Material copy = new Material(mat);
-		copy.color = Color.Lerp(mat.color, Color.white, 0.5f);
+		copy.color = Color.Lerp(mat.color, Color.yellow, 0.5f);
 		return copy;
 	}
 }
