@@ -54,7 +54,7 @@ public static class LevelScene
 		var cabinet = new GameObject("Cabinet").transform;
 		cabinet.position = new Vector3(0f, 1f, 2f);
 		Block("Body", cabinet, Vector3.zero, new Vector3(2f, 2f, 1f));
-		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.45f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
+		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.4f, -0.6f), new Vector3(0.6f, 0.4f, 0.2f));
 		latch.rotationDirection = Vector3.forward;
 		latch.rotationAngle = 45f;
 		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));

@@ -53,7 +53,7 @@ public class DisassembleTests : GameTest
 		GameManager game = GameManager.GetInstance();
 		int parts = game.GetParts(), score = game.GetScore();
 		Host.PressKey("Alpha2");
-		Host.SetAxis("Mouse Y", 0.8f);
+		Host.SetAxis("Mouse Y", 0.9f);
 		Press(1, true);
 		Host.SetAxis("Mouse Y", 0f);
 		Press(1, false);
@@ -63,7 +63,7 @@ public class DisassembleTests : GameTest
 		Assert.True(latch.GetComponent<TouchAnim>().GetSelected());
 		Assert.NotEqual(Color.white, latch.GetComponent<Renderer>().sharedMaterial.color);
 		Press(0, true);
-		Host.PressKey("D", 20);
+		Host.PressKey("A", 20);
 		Press(0, false);
 		Host.Step(2);
 		Assert.Equal(DisassembleState.Disassembled, latch.GetDisassembleState());
