@@ -8,6 +8,7 @@ public static class SettingsScreen
 	public static GameObject Make()
 	{
 		GameObject prefab = Host.Prefab("SettingsUI");
+		prefab.AddComponent<RectTransform>();
 		prefab.AddComponent<Canvas>();
 		var s = prefab.AddComponent<SettingsUI>();
 		Transform root = prefab.transform;
@@ -31,7 +32,10 @@ public static class SettingsScreen
 		s.showControlsHelpToggle = Toggle("Controls help", null, s.OnShowCameraLookHelp);
 		s.focusOnSelectedToggle = Toggle("Focus on selected", null, s.OnFocusOnSelected);
 		s.slowMotionText = Text("Slow motion", "").GetComponent<Text>();
-		s.slowMotionBar = Ui("Slow motion bar", root, typeof(Scrollbar)).GetComponent<Scrollbar>();
+		s.slowMotionBar = Ui("Slow motion bar", root, typeof(Image), typeof(Scrollbar)).GetComponent<Scrollbar>();
+		var bar = (RectTransform)s.slowMotionBar.transform;
+		bar.anchoredPosition = new Vector2(0f, -200f);
+		bar.sizeDelta = new Vector2(400f, 40f);
 		s.slowMotionBar.onValueChanged.AddListener(s.OnSlowMotion);
 		s.wiggleToggle = Toggle("Wiggle", modes, s.OnWiggleToggle);
 		s.crossEyeToggle = Toggle("Cross-eye", modes, s.OnCrossEyeToggle);

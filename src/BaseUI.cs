@@ -30,6 +30,14 @@ public class BaseUI : BaseGUI
 		newGui.SetActive(true);
 	}
 
+	// Sent by SwitchGUI (the OnGUI title opening its settings), which destroys the screen it leaves: back
+	// (PopGUI) then shows a new title, as the OnGUI screens' backs do.
+	protected void InitGUI()
+	{
+		previousGui = (GameObject)Instantiate(titleScreen);
+		previousGui.SetActive(false);
+	}
+
 	// Back to the screen kept by PushActiveGUI; without one this screen stays.
 	protected void PopActiveGUI()
 	{

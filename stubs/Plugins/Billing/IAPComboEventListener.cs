@@ -1,4 +1,6 @@
-// Stand-in for the in-app billing plugin's event listener: it hands the store's answers to the callback object.
+// Stand-in for the in-app billing plugin's event listener: it hands the store's answers to the callback object. A
+// store answers later, never within the call that asked it, so each answer arrives on the next frame.
+using System.Collections;
 using UnityEngine;
 
 public static class IAPComboEventListener
@@ -12,6 +14,13 @@ public static class IAPComboEventListener
 	internal static void Send(string message, object value)
 	{
 		if (callback)
-			callback.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+			callback.GetComponent<MonoBehaviour>().StartCoroutine(Answer(callback, message, value));
+	}
+
+	static IEnumerator Answer(GameObject target, string message, object value)
+	{
+		yield return null;
+		if (target)
+			target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 	}
 }

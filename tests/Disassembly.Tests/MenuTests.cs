@@ -1,0 +1,145 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 4, 5, 6 and 16: the store page, help and about, settings, achievements.
+public class MenuTests : GameTest
+{
+	static void Start()
+	{
+		Host.SetScreen(1280, 720, 160f);
+		Host.RegisterScene("Boot", () => BootScene.Build(false));
+		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.1.disassembly.obb"), "game data");
+		Host.LoadScene("Boot");
+		Host.Step(2);
+	}
+
+	static bool Shown(string text) { return Host.ShownTexts().Contains(text); }
+
+	// A click, then a frame for the screen it opens to start and show.
+	static void Click(string name)
+	{
+		Assert.True(Host.Click(name), name);
+		Host.Step();
+	}
+
+	// LevelUI's bomb unlock: its button pushes the store page over the HUD (the HUD's scripts off: no level here).
+	static void Hud()
+	{
+		var hud = new GameObject("LevelUI", typeof(RectTransform), typeof(Canvas)).AddComponent<LevelUI>();
+		hud.enabled = false;
+		hud.itemPreview = Screens.preview;
+		var unlock = SettingsScreen.Ui("BombUnlock", hud.transform, typeof(Button)).GetComponent<Button>();
+		unlock.onClick.AddListener(() => hud.SwitchToPreview("Unlock bombs", ProductId.UNLOCKBOMB, new ItemPackImage[0]));
+		Host.Step();
+		Click("BombUnlock");
+		Host.Step();
+	}
+
+	[Fact]
+	public void StoreUnpaidShowsTheBillingErrorAndBackReturns()
+	{
+		Start();
+		Click("Settings");
+		Click("Restore purchases");
+		Assert.True(Shown("label: Restore"));
+		Assert.False(Shown("[toggle] Sound: on"));
+		Click("Restore");
+		Assert.True(Shown("label: Error"));
+		Assert.True(Shown("label: " + IAPComboEventListener.BillingNotSupportedError));
+		Click("Back");
+		Assert.True(Shown("[toggle] Sound: on"));
+		Assert.False(Shown("label: Restore"));
+
+		Hud();
+		Assert.False(Shown("[button] BombUnlock"));
+		Assert.True(Shown("label: Unlock bombs"));
+		Assert.True(Shown("label: " + IAPComboEventListener.BillingNotSupportedError));
+		Assert.DoesNotContain(Host.ShownTexts(), t => t.StartsWith("[button] Buy"));
+		Click("Back");
+		Assert.True(Shown("[button] BombUnlock"));
+		Assert.False(Shown("label: Unlock bombs"));
+	}
+
+	[Fact]
+	public void StorePaidForTheTestShowsThePriceAndSells()
+	{
+		IAPCombo.AnswerPaidForTest(true);
+		try
+		{
+			Start();
+			Hud();
+			Assert.True(Shown("[button] Buy ($0.99)"));
+			Click("Buy ($0.99)");
+			Assert.True(Shown("label: Success"));
+			Assert.True(Shown("label: Unlock bombs purchased"));
+		}
+		finally
+		{
+			IAPCombo.AnswerPaidForTest(false);
+		}
+	}
+
+	[Fact]
+	public void SettingsAreKeptAcrossANewStart()
+	{
+		Start();
+		Click("Settings");
+		Assert.False(Shown("Restart the game to change the graphics"));
+		Click("Sound");
+		Click("Focus on selected");
+		Click("Parallel");
+		Click("Ultra");
+		Object.FindObjectOfType<Scrollbar>().value = 0.5f;
+		Assert.True(Shown("Restart the game to change the graphics"));
+		Assert.False(GameObject.Find("/MusicPlayer").GetComponent<AudioSource>().isPlaying);
+		Host.PressKey("Escape");
+		Host.Step();
+		Assert.True(Shown("[button] Settings"));
+		Assert.False(Shown("[toggle] Sound: off"));
+
+		Restart();
+		Start();
+		Click("Settings");
+		foreach (string text in new[] { "[toggle] Sound: off", "[toggle] Focus on selected: off", "[toggle] Guide dots: on", "[toggle] Parallel: on", "3D for parallel viewing", "[toggle] Ultra: on", "50 %" })
+			Assert.True(Shown(text), text);
+		Assert.False(Shown("[toggle] Wiggle: on"));
+		Assert.False(Shown("Restart the game to change the graphics"));
+	}
+
+	[Fact]
+	public void AboutLinksOpenTheirAddressesAndBackReturns()
+	{
+		Start();
+		Click("About");
+		Click("Facebook");
+		Click("RateUs");
+		Host.SetAxis("Mouse ScrollWheel", -1f);
+		Host.Step();
+		Host.SetAxis("Mouse ScrollWheel", 0f);
+		Click("MoreGames");
+		Assert.Contains("OpenURL: http://www.facebook.com/examplegamepage", Host.Log);
+		Assert.Contains("OpenURL: market://details?id=com.example.demolition3d", Host.Log);
+		Assert.Contains("OpenURL: market://details?id=com.example.Disassembly3D", Host.Log);
+		Click("Back");
+		Assert.True(Shown("[button] About"));
+	}
+
+	[Fact]
+	public void AchievementManagerIsOneThatOutlivesScenes()
+	{
+		Host.RegisterScene("Empty", () => { });
+		AchievementManager first = AchievementManager.Instance;
+		Assert.Same(first, AchievementManager.Instance);
+		Host.LoadScene("Empty");
+		Host.Step();
+		var second = new GameObject("Second").AddComponent<AchievementManager>();
+		Host.Step();
+		Assert.True(first);
+		Assert.False(second);
+		Assert.Same(first, AchievementManager.Instance);
+		first.UnlockAchievement("Demolisher");
+		Assert.Contains("Achievement unlocked: Demolisher", Host.Log);
+	}
+}
