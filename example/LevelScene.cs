@@ -22,7 +22,10 @@ public static class LevelScene
 		var events = new GameObject("EventSystem");
 		events.AddComponent<EventSystem>();
 		events.AddComponent<VRInputModule>().enabled = false;
-		Hud(level, camera);
+		if (ui)
+			UiScreens.Hud(level, camera, weapons);
+		else
+			Hud(level, camera);
 	}
 
 	static int PartsLayer { get { return LayerMask.NameToLayer("Weapon"); } }
@@ -52,7 +55,7 @@ public static class LevelScene
 		var cabinet = new GameObject("Cabinet").transform;
 		cabinet.position = new Vector3(0f, 1f, 2f);
 		Block("Body", cabinet, Vector3.zero, new Vector3(2f, 2f, 1f));
-		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.5f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
+		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.4f, -0.6f), new Vector3(0.6f, 0.4f, 0.2f));
 		latch.rotationDirection = Vector3.forward;
 		latch.rotationAngle = 45f;
 		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));
