@@ -1,18 +1,17 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Job 11: weapons and explosions.
 public class WeaponTests : GameTest
 {
-	// The level as the start builds it (the OnGUI screens), with the purchase manager the boot scene leaves.
-	static GameObject Level()
+	// The level as the start builds it, with the purchase manager the boot scene leaves.
+	static GameObject Level(bool ui = false)
 	{
 		Host.RegisterScene("House0", () =>
 		{
 			new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
-			LevelScene.Build(0, false);
+			LevelScene.Build(0, ui);
 		});
 		Host.LoadScene("House0");
 		Host.Step(10);
@@ -112,69 +111,20 @@ public class WeaponTests : GameTest
 		Assert.Equal(order, Bar());
 	}
 
-	static GameObject Ui(string name, Transform parent, params System.Type[] types)
-	{
-		var go = new GameObject(name, types.Prepend(typeof(RectTransform)).ToArray());
-		go.transform.SetParent(parent, false);
-		return go;
-	}
-
-	// The UnityEngine.UI weapon bar as a level holds it: a bar stretched along the screen's foot with a button per
-	// weapon, and the camera as its listener.
 	[Fact]
-	public void WeaponUiSelectionByKeyAndWheelReachesVRMouseOrbitAndKeepsItsOrder()
+	public void WeaponUiSelectionByClickKeyAndWheelReachesVRMouseOrbitAndKeepsItsOrder()
 	{
-		new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
-		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-		var camera = new GameObject("Main Camera", typeof(Camera), typeof(CharacterController), typeof(MouseOrbit));
-		camera.AddComponent<VRMouseOrbit>().reticle = new GameObject("Reticle").AddComponent<GvrReticle>();
-		var bar = new GameObject("WeaponUI", typeof(RectTransform), typeof(Canvas), typeof(AudioSource));
-		bar.SetActive(false);
-		var weaponUi = bar.AddComponent<WeaponUI>();
-		weaponUi.loadingScreen = Host.Prefab("Loading");
-		weaponUi.loadingScreen.AddComponent<LoadingUI>();
-		weaponUi.weaponList = new[] { "Eye", "Hand", "Dynamite", "Cannon" }.Select(n =>
-		{
-			var weapon = Host.Prefab(n).AddComponent<Weapon>();
-			weapon.name = n;
-			weapon.productTag = "WEAPON_" + n.ToUpperInvariant();
-			weapon.gameObject.AddComponent<Bomb>();
-			return weapon;
-		}).ToArray();
-		weaponUi.listeners = new[] { camera };
-		weaponUi.adPanel = Ui("Ad panel", bar.transform, typeof(LayoutElement));
-		weaponUi.buttonBar = Ui("Button bar", bar.transform, typeof(GridLayoutGroup));
-		var barRect = (RectTransform)weaponUi.buttonBar.transform;
-		barRect.anchorMin = Vector2.zero;
-		barRect.anchorMax = Vector2.right;
-		weaponUi.buttonBar.GetComponent<GridLayoutGroup>().cellSize = new Vector2(80f, 80f);
-		weaponUi.weaponButtons = Enumerable.Range(0, 4).Select(i =>
-		{
-			var button = Ui("Slot " + i, barRect, typeof(Image), typeof(WeaponButton)).GetComponent<WeaponButton>();
-			button.WeaponIndex = i;
-			button.buttonKeyCode = KeyCode.Alpha1 + i;
-			button.buttonGraphic = button.GetComponent<Image>();
-			button.highlightGraphic = Ui("Highlight", button.transform, typeof(Image)).GetComponent<Image>();
-			button.buttonIcon = Ui("Icon", button.transform, typeof(Image)).GetComponent<Image>();
-			return button;
-		}).ToArray();
-		weaponUi.detailPanel = Ui("Detail panel", bar.transform);
-		weaponUi.weaponNameUI = Ui("Name", weaponUi.detailPanel.transform, typeof(Text));
-		weaponUi.weaponPowerUI = Ui("Power", weaponUi.detailPanel.transform, typeof(Text));
-		weaponUi.placementText = Ui("Placement", weaponUi.detailPanel.transform);
-		weaponUi.buyButton = Ui("Shop", weaponUi.detailPanel.transform);
-		bar.SetActive(true);
-		Host.Step(10);
+		GameObject camera = Level(true);
 		Assert.Equal("Eye", Held(camera));
+		Assert.True(Host.Click("weapon_hand"));
+		Assert.Equal("Hand", Held(camera));
 		Host.PressKey("Alpha3");
 		Assert.Equal("Dynamite", Held(camera));
-		Assert.True(weaponUi.weaponButtons[2].highlightGraphic.enabled);
-		Assert.True(weaponUi.detailPanel.activeSelf);
 		Host.SetScroll(1f);
 		Host.Step();
 		Assert.Equal("Cannon", Held(camera));
-		weaponUi.OnLeftArrow();
-		Host.Step();
+		Assert.Contains("Power: 2", Host.ShownTexts());
+		Assert.True(Host.Click("Less"));
 		Assert.Equal("Dynamite", Held(camera));
 		Assert.Equal(new[] { 0, 1, 2, 2 }, PlayerPrefsX.GetIntArray("WeaponButtons"));
 	}
