@@ -1,4 +1,4 @@
-// The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle, a panel
+// The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle and drops a bolt, a panel
 // that slides off once the latch is off, a lamp whose switch tells a listener), the ground, the camera with the
 // player's controls, the HUD with its weapon bar and control pad, and the weapons as prefabs.
 using System.Linq;
@@ -54,6 +54,13 @@ public static class LevelScene
 		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.5f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
 		latch.rotationDirection = Vector3.forward;
 		latch.rotationAngle = 45f;
+		Disassemble bolt = Part("Bolt", cabinet, new Vector3(-0.6f, 0.9f, -0.55f), new Vector3(0.3f, 0.1f, 0.1f));
+		bolt.isOptional = true;
+		bolt.isScoring = false;
+		var release = bolt.gameObject.AddComponent<LinkedDisassemble>();
+		release.linkedDisassembleMode = "OnLinkedRotation";
+		release.thresholdDistance = 40f;
+		latch.listeners = new[] { bolt.gameObject };
 		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));
 		panel.constrainDirection = Vector3.right;
 		panel.constrainDistance = 1.5f;

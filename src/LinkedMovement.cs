@@ -77,7 +77,7 @@ public class LinkedMovement : MonoBehaviour {
 					transform.localScale += deltaScale;
 					deltaangle = 0;
 					rotateDelay = 0;
-				}else if(Mathf.Abs(deltaangle) > rotateThreshold){
+				}else if(rotateDelay == 0 && Mathf.Abs(deltaangle) > rotateThreshold){
 					if(linkedTranslationDirection!=Vector3.zero){
 						transform.Translate(deltaTranslate);
 					}
