@@ -96,7 +96,7 @@ public static class LevelScene
 
 	static void MakeWeapons()
 	{
-		if (weapons != null)
+		if (weapons != null && weapons[0] != null)
 			return;
 		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
 		dynamite.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.4f, 0.2f);

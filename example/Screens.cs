@@ -10,7 +10,7 @@ public static class Screens
 
 	public static void Make()
 	{
-		if (skin != null)
+		if (title != null)
 			return;
 		skin = Art.Skin();
 		title = Screen<TitleScreen>("TitleScreen", "Play", "Settings", "Help", "About");

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
-// The level's parts, score, clock and records, and the settings; kept across scenes. Records and
-// settings are kept in PlayerPrefs.
+// The level's parts, score, clock and records, and the settings; kept across scenes, and tagged so
+// that LevelGUI.DestroyLevel keeps it too. Records and settings are kept in PlayerPrefs.
 public class GameManager : MonoBehaviour
 {
 	public bool demoMode;
@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
 			instance = FindObjectOfType<GameManager>();
 			if (!instance)
 			{
-				instance = new GameObject("GameManager").AddComponent<GameManager>();
+				instance = new GameObject("GameManager") { tag = "DontDestroyOnLoad" }.AddComponent<GameManager>();
 			}
 			DontDestroyOnLoad(instance.gameObject);
 		}

@@ -288,7 +288,7 @@ public class LevelGUI : BaseGUI
 		}
 		else if (loadingLevel!=null)
 		{
-			DrawLoadingDialog(loadProgress.progress);
+			DrawLoadingDialog(loadProgress == null ? 0f : loadProgress.progress);
 		}
 		else if (showScreenshotDialog && screenshotTexture != null)
 		{

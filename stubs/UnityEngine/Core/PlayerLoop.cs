@@ -257,9 +257,11 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in all.ToArray())
-				if (go.transform.parent == null)
-					DestroyNow(go);
+			// Also what a script makes while it is destroyed (a singleton asked for again).
+			while (all.Exists(g => !g.destroyed && g.transform.parent == null))
+				foreach (GameObject go in all.ToArray())
+					if (go.transform.parent == null)
+						DestroyNow(go);
 			all.Clear();
 			pendingWake.Clear();
 			destroyQueue.Clear();

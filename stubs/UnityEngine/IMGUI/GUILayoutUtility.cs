@@ -16,7 +16,9 @@ namespace UnityEngine
 
 		public static Rect GetLastRect() { return lastRect; }
 
-		static bool Layouting { get { return Event.current.type == EventType.Layout; } }
+		// A control that used the event ends the walk: the rest of that event lays out anew, kept nowhere.
+		static bool Layouting { get { return Event.current.type == EventType.Layout || Event.current.type == EventType.Used; } }
+		static bool Keeping { get { return Event.current.type == EventType.Layout; } }
 
 		internal static void BeginScript()
 		{
@@ -43,7 +45,8 @@ namespace UnityEngine
 			GUILayoutGroup g = open.Peek();
 			if (Layouting)
 			{
-				g.children.Add(made);
+				if (Keeping)
+					g.children.Add(made);
 				return made;
 			}
 			if (g.next >= g.children.Count || g.children[g.next].GetType() != made.GetType())
@@ -85,7 +88,11 @@ namespace UnityEngine
 		{
 			GUILayoutGroup g;
 			if (Layouting)
-				roots.Add(g = new GUILayoutGroup(true, null, null, new GUILayoutOption[0]) { rect = new Rect(0, 0, screenRect.width, screenRect.height) });
+			{
+				g = new GUILayoutGroup(true, null, null, new GUILayoutOption[0]) { rect = new Rect(0, 0, screenRect.width, screenRect.height) };
+				if (Keeping)
+					roots.Add(g);
+			}
 			else if (nextRoot < roots.Count)
 				g = roots[nextRoot++];
 			else
