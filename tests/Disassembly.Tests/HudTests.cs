@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -74,7 +75,7 @@ public class HudTests : GameTest
 		return Object.FindObjectOfType<LevelUI>();
 	}
 
-	static void NoExceptions() { Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception")); }
+	static void NoExceptions() { Assert.Equal("", string.Join("\n", Host.Log.Where(line => line.StartsWith("Exception")))); }
 
 	static int[] PngSize(string file)
 	{

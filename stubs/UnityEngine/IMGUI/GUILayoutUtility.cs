@@ -16,9 +16,7 @@ namespace UnityEngine
 
 		public static Rect GetLastRect() { return lastRect; }
 
-		// A control that used the event ends the walk: the rest of that event lays out anew, kept nowhere.
-		static bool Layouting { get { return Event.current.type == EventType.Layout || Event.current.type == EventType.Used; } }
-		static bool Keeping { get { return Event.current.type == EventType.Layout; } }
+		static bool Layouting { get { return Event.current.type == EventType.Layout; } }
 
 		internal static void BeginScript()
 		{
@@ -45,11 +43,14 @@ namespace UnityEngine
 			GUILayoutGroup g = open.Peek();
 			if (Layouting)
 			{
-				if (Keeping)
-					g.children.Add(made);
+				g.children.Add(made);
 				return made;
 			}
-			if (g.next >= g.children.Count || g.children[g.next].GetType() != made.GetType())
+			// Once a control has used the event, what the script draws after it may differ from the layout.
+			bool mismatch = g.next >= g.children.Count || g.children[g.next].GetType() != made.GetType();
+			if (mismatch && Event.current.type == EventType.Used)
+				return made;
+			if (mismatch)
 				throw new ArgumentException("Getting control " + g.next + "'s position in a group with only " + g.children.Count + " controls when doing " + Event.current.type);
 			return g.children[g.next++];
 		}
@@ -87,12 +88,9 @@ namespace UnityEngine
 		internal static void BeginArea(Rect screenRect, GUIStyle style)
 		{
 			GUILayoutGroup g;
-			if (Layouting)
-			{
-				g = new GUILayoutGroup(true, null, null, new GUILayoutOption[0]) { rect = new Rect(0, 0, screenRect.width, screenRect.height) };
-				if (Keeping)
-					roots.Add(g);
-			}
+			// After a control used the event, a script may also open more areas than its layout had.
+			if (Layouting || nextRoot >= roots.Count && Event.current.type == EventType.Used)
+				roots.Add(g = new GUILayoutGroup(true, null, null, new GUILayoutOption[0]) { rect = new Rect(0, 0, screenRect.width, screenRect.height) });
 			else if (nextRoot < roots.Count)
 				g = roots[nextRoot++];
 			else
