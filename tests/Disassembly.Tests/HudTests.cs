@@ -1,94 +1,55 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
-// Jobs 7 and 12: the level HUD (LevelGUI; LevelUI), completion and records, restart, back to the menu, screenshots.
+// Jobs 7 and 12: the level HUD (LevelGUI; LevelUI with --ui), completion and records, restart, back to the menu,
+// screenshots; from the start, through the title and the main menu into the first level.
 public class HudTests : GameTest
 {
-	// Each part comes off as a finished drag takes it off.
-	static void TakeOff(Disassemble part)
+	static void Play(bool ui)
 	{
+		Host.RegisterScene("Boot", () => BootScene.Build(ui));
+		Host.RegisterScene("House0", () => LevelScene.Build(0, ui));
+		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.1.disassembly.obb"), "game data");
+		Host.LoadScene("Boot");
+		Host.Step(2);
+		Host.Click("Play");
+		Host.Step();
+		Host.Click(ui ? "House0" : "Shack");
+		Host.Step(5);
+	}
+
+	// Each part comes off as a finished drag takes it off.
+	static void TakeOff(string name)
+	{
+		Disassemble part = GameObject.Find(name).GetComponent<Disassemble>();
 		part.OnDisassemble();
 		part.OnDisassemble();
 	}
 
 	static void TakeAllOff()
 	{
-		foreach (Disassemble part in Object.FindObjectsOfType<Disassemble>())
-			TakeOff(part);
+		foreach (string name in new[] { "Latch", "Panel", "Lamp" })
+			TakeOff(name);
 	}
 
-	// The boot scene's music player, paused as in a level.
-	static AudioSource Music()
-	{
-		var music = new GameObject("MusicPlayer") { tag = "DontDestroyOnLoad" };
-		var source = music.AddComponent<AudioSource>();
-		source.clip = Resources.Load<AudioClip>("Music");
-		music.AddComponent<MusicPlayer>().Pause();
-		return source;
-	}
-
-	// The example's level with the OnGUI HUD.
-	static void GuiLevel()
-	{
-		Host.RegisterScene("House0", () => LevelScene.Build(0, false));
-		Host.LoadScene("House0");
-		Host.Step();
-	}
-
-	// A level of one part with the UI HUD: each object or UI component the HUD's code reads, named after its field.
-	static void UiLevelScene()
-	{
-		new GameObject("Part").AddComponent<Disassemble>();
-		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-		camera.AddComponent<Camera>();
-		var hud = new GameObject("LevelUI", typeof(RectTransform));
-		hud.AddComponent<Canvas>();
-		var ui = hud.AddComponent<LevelUI>();
-		ui.levelName = "House 0";
-		ui.mouseOrbit = camera.AddComponent<MouseOrbit>();
-		ui.completeSound = Resources.Load<AudioClip>("Complete");
-		foreach (FieldInfo f in typeof(LevelUI).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-			if (f.Name != "adAdapter" && (f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(UIBehaviour))))
-			{
-				var go = new GameObject(f.Name, typeof(RectTransform));
-				go.transform.SetParent(hud.transform, false);
-				f.SetValue(ui, f.FieldType == typeof(GameObject) ? go : go.AddComponent(f.FieldType));
-			}
-		ui.screenShot.AddComponent<RawImage>();
-		ui.screenShot.AddComponent<AspectRatioFitter>();
-		ui.bottomBar.AddComponent<HorizontalLayoutGroup>();
-		ui.adPanel.AddComponent<LayoutElement>();
-		foreach (GameObject panel in new[] { ui.completePanel, ui.screenShotPanel, ui.exitPanel, ui.buyBombPanel, ui.timeSlider.gameObject, ui.demoText, ui.demoPanel })
-			panel.SetActive(false);
-	}
-
-	static LevelUI UiLevel()
-	{
-		Host.RegisterScene("House0", UiLevelScene);
-		Host.LoadScene("House0");
-		Host.Step();
-		return Object.FindObjectOfType<LevelUI>();
-	}
+	static AudioSource Music { get { return GameObject.Find("/MusicPlayer").GetComponent<AudioSource>(); } }
 
 	static void NoExceptions() { Assert.Equal("", string.Join("\n", Host.Log.Where(line => line.StartsWith("Exception")))); }
 
-	static int[] PngSize(string file)
+	static void SavedToTheAlbum()
 	{
-		byte[] png = File.ReadAllBytes(file);
-		return new[] { png[18] << 8 | png[19], png[22] << 8 | png[23] };
+		byte[] png = File.ReadAllBytes(Assert.Single(Directory.GetFiles(Path.Combine(Host.DataFolder, "album"))));
+		Assert.Equal(new[] { Screen.width, Screen.height }, new[] { png[18] << 8 | png[19], png[22] << 8 | png[23] });
 	}
 
 	[Fact]
 	public void LevelGuiShowsTheRunAndTheCompletionWithRecordsKeptAcrossAStart()
 	{
-		GuiLevel();
+		Play(false);
 		Host.Step(30);
-		TakeOff(GameObject.Find("Latch").GetComponent<Disassemble>());
+		TakeOff("Latch");
 		Host.Step();
 		int partScore = GameManager.GetInstance().GetScore();
 		Assert.True(partScore > 0);
@@ -102,7 +63,7 @@ public class HudTests : GameTest
 		Assert.True(GameObject.Find("Complete sound").GetComponent<AudioSource>().isPlaying);
 
 		Restart();
-		GuiLevel();
+		Play(false);
 		Assert.True(GameManager.GetInstance().HasLevelBeenCompleted());
 		Host.Step(100);
 		TakeAllOff();
@@ -115,22 +76,21 @@ public class HudTests : GameTest
 	[Fact]
 	public void LevelGuiRestartsTheLevelAndGoesBackToTheMenu()
 	{
-		AudioSource music = Music();
-		GuiLevel();
+		Play(false);
 		GameManager manager = GameManager.GetInstance();
-		Host.Step(30);
 		Host.Click("MoreArrow");
 		Host.Step(10);
 		Host.Click("Menu");
 		Host.Step();
 		Assert.Contains("label: Exit to main menu?", Host.ShownTexts());
-		TakeOff(GameObject.Find("Latch").GetComponent<Disassemble>());
+		TakeOff("Latch");
 		Host.Click("Restart");
 		Host.Step(5);
 		// The parts the reload destroyed did not complete the level.
 		Assert.Equal(DisassembleState.Assembled, GameObject.Find("Latch").GetComponent<Disassemble>().GetDisassembleState());
 		Assert.Contains("label: Parts: 3", Host.ShownTexts());
 		Assert.False(manager.HasLevelBeenCompleted());
+		Assert.False(Music.isPlaying);
 
 		Host.Click("MoreArrow");
 		Host.Step(10);
@@ -138,19 +98,18 @@ public class HudTests : GameTest
 		Host.Step();
 		Host.Click("Menu");
 		Host.Step();
-		Assert.Contains("label: Ultimate Demolition", Host.ShownTexts());
+		Assert.Contains("[button] Shack", Host.ShownTexts());
 		Assert.Null(GameObject.Find("Cabinet"));
 		Assert.Null(GameObject.Find("Main Camera"));
 		Assert.Same(manager, GameManager.GetInstance());
-		Assert.True(music.isPlaying);
+		Assert.True(Music.isPlaying);
 		NoExceptions();
 	}
 
 	[Fact]
 	public void LevelGuiScreenshotIsPreviewedAndSavedToTheAlbum()
 	{
-		GuiLevel();
-		Host.Step(30);
+		Play(false);
 		Host.Click("MoreArrow");
 		Host.Step(10);
 		Host.Click("Camera");
@@ -161,8 +120,7 @@ public class HudTests : GameTest
 		Assert.Contains("Share: Demolished House 0 in Disassembly 3D for Android! [" + Application.temporaryCachePath + "/Screenshot.png]", Host.Log);
 		Host.Click("Save");
 		Host.Step();
-		string[] album = Directory.GetFiles(Path.Combine(Host.DataFolder, "album"));
-		Assert.Equal(new[] { Screen.width, Screen.height }, PngSize(Assert.Single(album)));
+		SavedToTheAlbum();
 		Assert.Contains("label: Parts: 3", Host.ShownTexts());
 		NoExceptions();
 	}
@@ -176,8 +134,7 @@ public class HudTests : GameTest
 	[Fact]
 	public void LevelGuiSideMenuTogglesThreeDAndTheLookPadFollowsMouseOrbit()
 	{
-		GuiLevel();
-		Host.Step(30);
+		Play(false);
 		Host.Click("MoreArrow");
 		Host.Step(10);
 		var orbit = GameObject.Find("Main Camera").GetComponent<MouseOrbit>();
@@ -204,70 +161,65 @@ public class HudTests : GameTest
 	}
 
 	[Fact]
-	public void LevelUiShowsTheRunAndTheCompletionPanelAndReloads()
+	public void LevelUiShowsTheRunAndTheCompletionPanelAndRestarts()
 	{
-		LevelUI ui = UiLevel();
-		ui.loadingScreen = Host.Prefab("Loading");
-		ui.loadingScreen.AddComponent<LoadingUI>();
+		Play(true);
 		Host.Step(30);
-		Assert.Equal(new[] { "0", "0:01", "1" }, new[] { ui.scoreText.text, ui.timeText.text, ui.partsText.text });
+		LevelUI ui = Object.FindObjectOfType<LevelUI>();
+		Assert.Equal(new[] { "0", "0:01", "3" }, new[] { ui.scoreText.text, ui.timeText.text, ui.partsText.text });
 		TakeAllOff();
 		string score = GameManager.GetInstance().GetScore().ToString();
 		Host.Step(95);
 		Assert.True(ui.completePanel.activeSelf);
-		Assert.Equal(new[] { "0:01  New!", "0:01", score + "  New!", score }, new[] { ui.completeBestTimeText.text, ui.completeTimeText.text, ui.completeHighScoreText.text, ui.completeScoreText.text });
+		Assert.Equal(new[] { "0:01", "0:01  New!", score, score + "  New!" }, new[] { ui.completeTimeText.text, ui.completeBestTimeText.text, ui.completeScoreText.text, ui.completeHighScoreText.text });
 		Assert.True(GameObject.Find("Complete sound").GetComponent<AudioSource>().isPlaying);
-		ui.OnReload();
+		Host.Click("Restart");
 		Host.Step(5);
 		ui = Object.FindObjectOfType<LevelUI>();
-		Assert.Equal(DisassembleState.Assembled, GameObject.Find("Part").GetComponent<Disassemble>().GetDisassembleState());
-		Assert.Equal("1", ui.partsText.text);
+		Assert.Equal(DisassembleState.Assembled, GameObject.Find("Latch").GetComponent<Disassemble>().GetDisassembleState());
+		Assert.Equal("3", ui.partsText.text);
 		Assert.False(ui.completePanel.activeSelf);
 		Assert.True(GameManager.GetInstance().HasLevelBeenCompleted());
 		NoExceptions();
 	}
 
 	[Fact]
-	public void LevelUiExitPanelAndBackToTheMainMenu()
+	public void LevelUiExitPanelGoesBackToTheMainMenu()
 	{
-		AudioSource music = Music();
-		var menu = new GameObject("MainMenu", typeof(RectTransform));
-		menu.AddComponent<MainMenuUI>();
+		Play(true);
+		Host.Click("Exit");
+		Assert.Contains("Exit to main menu?", Host.ShownTexts());
+		Host.Click("Cancel");
 		Host.Step();
-		menu.SetActive(false);
-		LevelUI ui = UiLevel();
-		ui.OnExit();
+		Assert.DoesNotContain("Exit to main menu?", Host.ShownTexts());
+		Host.Click("Exit");
+		Host.Click("Menu");
 		Host.Step();
-		Assert.True(ui.exitPanel.activeSelf);
-		ui.OnPlay();
-		Host.Step(2);
-		Assert.False(ui.exitPanel.activeSelf);
-		ui.OnMainMenu();
-		Host.Step();
-		Assert.True(menu.activeSelf);
-		Assert.Null(GameObject.Find("Part"));
+		Assert.Contains("[button] House0", Host.ShownTexts());
+		Assert.Null(GameObject.Find("Cabinet"));
 		Assert.Null(Object.FindObjectOfType<LevelUI>());
-		Assert.NotNull(GameManager.GetInstance());
-		Assert.True(music.isPlaying);
+		Assert.True(Music.isPlaying);
 		NoExceptions();
 	}
 
 	[Fact]
 	public void LevelUiScreenshotIsPreviewedAndSavedToTheAlbum()
 	{
-		LevelUI ui = UiLevel();
-		ui.OnScreenshot();
-		Host.Step(3);
+		Play(true);
+		LevelUI ui = Object.FindObjectOfType<LevelUI>();
+		Host.Click("Screenshot");
+		Host.Step();
 		Assert.False(ui.scorePanel.activeSelf);
+		Assert.Null(GameObject.Find("/WeaponUI"));
 		Host.Step(30);
-		Assert.True(ui.scorePanel.activeSelf);
 		Assert.True(ui.screenShotPanel.activeSelf);
-		Texture shot = ui.screenShot.GetComponent<RawImage>().texture;
+		Texture shot = ui.screenShot.GetComponent<UnityEngine.UI.RawImage>().texture;
 		Assert.Equal(new[] { Screen.width, Screen.height }, new[] { shot.width, shot.height });
-		ui.OnScreenshotSave();
+		Host.Click("Save");
 		Host.Step();
 		Assert.False(ui.screenShotPanel.activeSelf);
-		Assert.Equal(new[] { Screen.width, Screen.height }, PngSize(Assert.Single(Directory.GetFiles(Path.Combine(Host.DataFolder, "album")))));
+		SavedToTheAlbum();
+		Assert.NotNull(GameObject.Find("/WeaponUI"));
 		NoExceptions();
 	}
 }
