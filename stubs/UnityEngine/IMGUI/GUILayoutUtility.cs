@@ -88,7 +88,8 @@ namespace UnityEngine
 		internal static void BeginArea(Rect screenRect, GUIStyle style)
 		{
 			GUILayoutGroup g;
-			if (Layouting)
+			// After a control used the event, a script may also open more areas than its layout had.
+			if (Layouting || nextRoot >= roots.Count && Event.current.type == EventType.Used)
 				roots.Add(g = new GUILayoutGroup(true, null, null, new GUILayoutOption[0]) { rect = new Rect(0, 0, screenRect.width, screenRect.height) });
 			else if (nextRoot < roots.Count)
 				g = roots[nextRoot++];
