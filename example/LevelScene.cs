@@ -1,6 +1,7 @@
 // The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle, a panel
-// that slides off once the latch is off, a lamp whose switch tells a listener), the ground, the camera with the
-// player's controls, the HUD with its weapon bar and control pad, and the weapons as prefabs.
+// that slides off once the latch is off, a lamp whose switch tells a listener), a toy train that the control pad
+// drives, the ground, the camera with the player's controls, the HUD with its weapon bar and control pad, and the
+// weapons as prefabs.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,11 +18,12 @@ public static class LevelScene
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
 		Cabinet();
+		GameObject train = Train();
 		GameObject camera = Camera();
 		var events = new GameObject("EventSystem");
 		events.AddComponent<EventSystem>();
 		events.AddComponent<VRInputModule>().enabled = false;
-		Hud(level, camera);
+		Hud(level, camera, train);
 	}
 
 	static int PartsLayer { get { return LayerMask.NameToLayer("Weapon"); } }
@@ -68,6 +70,38 @@ public static class LevelScene
 		lamp.listeners = new[] { light };
 	}
 
+	// Its wheels are optional parts, so the level's count stays the cabinet's; the levers follow the throttle.
+	static GameObject Train()
+	{
+		var go = new GameObject("Train");
+		go.transform.position = new Vector3(-6f, 0.3f, 6f);
+		Block("Boiler", go.transform, new Vector3(0f, 0.3f, 0f), new Vector3(1.6f, 0.5f, 0.6f));
+		var train = go.AddComponent<Train>();
+		train.forwardDirection = Vector3.right;
+		train.carUpAxis = Vector3.up;
+		train.topSpeed = 2f;
+		train.accelerationMultiplier = 0.01f;
+		train.prerequisites = new Disassemble[0];
+		train.wheels = new[] { -0.5f, 0.5f }.Select(x =>
+		{
+			Disassemble wheel = Part(x > 0f ? "Front wheel" : "Rear wheel", go.transform, new Vector3(x, -0.1f, -0.35f), new Vector3(0.4f, 0.4f, 0.1f));
+			wheel.isOptional = true;
+			return new Train.CarWheel { wheel = wheel, rotateDirection = Vector3.back, radius = 0.2f, isDriveWheel = x > 0f };
+		}).ToArray();
+		train.frontThrottleObj = Lever("Front lever", go.transform, 0.6f);
+		train.rearThrottleObj = Lever("Rear lever", go.transform, -0.6f);
+		return go;
+	}
+
+	static GameObject Lever(string name, Transform train, float x)
+	{
+		GameObject go = Block(name, train, new Vector3(x, 0.7f, 0f), new Vector3(0.05f, 0.3f, 0.05f));
+		var follow = go.AddComponent<LinkedMovement>();
+		follow.linkedMovementMode = LinkedMovementMode.Rotation;
+		follow.linkedRotationDirection = Vector3.forward;
+		return go;
+	}
+
 	static GameObject Camera()
 	{
 		var go = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -96,7 +130,8 @@ public static class LevelScene
 
 	static void MakeWeapons()
 	{
-		if (weapons != null)
+		// Kept across scene loads, as prefabs are; a new start of the player (Host.Reset) ends them.
+		if (weapons != null && weapons[0])
 			return;
 		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
 		dynamite.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.4f, 0.2f);
@@ -118,7 +153,7 @@ public static class LevelScene
 		weapons = new[] { eye, hand, dynamite, cannon };
 	}
 
-	static void Hud(int level, GameObject camera)
+	static void Hud(int level, GameObject camera, GameObject train)
 	{
 		var hud = new GameObject("HUD");
 		var levelGui = hud.AddComponent<LevelGUI>();
@@ -144,7 +179,7 @@ public static class LevelScene
 		var controlGui = pad.AddComponent<ControlGUI>();
 		Screens.Wire(controlGui);
 		controlGui.icons = new[] { "Less", "More", "Forward", "Back", "Left", "Right" };
-		controlGui.listeners = new GameObject[0];
+		controlGui.listeners = new[] { train };
 		levelGui.subGUIs = new BaseGUI[] { weaponGui, controlGui };
 	}
 }
