@@ -1,4 +1,4 @@
-// The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle, a panel
+// The level scenes "House0" … "House14": a small cabinet to take apart (a latch that turns out to its angle and drops a bolt, a panel
 // that slides off once the latch is off, a lamp whose switch tells a listener), a toy train that the control pad
 // drives, the ground, the camera with the player's controls, the HUD with its weapon bar and control pad, and the
 // weapons as prefabs.
@@ -23,7 +23,10 @@ public static class LevelScene
 		var events = new GameObject("EventSystem");
 		events.AddComponent<EventSystem>();
 		events.AddComponent<VRInputModule>().enabled = false;
-		Hud(level, camera, train);
+		if (ui)
+			UiScreens.Hud(level, camera, weapons);
+		else
+			Hud(level, camera, train);
 	}
 
 	static int PartsLayer { get { return LayerMask.NameToLayer("Weapon"); } }
@@ -53,9 +56,16 @@ public static class LevelScene
 		var cabinet = new GameObject("Cabinet").transform;
 		cabinet.position = new Vector3(0f, 1f, 2f);
 		Block("Body", cabinet, Vector3.zero, new Vector3(2f, 2f, 1f));
-		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.5f, -0.6f), new Vector3(0.6f, 0.2f, 0.2f));
+		Disassemble latch = Part("Latch", cabinet, new Vector3(0f, 0.4f, -0.6f), new Vector3(0.6f, 0.4f, 0.2f));
 		latch.rotationDirection = Vector3.forward;
 		latch.rotationAngle = 45f;
+		Disassemble bolt = Part("Bolt", cabinet, new Vector3(-0.6f, 0.9f, -0.55f), new Vector3(0.3f, 0.1f, 0.1f));
+		bolt.isOptional = true;
+		bolt.isScoring = false;
+		var release = bolt.gameObject.AddComponent<LinkedDisassemble>();
+		release.linkedDisassembleMode = "OnLinkedRotation";
+		release.thresholdDistance = 40f;
+		latch.listeners = new[] { bolt.gameObject };
 		Disassemble panel = Part("Panel", cabinet, new Vector3(0f, 0f, -0.55f), new Vector3(1.6f, 1.6f, 0.1f));
 		panel.constrainDirection = Vector3.right;
 		panel.constrainDistance = 1.5f;
@@ -130,7 +140,6 @@ public static class LevelScene
 
 	static void MakeWeapons()
 	{
-		// Kept across scene loads, as prefabs are; a new start of the player (Host.Reset) ends them.
 		if (weapons != null && weapons[0])
 			return;
 		GameObject hand = Weapon("Hand", "WEAPON_HAND"), eye = Weapon("Eye", "WEAPON_EYE"), dynamite = Weapon("Dynamite", "WEAPON_DYNAMITE"), cannon = Weapon("Cannon", "WEAPON_CANNON");
