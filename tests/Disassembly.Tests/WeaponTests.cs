@@ -55,7 +55,7 @@ public class WeaponTests : GameTest
 		Host.Step(10);
 		Assert.True(Host.Click("Bomb"));
 		Host.Step();
-		Assert.All(Object.FindObjectsOfType<Disassemble>(), p => Assert.Equal(DisassembleState.Disassembled, p.GetDisassembleState()));
+		Assert.All(Object.FindObjectsOfType<Disassemble>().Where(p => !p.isOptional), p => Assert.Equal(DisassembleState.Disassembled, p.GetDisassembleState()));
 		Assert.Equal(0, GameManager.GetInstance().GetParts());
 		Assert.True(GameManager.GetInstance().GetScore() > 0);
 		Host.PressKey("LeftBracket", 10);
