@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static partial class Application
 	{
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
 		public static string persistentDataPath { get { return Folder("data"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
 		public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
@@ -37,6 +36,4 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
 	}
-
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 }

@@ -132,8 +132,6 @@ namespace UnityEngine
 					return phase == Phase.Update && other.done;
 				case AsyncOperation op:
 					return phase == Phase.Update && op.isDone;
-				case CustomYieldInstruction custom:
-					return phase == Phase.Update && !custom.keepWaiting;
 				default:
 					return phase == Phase.Update;
 			}
@@ -160,14 +158,6 @@ namespace UnityEngine
 		public static void RunFixed() { Run(Phase.Fixed); }
 		public static void RunEndOfFrame() { Run(Phase.EndOfFrame); }
 		public static void Clear() { running.Clear(); }
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 
 	static class Invokes

@@ -17,8 +17,6 @@ namespace UnityEngine.SceneManagement
 		}
 	}
 
-	public enum LoadSceneMode { Single, Additive }
-
 	public static class SceneManager
 	{
 		internal static readonly List<(string name, Action build)> builders = new List<(string, Action)>();
