@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Folder("data"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }
 		public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
-		public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
 		public static bool isQuitting { get; internal set; }
 
 		static string Folder(string name)
@@ -31,9 +30,6 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
 	}
 }

@@ -27,14 +27,11 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingOn;
 		internal float resumeAt;
@@ -47,7 +44,7 @@ namespace UnityEngine
 
 		static readonly List<Coroutine> running = new List<Coroutine>();
 
-		public static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+		public static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -56,7 +53,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			running.Add(c);
 			Advance(c);
@@ -180,11 +177,6 @@ namespace UnityEngine
 		public static void Cancel(MonoBehaviour owner, string method)
 		{
 			pending.RemoveAll(p => p.owner == (object)owner && (method == null || p.method == method));
-		}
-
-		public static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return pending.Exists(p => p.owner == (object)owner && (method == null || p.method == method));
 		}
 
 		public static void Run()

@@ -27,11 +27,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformValue; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool activeSelf { get { return activeSelfValue; } }
-		public bool isStatic { get; set; }
 
 		public bool activeInHierarchy { get { return !destroyed && activeChain && !transformValue.root.gameObject.isAsset; } }
 
@@ -46,10 +44,6 @@ namespace UnityEngine
 		}
 
 		internal void SetActiveQuietly(bool value) { activeSelfValue = value; }
-
-		public Scene scene { get { return SceneManager.GetActiveScene(); } }
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -123,9 +117,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -145,10 +137,6 @@ namespace UnityEngine
 				CollectChildren(child.gameObject, includeInactive, list);
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
-
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 
 		public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -161,7 +149,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
-		public Component GetComponentInParent(Type type) { return GetComponentsInParent<Component>(false).FirstOrDefault(type.IsInstanceOfType); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -172,19 +159,6 @@ namespace UnityEngine
 			bool received = Messages.Send(this, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (GameObject go in GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToArray())
-				received |= Messages.Send(go, methodName, parameter, true);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -26,10 +25,6 @@ namespace UnityEngine.SceneManagement
 		static int pendingFrames;
 
 		public static Scene GetActiveScene() { return active; }
-		public static int sceneCountInBuildSettings { get { return builders.Count; } }
-
-		public static void LoadScene(string sceneName) { Queue(sceneName, new AsyncOperation(), 0); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
@@ -37,10 +32,6 @@ namespace UnityEngine.SceneManagement
 			Queue(sceneName, op, 2);
 			return op;
 		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
-
-		static string NameOf(int index) { return index >= 0 && index < builders.Count ? builders[index].name : null; }
 
 		static void Queue(string sceneName, AsyncOperation op, int frames)
 		{

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 
 		// The host's frame step in seconds of real time.
 		internal static float FrameStep { get { return step; } set { step = value; } }

@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		// An axis the host set answers its value; otherwise the mouse axes follow the mouse and the
 		// movement axes follow the arrows and WASD, as Unity's default axes do.

@@ -40,48 +40,6 @@ namespace UnityEngine
 
 		public int length { get { return m_Keys.Count; } }
 
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		/// <summary>Adds a key with smooth tangents (slope between its neighbours); returns its index, or -1 if a key already sits at that time.</summary>
-		public int AddKey(float time, float value)
-		{
-			int index = AddKey(new Keyframe(time, value));
-			if (index < 0) return index;
-			Keyframe k = m_Keys[index];
-			float slope = 0f;
-			if (index > 0 && index < m_Keys.Count - 1)
-			{
-				Keyframe prev = m_Keys[index - 1], next = m_Keys[index + 1];
-				slope = (next.value - prev.value) / (next.time - prev.time);
-			}
-			else if (index > 0)
-			{
-				Keyframe prev = m_Keys[index - 1];
-				slope = (k.value - prev.value) / (k.time - prev.time);
-			}
-			else if (index < m_Keys.Count - 1)
-			{
-				Keyframe next = m_Keys[index + 1];
-				slope = (next.value - k.value) / (next.time - k.time);
-			}
-			k.inTangent = slope;
-			k.outTangent = slope;
-			m_Keys[index] = k;
-			return index;
-		}
-
-		/// <summary>Inserts key in time order; returns its index, or -1 if a key already sits at that time.</summary>
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-			if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-			m_Keys.Insert(i, key);
-			return i;
-		}
-
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
 		public float Evaluate(float time)
 		{
 			int n = m_Keys.Count;
@@ -107,23 +65,6 @@ namespace UnityEngine
 			float h01 = -2f * s3 + 3f * s2;
 			float h11 = s3 - s2;
 			return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-		}
-
-		/// <summary>Straight line between the two points.</summary>
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(
-				new Keyframe(timeStart, valueStart, 0f, slope),
-				new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		/// <summary>S-curve between the two points with flat ends.</summary>
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(
-				new Keyframe(timeStart, valueStart, 0f, 0f),
-				new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 
 		private void Sort()

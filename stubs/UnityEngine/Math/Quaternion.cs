@@ -27,10 +27,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Normalize() { this = Normalize(this); }
-
 		/// <summary>Angles in degrees, each in 0..360.</summary>
 		public Vector3 eulerAngles
 		{
@@ -192,47 +188,6 @@ namespace UnityEngine
 			if (a >= 360f) a -= 360f;
 			if (a == 0f) a = 0f; // no -0
 			return a;
-		}
-
-		/// <summary>Angle in degrees between two rotations, 0..180.</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			if (d > 1f - kEpsilon) return 0f;
-			return MathF.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			a = Normalize(a);
-			b = Normalize(b);
-			float d = Dot(a, b);
-			if (d < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			if (d > 0.9995f) return LerpUnclamped(a, b, t);
-			float theta = MathF.Acos(Math.Min(d, 1f));
-			float sin = MathF.Sin(theta);
-			float wa = MathF.Sin((1f - t) * theta) / sin;
-			float wb = MathF.Sin(t * theta) / sin;
-			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		/// <summary>Normalised component-wise interpolation along the shorter arc.</summary>
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalize(new Quaternion(
-				a.x + (b.x - a.x) * t,
-				a.y + (b.y - a.y) * t,
-				a.z + (b.z - a.z) * t,
-				a.w + (b.w - a.w) * t));
 		}
 
 		/// <summary>Composition: rotating by (lhs * rhs) rotates by rhs first, then by lhs.</summary>

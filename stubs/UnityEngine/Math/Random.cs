@@ -17,57 +17,5 @@ namespace UnityEngine
 		{
 			return minInclusive + (maxInclusive - minInclusive) * value;
 		}
-
-		/// <summary>min inclusive, max exclusive; returns min when they are equal. With max &lt; min the result lies in (max, min].</summary>
-		public static int Range(int minInclusive, int maxExclusive)
-		{
-			if (minInclusive < maxExclusive) return s_Rng.Next(minInclusive, maxExclusive);
-			if (minInclusive == maxExclusive) return minInclusive;
-			return minInclusive - s_Rng.Next(0, minInclusive - maxExclusive);
-		}
-
-		/// <summary>Uniform point in the ball of radius 1.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3(Symmetric(), Symmetric(), Symmetric());
-					if (p.sqrMagnitude <= 1f) return p;
-				}
-			}
-		}
-
-		/// <summary>Uniform point on the sphere of radius 1.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3(Symmetric(), Symmetric(), Symmetric());
-					float sqr = p.sqrMagnitude;
-					if (sqr > 1e-4f && sqr <= 1f) return p / System.MathF.Sqrt(sqr);
-				}
-			}
-		}
-
-		/// <summary>Uniformly distributed rotation.</summary>
-		public static Quaternion rotation
-		{
-			get
-			{
-				// Uniform point on the 3-sphere (unit quaternions).
-				while (true)
-				{
-					Quaternion q = new Quaternion(Symmetric(), Symmetric(), Symmetric(), Symmetric());
-					float sqr = Quaternion.Dot(q, q);
-					if (sqr > 1e-4f && sqr <= 1f) return Quaternion.Normalize(q);
-				}
-			}
-		}
-
-		private static float Symmetric() { return (float)(s_Rng.NextDouble() * 2.0 - 1.0); }
 	}
 }

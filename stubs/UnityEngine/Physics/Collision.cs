@@ -25,7 +25,5 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get; }
 		public Vector3 relativeVelocity { get; }
 		public ContactPoint[] contacts { get; }
-		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-		public Transform transform { get { return gameObject.transform; } }
 	}
 }

@@ -6,7 +6,5 @@ namespace UnityEngine
 	{
 		public Rigidbody connectedBody { get; set; }
 		public Vector3 anchor { get; set; }
-		public float breakForce { get; set; } = float.PositiveInfinity;
-		public float breakTorque { get; set; } = float.PositiveInfinity;
 	}
 }

@@ -7,15 +7,5 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-
-		public Transform transform
-		{
-			get
-			{
-				Rigidbody body = rigidbody;
-				return body != null ? body.transform : collider != null ? collider.transform : null;
-			}
-		}
 	}
 }

@@ -13,10 +13,8 @@ namespace UnityEngine
 		[NonSerialized] float oneShotsEnd;
 
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public AudioRolloffMode rolloffMode { get; set; }
@@ -57,12 +55,6 @@ namespace UnityEngine
 			pausedAt = Time.unscaledTime;
 			playing = false;
 			paused = true;
-		}
-
-		public void UnPause()
-		{
-			if (paused)
-				Play();
 		}
 
 		public void Stop()

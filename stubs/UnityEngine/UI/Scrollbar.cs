@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 		float sizeField = 0.2f;
 
 		public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
-		public float size { get { return sizeField; } set { sizeField = Mathf.Clamp01(value); } }
 
 		public float value
 		{

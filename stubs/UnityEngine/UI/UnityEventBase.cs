@@ -23,13 +23,6 @@ namespace UnityEngine.Events
 			listeners.Add(new Listener { target = call.Target as Object, call = call });
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			listeners.RemoveAll(l => Bound(l).Equals(call));
-		}
-
-		public void RemoveAllListeners() { listeners.Clear(); }
-
 		static Delegate Bound(Listener l)
 		{
 			if (!ReferenceEquals(l.target, null) && !ReferenceEquals(l.target, l.call.Target))
