@@ -4,16 +4,6 @@ using Xunit;
 // Job 8: taking parts apart.
 public class DisassembleTests : GameTest
 {
-	static Disassemble Part(string name, Vector3 position)
-	{
-		var go = new GameObject(name);
-		go.transform.position = position;
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TouchAnim>();
-		go.AddComponent<PrepRigidbody>();
-		return go.AddComponent<Disassemble>();
-	}
-
 	static Recorder Listen(Disassemble part)
 	{
 		Recorder listener = new GameObject("Listener").AddComponent<Recorder>();

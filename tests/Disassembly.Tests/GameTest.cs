@@ -25,4 +25,15 @@ public abstract class GameTest : IDisposable
 
 	// A new start of the program on the same device: the same data folder, nothing else kept.
 	protected static void Restart() { Host.Reset(); }
+
+	// A part as a level holds one: a box on the layer taps reach, selectable, given its body when loose.
+	protected static Disassemble Part(string name, Vector3 position)
+	{
+		var go = new GameObject(name) { layer = LayerMask.NameToLayer("Weapon") };
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<TouchAnim>();
+		go.AddComponent<PrepRigidbody>();
+		return go.AddComponent<Disassemble>();
+	}
 }

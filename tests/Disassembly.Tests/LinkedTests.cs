@@ -5,16 +5,6 @@ using Xunit;
 // Job 9: linked mechanisms, driven by their senders: a dragged part, a LinkedMover, a ButtonSwitch.
 public class LinkedTests : GameTest
 {
-	static Disassemble Part(string name, Vector3 position)
-	{
-		var go = new GameObject(name);
-		go.transform.position = position;
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TouchAnim>();
-		go.AddComponent<PrepRigidbody>();
-		return go.AddComponent<Disassemble>();
-	}
-
 	// Takes hold of the part off its centre (a zero touch point reads as unset).
 	static void Drag(Disassemble part, params Vector3[] points)
 	{

@@ -41,16 +41,6 @@ public class VrTests : GameTest
 		return device;
 	}
 
-	static GameObject Part(string name, Vector3 position)
-	{
-		var go = new GameObject(name) { layer = LayerMask.NameToLayer("Weapon") };
-		go.transform.position = position;
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TouchAnim>();
-		go.AddComponent<Disassemble>();
-		return go;
-	}
-
 	static T Ui<T>(Component parent, string name) where T : Component
 	{
 		var go = new GameObject(name, typeof(RectTransform));

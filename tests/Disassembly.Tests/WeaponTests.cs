@@ -129,16 +129,6 @@ public class WeaponTests : GameTest
 		Assert.Equal(new[] { 0, 1, 2, 2 }, PlayerPrefsX.GetIntArray("WeaponButtons"));
 	}
 
-	static Disassemble Part(string name, Vector3 position)
-	{
-		var go = new GameObject(name);
-		go.transform.position = position;
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<TouchAnim>();
-		go.AddComponent<PrepRigidbody>();
-		return go.AddComponent<Disassemble>();
-	}
-
 	static GameObject Body(string name, Transform parent)
 	{
 		var go = new GameObject(name);
