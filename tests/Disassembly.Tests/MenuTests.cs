@@ -34,7 +34,7 @@ public class MenuTests : GameTest
 		unlock.onClick.AddListener(() => hud.SwitchToPreview("Unlock bombs", ProductId.UNLOCKBOMB, new ItemPackImage[0]));
 		Host.Step();
 		Click("BombUnlock");
-		Host.Step();
+		Host.Step(5);
 	}
 
 	[Fact]
@@ -47,7 +47,7 @@ public class MenuTests : GameTest
 		Assert.False(Shown("[toggle] Sound: on"));
 		Click("Restore");
 		Assert.True(Shown("label: Error"));
-		Assert.True(Shown("label: " + IAPComboEventListener.BillingNotSupportedError));
+		Assert.True(Shown("label: " + IAPCombo.StoreUnavailableError));
 		Click("Back");
 		Assert.True(Shown("[toggle] Sound: on"));
 		Assert.False(Shown("label: Restore"));
@@ -55,7 +55,7 @@ public class MenuTests : GameTest
 		Hud();
 		Assert.False(Shown("[button] BombUnlock"));
 		Assert.True(Shown("label: Unlock bombs"));
-		Assert.True(Shown("label: " + IAPComboEventListener.BillingNotSupportedError));
+		Assert.True(Shown("label: " + IAPCombo.StoreUnavailableError));
 		Assert.DoesNotContain(Host.ShownTexts(), t => t.StartsWith("[button] Buy"));
 		Click("Back");
 		Assert.True(Shown("[button] BombUnlock"));

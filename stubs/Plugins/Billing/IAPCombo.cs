@@ -1,11 +1,14 @@
-// Stand-in for the in-app billing plugin (no store here): it answers unpaid. Results go back by message to the
-// object set with IAPComboEventListener.SetCallback, as the plugin's do. Only a test's own call to
-// AnswerPaidForTest makes it answer as a store that sells.
+// Stand-in for the in-app billing plugin (no store here): billing is there, but the store never answers with a sale,
+// so product data, purchases and restores fail with StoreUnavailableError. Results go back by message to the object set
+// with IAPComboEventListener.SetCallback, as the plugin's do. Only a test's own call to AnswerPaidForTest makes it
+// answer as a store that sells.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class IAPCombo
 {
+	public static string StoreUnavailableError = "Cannot connect to the store.";
+
 	static bool paid;
 	static readonly List<string> transactions = new List<string>();
 
@@ -19,21 +22,21 @@ public static class IAPCombo
 
 	public static string[] getAllSavedTransactions() { return transactions.ToArray(); }
 
-	public static bool canMakePayments() { return paid; }
+	public static bool canMakePayments() { return true; }
 
 	public static void requestProductData(string productId)
 	{
 		if (paid)
 			IAPComboEventListener.Send("ProductDataReceived", new IAPComboProduct(productId, "$0.99"));
 		else
-			IAPComboEventListener.Send("ProductDataFailed", IAPComboEventListener.BillingNotSupportedError);
+			IAPComboEventListener.Send("ProductDataFailed", StoreUnavailableError);
 	}
 
 	public static void purchaseProduct(string productId)
 	{
 		if (!paid)
 		{
-			IAPComboEventListener.Send("PurchaseFailed", IAPComboEventListener.BillingNotSupportedError);
+			IAPComboEventListener.Send("PurchaseFailed", StoreUnavailableError);
 			return;
 		}
 		transactions.Add(productId);
@@ -45,6 +48,6 @@ public static class IAPCombo
 		if (paid)
 			IAPComboEventListener.Send("RestorePurchasesSuccess", null);
 		else
-			IAPComboEventListener.Send("RestorePurchasesFailed", IAPComboEventListener.BillingNotSupportedError);
+			IAPComboEventListener.Send("RestorePurchasesFailed", StoreUnavailableError);
 	}
 }
