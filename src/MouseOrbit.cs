@@ -2,14 +2,17 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // Beside VRMouseOrbit on the camera object, which does the selecting, dragging, walking and looking.
-// This one turns 3D/VR on and off, hands VRMouseOrbit its second eye's camera and the HUD objects to
-// tell about placed tools and bombs, keeps the HUD's look pad and zones, and toggles fly mode.
+// This one turns 3D/VR on and off, makes the 3D view of the chosen viewing mode (VR's is VRMouseOrbit's
+// own), hands VRMouseOrbit its second eye's camera and the HUD objects to tell about placed tools and
+// bombs, keeps the HUD's look pad and zones, and toggles fly mode.
 [AddComponentMenu("Camera-Control/MouseOrbit")]
 public class MouseOrbit : MonoBehaviour
 {
 	public bool turnOn3D = false;
 
 	const float doubleTapTime = 0.5f;	// seconds of real time between the two taps or Space presses
+	const float wiggleTime = 0.125f;	// seconds of real time each eye's place is shown in wiggle mode
+	const float gazeDistance = 50f;	// the eyes turn about the point this far ahead, as in VRMouseOrbit
 
 	private VRMouseOrbit vrMouseOrbit;
 	private bool vrMouseOrbitInScene;
@@ -20,6 +23,7 @@ public class MouseOrbit : MonoBehaviour
 	private bool pressOnGui;
 	private float lastLookTapTime = -1f;
 	private float lastSpaceTime = -1f;
+	private float wiggleAngle;
 	private Rect cameraLookZone = new Rect(0, 0, 0, 0);
 	private float cameraLookScale = 1;
 	private float scale = 1;
@@ -50,7 +54,7 @@ public class MouseOrbit : MonoBehaviour
 					listeners.Add(hud.gameObject);
 			vrMouseOrbit.SetListeners(listeners);
 		}
-		// VRMouseOrbit stays as the scene has it until 3D is turned on, and is put back so when it
+		// VRMouseOrbit stays as the scene has it until VR is turned on, and is put back so when 3D
 		// is turned off (VRDisable switches it off).
 		if (vrMouseOrbit)
 			vrMouseOrbitInScene = vrMouseOrbit.enabled;
@@ -109,22 +113,54 @@ public class MouseOrbit : MonoBehaviour
 		}
 	}
 
+	// The view of the chosen viewing mode: 0 wiggle, 1 cross-eye, 2 parallel, 3 side by side, 4 VR
+	// (VRMouseOrbit's own); outside 3D one full view.
+	void LateUpdate()
+	{
+		if (!vrMouseOrbit)
+			return;
+		int mode = applied3D ? GameManager.GetInstance().GetViewingMode3D() : -1;
+		bool otherEye = mode == 0 && Mathf.Repeat(Time.realtimeSinceStartup, 2 * wiggleTime) >= wiggleTime;
+		Wiggle(otherEye ? vrMouseOrbit.interPupilDistance / gazeDistance * Mathf.Rad2Deg : 0f);
+		if (mode >= 1 && mode <= 3)
+		{
+			vrMouseOrbit.StraightEye3D();
+			if (mode == 1)
+			{
+				// Cross-eye: each eye's half on the other side.
+				Camera.main.rect = new Rect(0f, 0f, 0.5f, 1f);
+				secondaryCamera.rect = new Rect(0.5f, 0f, 0.5f, 1f);
+			}
+		}
+		else if (mode != 4)
+		{
+			Camera.main.rect = new Rect(0, 0, 1, 1);
+			secondaryCamera.enabled = false;
+		}
+	}
+
+	// Swings the view about the gaze point to the given angle off the player's own.
+	private void Wiggle(float angle)
+	{
+		transform.RotateAround(transform.position + gazeDistance * transform.forward, transform.up, angle - wiggleAngle);
+		wiggleAngle = angle;
+	}
+
 	private void Apply3D()
 	{
 		applied3D = turnOn3D;
 		if (!vrMouseOrbit)
 			return;
 		if (turnOn3D)
-			vrMouseOrbit.VREnable();
+		{
+			if (GameManager.GetInstance().GetViewingMode3D() == 4)
+				vrMouseOrbit.VREnable();
+		}
 		else
 		{
 			vrMouseOrbit.VRDisable();
 			vrMouseOrbit.enabled = vrMouseOrbitInScene;
-			// Undo VRMouseOrbit's side-by-side split.
-			if (Camera.main)
-				Camera.main.rect = new Rect(0, 0, 1, 1);
-			if (secondaryCamera)
-				secondaryCamera.enabled = false;
+			Input.gyro.enabled = false;
 		}
 	}
 

@@ -276,7 +276,8 @@ public class VRMouseOrbit : MonoBehaviour
 		// Drag runs every frame but returns at once unless a touch has just begun.
 		Drag();
 		
-		StraightEye3D();
+		if(GetComponent<MouseOrbit>().IsTurnOn3D() && GameManager.GetInstance().GetViewingMode3D() == 4) // VR's view; MouseOrbit makes the others
+			StraightEye3D();
 		StrafeCamera();
 	
 		// Cast a reticle ray

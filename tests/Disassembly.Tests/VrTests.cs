@@ -14,6 +14,7 @@ public class VrTests : GameTest
 	// The camera as a level holds it, built inactive so the test can add to it before it starts.
 	static MouseOrbit Rig()
 	{
+		GameManager.GetInstance().SetViewingMode3D(4);
 		new GameObject("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<VRInputModule>().enabled = false;
 		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 		camera.SetActive(false);
@@ -57,31 +58,113 @@ public class VrTests : GameTest
 		Host.Step(2);
 	}
 
+	static readonly Rect Full = new Rect(0f, 0f, 1f, 1f), Left = new Rect(0f, 0f, 0.5f, 1f), Right = new Rect(0.5f, 0f, 0.5f, 1f);
+
+	static void Press(int button, bool down)
+	{
+		Host.SetMouseButton(button, down);
+		Host.Step();
+	}
+
+	// With the hand: a tap selects the part ahead, then a drag while the view strafes by the key.
+	static void TapAndDrag(string strafeKey)
+	{
+		Host.PressKey("Alpha2");
+		Host.SetMousePosition(640f, 360f);
+		Press(0, true);
+		Press(0, false);
+		Host.Step();
+		Press(0, true);
+		Host.PressKey(strafeKey, 20);
+		Press(0, false);
+		Host.Step(30);
+	}
+
 	[Fact]
-	public void TurnOn3DShowsTheStereoViewAndTurningItOffOrEscapeEndsIt()
+	public void ALevelShowsOneViewOutside3DTheSplitInVRAndItsPartsComeOffInBoth()
 	{
 		Host.RegisterScene("House0", () => LevelScene.Build(0, false));
 		Host.LoadScene("House0");
-		Host.Step();
+		Host.Step(30);
 		MouseOrbit orbit = Object.FindObjectOfType<MouseOrbit>();
 		VRMouseOrbit vr = orbit.GetComponent<VRMouseOrbit>();
 		VRInputModule module = EventSystem.current.GetComponent<VRInputModule>();
-		orbit.TurnOn3D(true);
-		Assert.True(Input.gyro.enabled && vr.reticle.gameObject.activeSelf && module.enabled);
-		Host.Step();
 		Transform main = Camera.main.transform, second = orbit.transform.Find("Secondary Camera");
-		Assert.Equal(new Rect(0.5f, 0f, 0.5f, 1f), Camera.main.rect);
-		Assert.Equal(new Rect(0f, 0f, 0.5f, 1f), second.GetComponent<Camera>().rect);
+		Assert.Equal(Full, Camera.main.rect);
+		Assert.False(second.GetComponent<Camera>().enabled);
+
+		GameManager.GetInstance().SetViewingMode3D(4);
+		Host.Click("MoreArrow");
+		Host.Step(10);
+		Host.Click("Toggle3D");
+		Host.Step();
+		Assert.True(Input.gyro.enabled && vr.reticle.gameObject.activeSelf && module.enabled);
+		Assert.Equal(Right, Camera.main.rect);
+		Assert.Equal(Left, second.GetComponent<Camera>().rect);
 		Assert.True(second.GetComponent<Camera>().enabled);
 		Assert.InRange(Vector3.Distance(main.position, second.position), 0.06f, 0.07f);
 		Assert.InRange(Vector3.Distance(main.position + 50f * main.forward, second.position + 50f * second.forward), 0f, 0.001f);
+		Host.SetAxis("Mouse Y", 0.9f);	// up at the latch
+		Press(1, true);
+		Host.SetAxis("Mouse Y", 0f);
+		Press(1, false);
+		TapAndDrag("A");
+		Assert.Equal(DisassembleState.Disassembled, GameObject.Find("Latch").GetComponent<Disassemble>().GetDisassembleState());
 
-		orbit.TurnOn3D(false);
-		Assert.False(vr.reticle.gameObject.activeSelf || module.enabled);
-		Assert.True(vr.enabled);	// the level's selecting and dragging go on as before
+		Host.Click("Toggle3D");
+		Host.Step();
+		Assert.False(orbit.IsTurnOn3D() || vr.reticle.gameObject.activeSelf || module.enabled || Input.gyro.enabled);
+		Assert.Equal(Full, Camera.main.rect);
+		Assert.False(second.GetComponent<Camera>().enabled);
+		main.position = new Vector3(0f, 1f, -3f);	// back before the panel
+		main.rotation = Quaternion.identity;
+		int parts = GameManager.GetInstance().GetParts();
+		TapAndDrag("D");
+		Assert.Equal(DisassembleState.Disassembled, GameObject.Find("Panel").GetComponent<Disassemble>().GetDisassembleState());
+		Assert.Equal(parts - 1, GameManager.GetInstance().GetParts());
+	}
+
+	[Fact]
+	public void EachViewingModeGivesItsOwnViewWithoutVRInput()
+	{
+		MouseOrbit orbit = Rig();
+		orbit.gameObject.SetActive(true);
+		Host.Step();
+		Camera main = Camera.main, second = orbit.transform.Find("Secondary Camera").GetComponent<Camera>();
+		GameObject reticle = orbit.GetComponent<VRMouseOrbit>().reticle.gameObject;
+		foreach (int mode in new[] { 3, 2, 1 })
+		{
+			GameManager.GetInstance().SetViewingMode3D(mode);
+			orbit.TurnOn3D(true);
+			Host.Step();
+			Assert.False(Input.gyro.enabled || reticle.activeSelf);
+			Assert.True(second.enabled);
+			Assert.Equal(mode == 1 ? Left : Right, main.rect);	// cross-eye swaps the halves
+			Assert.Equal(mode == 1 ? Right : Left, second.rect);
+			orbit.TurnOn3D(false);
+			Host.Step();
+			Assert.Equal(Full, main.rect);
+			Assert.False(second.enabled);
+		}
+
+		// Wiggle: one full view that swings between the two eyes' places about the gaze point.
+		Vector3 home = main.transform.position, gaze = home + 50f * main.transform.forward;
+		GameManager.GetInstance().SetViewingMode3D(0);
 		orbit.TurnOn3D(true);
-		Host.PressKey("Escape");
-		Assert.False(orbit.IsTurnOn3D() || vr.reticle.gameObject.activeSelf);
+		var places = new List<float>();
+		for (int frame = 0; frame < 8; frame++)
+		{
+			Host.Step();
+			Assert.Equal(Full, main.rect);
+			Assert.False(second.enabled || reticle.activeSelf);
+			Assert.InRange(Vector3.Distance(gaze, main.transform.position + 50f * main.transform.forward), 0f, 0.001f);
+			places.Add(Vector3.Distance(home, main.transform.position));
+		}
+		Assert.Contains(places, d => d < 0.001f);
+		Assert.Contains(places, d => d > 0.06f && d < 0.07f);
+		orbit.TurnOn3D(false);
+		Host.Step();
+		Assert.InRange(Vector3.Distance(home, main.transform.position), 0f, 0.001f);
 	}
 
 	[Fact]
