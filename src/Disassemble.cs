@@ -89,7 +89,7 @@ public class Disassemble : MonoBehaviour
 
 	private Bomb lastBomb;
 
-	private List<GameObject> explodingObjects;
+	private List<GameObject> explodingObjects = new List<GameObject>();
 
 	private float lastRigidbodyDieTime;
 

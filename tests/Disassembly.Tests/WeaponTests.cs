@@ -139,7 +139,7 @@ public class WeaponTests : GameTest
 	}
 
 	[Fact]
-	public void BlastSparesAPartWithHitPointsAndBreaksTheOthersBodies()
+	public void BlastSparesAPartWithHitPointsBreaksTheOthersBodiesAndIsPassedOnToAPartOutOfReach()
 	{
 		Disassemble door = Part("Door", new Vector3(-1f, 0f, 0f));
 		door.gameObject.AddComponent<HitPoints>().hitPoints = 10f;
@@ -147,7 +147,9 @@ public class WeaponTests : GameTest
 		GameObject glass = Body("Glass", shelf.transform);
 		GameObject debris = Body("Debris", shelf.transform);
 		debris.SetActive(false);
-		shelf.gameObject.AddComponent<LinkedExplode>().listeners = new[] { debris };
+		Disassemble roof = Part("Roof", new Vector3(10f, 0f, 0f)), chimney = Part("Chimney", new Vector3(10f, 1f, 0f));
+		chimney.transform.SetParent(roof.transform, true);
+		shelf.gameObject.AddComponent<LinkedExplode>().listeners = new[] { debris, chimney.gameObject };
 		var bomb = new GameObject("Dynamite").AddComponent<Bomb>();
 		bomb.power = 100f;
 		bomb.radius = 3f;
@@ -163,7 +165,10 @@ public class WeaponTests : GameTest
 		Assert.False(glass.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(debris.activeSelf);
 		Assert.False(debris.GetComponent<Rigidbody>().isKinematic);
-		Assert.Equal(1, GameManager.GetInstance().GetParts());
+		Assert.Equal(DisassembleState.Disassembled, chimney.GetDisassembleState());
+		Assert.Equal(DisassembleState.Assembled, roof.GetDisassembleState());
+		Assert.Equal(2, GameManager.GetInstance().GetParts());
+		Assert.DoesNotContain(Host.Log, line => line.Contains("Exception"));
 		Assert.False(bomb);
 	}
 
