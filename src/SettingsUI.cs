@@ -285,22 +285,22 @@ public class SettingsUI : BaseUI {
 	
 	/// <summary>
 	/// Saves a level and shows the restart notice only when the chosen toggle's HardwareDetect
-	/// index differs from the level read at Start, so picking the current level again does nothing.
+	/// index differs from the level saved now, so picking the saved level again does nothing.
 	/// </summary>
 	void ConvertGraphicsQualityToInt() {
-		if(graphicsLowToggle.isOn && currentIndex != HardwareDetect.SimpleIndex) {
+		if(graphicsLowToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.SimpleIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(0);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsMediumToggle.isOn && currentIndex != HardwareDetect.GoodIndex) {
+		if(graphicsMediumToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.GoodIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(1);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsHighToggle.isOn && currentIndex != HardwareDetect.BeautifulIndex) {
+		if(graphicsHighToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.BeautifulIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(2);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsUltraToggle.isOn && currentIndex != HardwareDetect.FantasticIndex) {
+		if(graphicsUltraToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.FantasticIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(3);
 			graphicsRestartText.gameObject.SetActive( true );
 		}

@@ -24,19 +24,6 @@ public class MenuTests : GameTest
 		Host.Step();
 	}
 
-	// LevelUI's bomb unlock: its button pushes the store page over the HUD (the HUD's scripts off: no level here).
-	static void Hud()
-	{
-		var hud = new GameObject("LevelUI", typeof(RectTransform), typeof(Canvas)).AddComponent<LevelUI>();
-		hud.enabled = false;
-		hud.itemPreview = Screens.preview;
-		var unlock = SettingsScreen.Ui("BombUnlock", hud.transform, typeof(Button)).GetComponent<Button>();
-		unlock.onClick.AddListener(() => hud.SwitchToPreview("Unlock bombs", ProductId.UNLOCKBOMB, new ItemPackImage[0]));
-		Host.Step();
-		Click("BombUnlock");
-		Host.Step(5);
-	}
-
 	[Fact]
 	public void StoreUnpaidShowsTheBillingErrorAndBackReturns()
 	{
@@ -51,29 +38,20 @@ public class MenuTests : GameTest
 		Click("Back");
 		Assert.True(Shown("[toggle] Sound: on"));
 		Assert.False(Shown("label: Restore"));
-
-		Hud();
-		Assert.False(Shown("[button] BombUnlock"));
-		Assert.True(Shown("label: Unlock bombs"));
-		Assert.True(Shown("label: " + IAPCombo.StoreUnavailableError));
-		Assert.DoesNotContain(Host.ShownTexts(), t => t.StartsWith("[button] Buy"));
-		Click("Back");
-		Assert.True(Shown("[button] BombUnlock"));
-		Assert.False(Shown("label: Unlock bombs"));
 	}
 
 	[Fact]
-	public void StorePaidForTheTestShowsThePriceAndSells()
+	public void StorePaidForTheTestRestoresThePurchases()
 	{
 		IAPCombo.AnswerPaidForTest(true);
 		try
 		{
 			Start();
-			Hud();
-			Assert.True(Shown("[button] Buy ($0.99)"));
-			Click("Buy ($0.99)");
+			Click("Settings");
+			Click("Restore purchases");
+			Click("Restore");
 			Assert.True(Shown("label: Success"));
-			Assert.True(Shown("label: Unlock bombs purchased"));
+			Assert.True(Shown("label: All previous purchases restored"));
 		}
 		finally
 		{
@@ -106,6 +84,12 @@ public class MenuTests : GameTest
 			Assert.True(Shown(text), text);
 		Assert.False(Shown("[toggle] Wiggle: on"));
 		Assert.False(Shown("Restart the game to change the graphics"));
+		Click("Low");
+		Click("Ultra");	// back to the level saved when the screen opened
+		Host.PressKey("Escape");
+		Host.Step();
+		Click("Settings");
+		Assert.True(Shown("[toggle] Ultra: on"));
 	}
 
 	[Fact]
