@@ -1,6 +1,6 @@
 // The UnityEngine.UI screen set (`--ui`): the boot scene's start-up gate, title, main menu and loading screen, and a
 // level's HUD with its weapon bar, each screen a canvas wired as the editor wires it: buttons call the screens' methods.
-// A call the editor makes with an argument (a screen to open, a level's name, a slot) is a small lambda over them.
+// A call the editor makes with an argument (a level's name, a slot) is a small lambda over that one call.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -22,28 +22,21 @@ public static class UiScreens
 		for (int i = 0; i < 15; i++)
 		{
 			string scene = "House" + i;
-			Button level = Button(scene, menu.transform, 0.5f, 0.5f, (i % 5 - 2) * 100f, 60f - i / 5 * 60f, music.GetComponent<MusicPlayer>().Pause);
-			level.onClick.AddListener(() => Load(menu, scene));
+			Button(scene, menu.transform, 0.5f, 0.5f, (i % 5 - 2) * 100f, 60f - i / 5 * 60f, () => menu.OnLevelButton(scene));
 		}
 		menu.gameObject.SetActive(false);
 		var title = Root<TitleUI>("TitleUI");
 		Stretch(Ui("Splash", title.transform, typeof(RawImage)));
-		Button("Play", title.transform, 0.5f, 0f, -100f, 60f, () => title.PushActiveGUI(title.gameObject, menu.gameObject));
-		Button("Settings", title.transform, 0.5f, 0f, 0f, 60f, () => title.PushActiveGUI(title.gameObject, (GameObject)UnityEngine.Object.Instantiate(Screens.settings)));
+		title.mainMenu = menu.gameObject;
+		title.settingsScreen = Screens.settings;
+		Button("Play", title.transform, 0.5f, 0f, -100f, 60f, title.OnPlay);
+		Button("Settings", title.transform, 0.5f, 0f, 0f, 60f, title.OnSettings);
 		title.exitButton = Button("Exit", title.transform, 0.5f, 0f, 100f, 60f, title.OnExit).gameObject;
 		title.gameObject.SetActive(false);
 		var loader = Root<LoaderUI>("Loader");
 		loader.statusText = Label("Status", loader.transform, "", 0.5f, 0.5f, 0f, 0f).gameObject;
 		loader.titleScreen = title.gameObject;
 		loader.musicPlayer = music;
-	}
-
-	// As LevelUI.OnReload opens it: a new loading screen for the level, pushed over the menu.
-	static void Load(MainMenuUI menu, string scene)
-	{
-		var screen = (GameObject)UnityEngine.Object.Instantiate(menu.loadingScreen);
-		screen.GetComponent<LoadingUI>().SetLoadingLevel(scene);
-		menu.PushActiveGUI(menu.gameObject, screen);
 	}
 
 	static void MakeLoading()

@@ -28,4 +28,13 @@ public class MainMenuUI : BaseUI
 		// Back pops the active GUI from the stack.
 		PopActiveGUI();
 	}
+
+	// A level's button: the music pauses and a loading screen for that level opens over the menu.
+	public void OnLevelButton(string levelName)
+	{
+		PauseMusic();
+		GameObject loading = (GameObject)Instantiate(loadingScreen);
+		loading.GetComponent<LoadingUI>().SetLoadingLevel(levelName);
+		PushActiveGUI(gameObject, loading);
+	}
 }

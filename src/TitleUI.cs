@@ -109,6 +109,14 @@ public class TitleUI : BaseUI
         print("Splash image: "+bestMatch.Filename);
     }
 
+	public void OnPlay() {
+		PushActiveGUI(gameObject, mainMenu);
+	}
+
+	public void OnSettings() {
+		PushActiveGUI(gameObject, (GameObject)Instantiate(settingsScreen));
+	}
+
 	public void OnExit() {
 		// In the editor, Exit resets stats and does not quit.
 		if (Application.isEditor) {

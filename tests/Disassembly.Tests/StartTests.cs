@@ -57,8 +57,8 @@ public class StartTests : GameTest
 		Assert.True(Host.Quitting);
 	}
 
-	[Theory, InlineData(false, "Shack"), InlineData(true, "House0")]
-	public void LevelButtonLoadsTheLevelWhileTheMusicPausesUntilBackInTheMenu(bool ui, string button)
+	[Theory, InlineData(false, "Shack", "Beach Tower"), InlineData(true, "House0", "House2")]
+	public void LevelButtonLoadsTheLevelWhileTheMusicPausesUntilBackInTheMenu(bool ui, string button, string another)
 	{
 		Start(ui);
 		Host.Click("Play");
@@ -78,6 +78,13 @@ public class StartTests : GameTest
 		Host.Step(2);
 		Assert.True(Music.isPlaying);
 		Assert.Contains("[button] " + button, Host.ShownTexts());
+		Assert.True(Host.Click(another));
+		Host.Step(30);
+		Assert.Equal("House2", SceneManager.GetActiveScene().name);
+		Host.PressKey("Escape");
+		Host.Step();
+		Host.Click("Menu");
+		Host.Step(2);
 		Host.Click("Back");
 		Host.Step(2);
 		Assert.Contains("[button] Play", Host.ShownTexts());
