@@ -1,5 +1,6 @@
 // The boot scene: the start-up gate, the title waiting for it, the music player and the purchase manager.
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class BootScene
 {
@@ -11,6 +12,7 @@ public static class BootScene
 		music.AddComponent<MusicPlayer>();
 		music.SetActive(false);
 		new GameObject("PurchaseManager") { tag = "DontDestroyOnLoad" }.AddComponent<PurchaseManager>();
+		new GameObject("EventSystem").AddComponent<EventSystem>();	// the UI screens' input (the OnGUI title's settings too)
 		if (ui)
 		{
 			UiScreens.Boot(music);

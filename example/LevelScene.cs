@@ -21,7 +21,7 @@ public static class LevelScene
 		Cabinet();
 		GameObject train = Train();
 		GameObject camera = Camera();
-		var events = new GameObject("EventSystem");
+		var events = new GameObject("EventSystem") { tag = "DontDestroyOnLoad" };	// LevelGUI.DestroyLevel keeps it for the menu
 		events.AddComponent<EventSystem>();
 		events.AddComponent<VRInputModule>().enabled = false;
 		if (ui)

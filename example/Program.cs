@@ -18,7 +18,9 @@ public static class Program
 			int number = level;
 			Host.RegisterScene("House" + level, () => LevelScene.Build(number, ui));
 		}
-		File.WriteAllText(Path.Combine(GooglePlayDownloader.GetExpansionFilePath(), "main.1.disassembly.obb"), "game data");
+		string expansion = GooglePlayDownloader.GetExpansionFilePath();
+		if (expansion != "")	// a device without storage has none
+			File.WriteAllText(Path.Combine(expansion, "main.1.disassembly.obb"), "game data");
 		Host.LoadScene("Boot");
 		Host.Step(2);
 		string line;

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class UiScreens
@@ -15,7 +14,6 @@ public static class UiScreens
 	public static void Boot(GameObject music)
 	{
 		MakeLoading();
-		new GameObject("EventSystem").AddComponent<EventSystem>();
 		var menu = Root<MainMenuUI>("MainMenuUI");
 		menu.loadingScreen = loading;
 		Button("Back", menu.transform, 1f, 1f, -60f, -30f, menu.OnBackButton);

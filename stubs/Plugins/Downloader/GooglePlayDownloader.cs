@@ -1,5 +1,6 @@
 // Stand-in for the expansion-file downloader plugin: it finds a main expansion file that is present in the
-// expansion folder under the host's data folder; a download it is asked for is never fulfilled.
+// expansion folder under the host's data folder; a download it is asked for is never fulfilled. Where that folder
+// can't be made, the path is empty, as on a device without storage.
 using System.IO;
 using UnityEngine;
 
@@ -10,7 +11,18 @@ public static class GooglePlayDownloader
 	public static string GetExpansionFilePath()
 	{
 		string path = Path.Combine(Host.DataFolder, "obb");
-		Directory.CreateDirectory(path);
+		try
+		{
+			Directory.CreateDirectory(path);
+		}
+		catch (IOException)
+		{
+			return "";
+		}
+		catch (System.UnauthorizedAccessException)
+		{
+			return "";
+		}
 		return path;
 	}
 

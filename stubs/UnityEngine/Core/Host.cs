@@ -17,7 +17,7 @@ namespace UnityEngine
 		static partial void AddUiTexts(List<string> texts);
 
 		// The folder under which persistentDataPath and temporaryCachePath lie.
-		public static string DataFolder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Disassembly");
+		public static string DataFolder { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Disassembly");
 
 		// Echoes each log line to the console as it is written.
 		public static bool EchoLog { get; set; }

@@ -27,9 +27,12 @@ namespace UnityEngine.EventSystems
 			return false;
 		}
 
+		// Only a scene's enabled EventSystem takes UI input, as in Unity.
 		internal static void Process()
 		{
 			clicked = null;
+			if (current == null)
+				return;
 			if (Host.pendingClick != null)
 			{
 				// Another area (IMGUI) may have taken the press already.
@@ -44,7 +47,7 @@ namespace UnityEngine.EventSystems
 				if (clicked != null && Host.clickReleasing)
 				{
 					Host.clickTaken = true;
-					clicked.Press();
+					Press(clicked);
 				}
 				return;
 			}
@@ -60,8 +63,21 @@ namespace UnityEngine.EventSystems
 			if (down && pressed is Scrollbar bar && bar.IsActive())
 				bar.DragTo(point);
 			else if (!down && pointerWasDown && pressed != null && pressed == ControlAt(point))
-				pressed.Press();
+				Press(pressed);
 			pointerWasDown = down;
+		}
+
+		// A listener's exception is logged and the loop goes on, as in Unity.
+		static void Press(Selectable control)
+		{
+			try
+			{
+				control.Press();
+			}
+			catch (System.Exception e)
+			{
+				Debug.LogException(e);
+			}
 		}
 
 		// The control whose drawn part lies on top under the point.
