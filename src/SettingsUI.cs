@@ -75,8 +75,8 @@ public class SettingsUI : BaseUI {
 		// GameManager.
 		Convert3DViewingModeToBool();
 		
-		// Also caches currentIndex, which ConvertGraphicsQualityToInt compares against to decide
-		// whether a restart notice is needed.
+		// Also sets currentIndex, the saved level, which ConvertGraphicsQualityToInt reads anew and
+		// compares against to decide whether a restart notice is needed.
 		ConvertGraphicsQualityToBool();
 	}
 
@@ -288,19 +288,20 @@ public class SettingsUI : BaseUI {
 	/// index differs from the level saved now, so picking the saved level again does nothing.
 	/// </summary>
 	void ConvertGraphicsQualityToInt() {
-		if(graphicsLowToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.SimpleIndex) {
+		currentIndex = GameManager.GetInstance().GetGraphicsQuality();
+		if(graphicsLowToggle.isOn && currentIndex != HardwareDetect.SimpleIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(0);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsMediumToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.GoodIndex) {
+		if(graphicsMediumToggle.isOn && currentIndex != HardwareDetect.GoodIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(1);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsHighToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.BeautifulIndex) {
+		if(graphicsHighToggle.isOn && currentIndex != HardwareDetect.BeautifulIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(2);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
-		if(graphicsUltraToggle.isOn && GameManager.GetInstance().GetGraphicsQuality() != HardwareDetect.FantasticIndex) {
+		if(graphicsUltraToggle.isOn && currentIndex != HardwareDetect.FantasticIndex) {
 			GameManager.GetInstance().SetGraphicsQuality(3);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
