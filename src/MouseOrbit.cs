@@ -142,6 +142,8 @@ public class MouseOrbit : MonoBehaviour
 	// Swings the view about the gaze point to the given angle off the player's own.
 	private void Wiggle(float angle)
 	{
+		if (angle == wiggleAngle)
+			return;
 		transform.RotateAround(transform.position + gazeDistance * transform.forward, transform.up, angle - wiggleAngle);
 		wiggleAngle = angle;
 	}
