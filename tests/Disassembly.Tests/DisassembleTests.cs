@@ -26,12 +26,6 @@ public class DisassembleTests : GameTest
 		return true;
 	}
 
-	static void Press(int button, bool down)
-	{
-		Host.SetMouseButton(button, down);
-		Host.Step();
-	}
-
 	[Fact]
 	public void LatchTappedAndDraggedByTheViewComesOffAndScores()
 	{

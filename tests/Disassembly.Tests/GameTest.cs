@@ -26,6 +26,13 @@ public abstract class GameTest : IDisposable
 	// A new start of the program on the same device: the same data folder, nothing else kept.
 	protected static void Restart() { Host.Reset(); }
 
+	// A mouse button pressed or released, and a frame for the game to see it.
+	protected static void Press(int button, bool down)
+	{
+		Host.SetMouseButton(button, down);
+		Host.Step();
+	}
+
 	// A part as a level holds one: a box on the layer taps reach, selectable, given its body when loose.
 	protected static Disassemble Part(string name, Vector3 position)
 	{

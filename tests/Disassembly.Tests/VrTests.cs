@@ -60,12 +60,6 @@ public class VrTests : GameTest
 
 	static readonly Rect Full = new Rect(0f, 0f, 1f, 1f), Left = new Rect(0f, 0f, 0.5f, 1f), Right = new Rect(0.5f, 0f, 0.5f, 1f);
 
-	static void Press(int button, bool down)
-	{
-		Host.SetMouseButton(button, down);
-		Host.Step();
-	}
-
 	// With the hand: a tap selects the part ahead, then a drag while the view strafes by the key.
 	static void TapAndDrag(string strafeKey)
 	{
