@@ -113,9 +113,9 @@ public class ControlGUI : BaseGUI, SubGUI {
 
 				leftTime = ProcessArrowButton("LeftArrow", KeyCode.LeftArrow, scaleRect, leftTime, screenPosInv);
 				// HorizontalArrow reports a signed time: negative while left is held and positive
-				// while right is held. Both calls send every frame, so when both are shown, the
-				// right button's message comes after the left one.
-				ProcessArrowButton("HorizontalArrow", KeyCode.LeftArrow, scaleRect, -leftTime, screenPosInv);
+				// while right is held. The start mark is mirrored about now, so the time sent is
+				// the time held, negated. The right button sends it only while left is not held.
+				ProcessArrowButton("HorizontalArrow", KeyCode.LeftArrow, scaleRect, 2 * Time.time - leftTime, screenPosInv);
 			}
 			
 			GUILayout.FlexibleSpace();
@@ -173,7 +173,9 @@ public class ControlGUI : BaseGUI, SubGUI {
 				scaleRect.Set(buttonMenuRect.x + scaleRect.x, buttonMenuRect.y + scaleRect.y, scaleRect.width, scaleRect.height);
 
 				rightTime = ProcessArrowButton("RightArrow", KeyCode.RightArrow, scaleRect, rightTime, screenPosInv);
-				ProcessArrowButton("HorizontalArrow", KeyCode.RightArrow, scaleRect, rightTime, screenPosInv);
+				if(rightTime != 0 || leftTime == 0){
+					ProcessArrowButton("HorizontalArrow", KeyCode.RightArrow, scaleRect, rightTime, screenPosInv);
+				}
 			}
 			
 			GUILayout.FlexibleSpace();

@@ -70,10 +70,15 @@ public class LinkedMovement : MonoBehaviour {
 				Vector3 deltaRotate = deltaangle * linkedRotationDirection;
 				Vector3 deltaScale = deltaangle * linkedScaleDirection;
 				// A nonzero rotateDelay makes the first move wait for a larger change. It is then
-				// set to zero so later moves use rotateThreshold.
+				// set to zero so later moves use rotateThreshold. Like them, it turns about the
+				// rotation parent when one is set.
 				if(Mathf.Abs(rotateDelay) > 0 && Mathf.Abs(deltaangle) > rotateDelay){
 					transform.Translate(deltaTranslate);
-					transform.localRotation *= Quaternion.AngleAxis(Mathf.Sign(deltaangle)* deltaRotate.magnitude ,linkedRotationDirection);
+					if(linkedRotationParent){
+						transform.RotateAround(linkedRotationParent.transform.position,linkedRotationParent.transform.TransformDirection(linkedRotationDirection),Mathf.Sign(deltaangle)* deltaRotate.magnitude);
+					}else{
+						transform.localRotation *= Quaternion.AngleAxis(Mathf.Sign(deltaangle)* deltaRotate.magnitude ,linkedRotationDirection);
+					}
 					transform.localScale += deltaScale;
 					deltaangle = 0;
 					rotateDelay = 0;

@@ -12,22 +12,22 @@ public class LinkedMover : MonoBehaviour {
 	private float time;
 
 	/// <summary>
-	/// A new run starts only from a resting end: turning on from time 0, and off from time
-	/// duration.
+	/// A new run starts from a resting end: turning on from time 0, and off from time duration. A
+	/// run still moving turns back from where it is.
 	/// </summary>
 	public void OnLinkedTouch(bool onState){
 		if(!canOn){return;}
 		if(!isOn && onState){
 			isOn = onState;
-			if(time==0){
+			if(time==0 || isMoving){
 				isMoving = true;
-				startTime = Time.time;
+				startTime = Time.time - time;
 			}
 		}else if(isOn && !onState){
 			isOn = onState;
-			if(time==duration){
+			if(time==duration || isMoving){
 				isMoving = true;
-				startTime = Time.time;
+				startTime = Time.time - (duration - time);
 			}
 		}
 	}

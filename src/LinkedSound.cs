@@ -18,27 +18,29 @@ public class LinkedSound : MonoBehaviour {
 	}
 	
 	private IEnumerator On(){
-		// on is set before the delay, so repeated touches during it start no second run.
+		// on is set before the delay, so repeated touches during it start no second run; an off
+		// during the delay leaves the sources stopped.
 		if(canOn && !on){
 			on = true;
 			yield return new WaitForSeconds(emitterOnDelay);
 			
 			AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
 			foreach(AudioSource a in childSystems){
-				if(a){a.Play();}
+				if(a && on){a.Play();}
 			}
 		}
 	}
 	
 	private IEnumerator Off(){
-		// Stops every AudioSource on this object and its children after emitterOffDelay.
+		// Stops every AudioSource on this object and its children after emitterOffDelay, unless
+		// turned on again meanwhile.
 		on = false;
 		
 		yield return new WaitForSeconds(emitterOffDelay);
 		
 		AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
 		foreach(AudioSource a in childSystems){
-			if(a){a.Stop();}
+			if(a && !on){a.Stop();}
 		}
 	}
 

@@ -22,19 +22,18 @@ public class ParticleLinked : MonoBehaviour {
 	
 	IEnumerator On() {
 		if (canOn && !on) {
-			// on is set before the delay, so a quick Off during the wait is undone when On resumes
-			// and starts the emitters.
+			// on is set before the delay, so a quick Off during the wait leaves the emitters off.
 			on = true;
 			yield return new WaitForSeconds(emitterOnDelay);
 
 			ParticleEmitter[] childemitters = GetComponentsInChildren<ParticleEmitter>();
 			foreach (ParticleEmitter emitter in childemitters) {
-				emitter.emit = true;
+				emitter.emit = on;
 			}
 		
 			ParticleSystem[] childSystems = GetComponentsInChildren<ParticleSystem>();
 			foreach (ParticleSystem emitter in childSystems) {
-				if (emitter) emitter.Play();
+				if (emitter && on) emitter.Play();
 			}
 		}
 	}
@@ -45,12 +44,12 @@ public class ParticleLinked : MonoBehaviour {
 
 		ParticleEmitter[] childemitters = GetComponentsInChildren<ParticleEmitter>();
 		foreach (ParticleEmitter emitter in childemitters) {
-			emitter.emit = false;
+			emitter.emit = on;
 		}
 		
 		ParticleSystem[] childSystems = GetComponentsInChildren<ParticleSystem>();
 		foreach (ParticleSystem emitter in childSystems) {
-			if (emitter) emitter.Stop();
+			if (emitter && !on) emitter.Stop();
 		}
 	}
 

@@ -63,9 +63,9 @@ public class ProjectileLauncher : MonoBehaviour {
 			repeat++;
 			Invoke("OnBomb", repeatDelay);
 		}
-		// Checked right after the increment, so the last shot both schedules and completes; the
-		// extra increment stops any further round.
-		if (repeat == repeatCount) {
+		// Checked only when no shot is left to schedule, so the last shot completes; the extra
+		// increment stops any further round.
+		else if (repeat == repeatCount) {
 			repeat++;
 			foreach (GameObject go in launchListeners) {
 				go.SendMessage("OnLaunchComplete", SendMessageOptions.DontRequireReceiver);			

@@ -50,7 +50,8 @@ public class Train : MonoBehaviour {
 		if(!canOn) {
 			return;
 		}
-		tempFrontThrottle = angle;
+		// The rear lever turns in mirror image of the front one (see HandleThrottle).
+		tempFrontThrottle = -angle;
 	}
 	
 	private void HandleThrottle(float deltathrottle) {

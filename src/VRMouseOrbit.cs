@@ -81,7 +81,7 @@ public class VRMouseOrbit : MonoBehaviour
 	{
 		// While this component is disabled, only the hand and eye weapons are accepted; all other
 		// prefabs are ignored.
-		if(!enabled && ProductId.GetProductId(bombfab.GetComponent<Weapon>().productTag) != ProductId.WEAPON_HAND && ProductId.GetProductId(bombfab.GetComponent<Weapon>().productTag) != ProductId.WEAPON_EYE)
+		if(!enabled && bombfab && ProductId.GetProductId(bombfab.GetComponent<Weapon>().productTag) != ProductId.WEAPON_HAND && ProductId.GetProductId(bombfab.GetComponent<Weapon>().productTag) != ProductId.WEAPON_EYE)
 			return;
 		// Only one held clone may exist, so any earlier clone is destroyed before a new one is
 		// created.
@@ -221,7 +221,7 @@ public class VRMouseOrbit : MonoBehaviour
 				Ray ray = new(transform.position, transform.forward);
 				RaycastHit hit;
 				// Layer 4 is included together with the named layers.
-				int raycastmask = 4 | LayerMask.GetMask("ConcaveRehit") | LayerMask.GetMask("Weapon") | LayerMask.GetMask("ShatterTool");
+				int raycastmask = 1 << 4 | LayerMask.GetMask("ConcaveRehit") | LayerMask.GetMask("Weapon") | LayerMask.GetMask("ShatterTool");
 				bool isPlacingBomb = bombPrefabClone;
 				bool isSelectingMouse = false;
 
@@ -244,8 +244,9 @@ public class VRMouseOrbit : MonoBehaviour
 					}
 					else if(isSelectingMouse)
 					{
-						// Tapping the part that is already selected only sends OnTouch again.
-						if(target == FindHitTargetTransform(hit.collider.transform))
+						// Tapping the part that is already selected only sends OnTouch again. The
+						// lookup comes first, as it may clear target.
+						if(FindHitTargetTransform(hit.collider.transform) == target)
 							target.gameObject.SendMessage("OnTouch", null, SendMessageOptions.DontRequireReceiver);
 						else // 2 simultaneous targets are untenable, as the most recently set one destroys the other
 						{
@@ -525,8 +526,9 @@ public class VRMouseOrbit : MonoBehaviour
 				// The first Weapon layer child hit within weaponRaycastDistance wins.
 				if(anim.gameObject.layer == LayerMask.NameToLayer("Weapon")) // For finding the actual mouse hit weapon with concave collider backup structure instead of the
 					// hit on the outer convex one, which isn't the hierarchical structure of the disassembly parts being hit on the true raycast
-					if(anim.gameObject.GetComponent<Collider>().Raycast(new Ray(transform.position, transform.forward), out hit, weaponRaycastDistance))
+					if(anim.gameObject.GetComponent<Collider>().Raycast(new Ray(transform.position, transform.forward), out RaycastHit weaponHit, weaponRaycastDistance))
 					{
+						hit = weaponHit;
 						touchAnim = anim;
 						o = anim.transform;
 						break;

@@ -25,6 +25,7 @@ public class VRUIEnabler : MonoBehaviour
 
 	private void OnDisable()
 	{
+		Canvas.GetDefaultCanvasMaterial().shader = oriShader;
 		if(ui)
 		{
 			ui.GetComponent<RectTransform>().localScale = oriScale;

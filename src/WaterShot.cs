@@ -147,8 +147,14 @@ public class WaterShot : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 			currentTime++;
 		}
-		// Reaching the end always resets the state to off, even when the loop was cut short.
+		// Reaching the end always resets the state to off, even when the loop was cut short. A pump
+		// that ran out its time turns off here, so the other buttons are enabled again.
 		currentTime = 0.0f;
+		if(isOn) {
+			foreach(GameObject button in otherButtons) {
+				button.SendMessage("OnButtonEnable", true, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 		isOn = false;
 		TurnOnOffWater();
 		if(!isOn && offSoundClip && pumpAudioSrc) {

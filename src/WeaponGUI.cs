@@ -382,11 +382,13 @@ public class WeaponGUI : BaseGUI, SubGUI {
     }
 
     private void LoadButtonList() {
-        // Copies saved indices slot by slot; the loop follows the saved array length, not the slot
-        // count.
+        // Copies saved indices slot by slot, as far as both the saved array and the slots go; an
+        // index past the weapon list (saved by an older build) leaves its slot as it is.
         int[] buttons = PlayerPrefsX.GetIntArray("WeaponButtons");
-        for (int i=0; i<buttons.Length; i++) {
-            this.weaponButtons[i].weaponIdx = buttons[i];
+        for (int i=0; i<buttons.Length && i<this.weaponButtons.Length; i++) {
+            if (buttons[i] < weaponList.Length) {
+                this.weaponButtons[i].weaponIdx = buttons[i];
+            }
         } 
     }
 

@@ -155,7 +155,7 @@ public class WeaponUI : BaseUI {
 		}
 
         // Check keyboard.
-		for(int i=0; i < weaponButtons.Length; i++) {
+		for(int i=0; i < weaponButtonsLength; i++) {
 			if (Input.GetKeyDown(weaponButtons[i].buttonKeyCode)) {
 				FireSelectionChanged(i);
 			}
@@ -313,9 +313,9 @@ public class WeaponUI : BaseUI {
 
 	void LoadButtonList() {
 		int[] buttonList = PlayerPrefsX.GetIntArray("WeaponButtons");
-		// The saved array is indexed straight into weaponButtons and weaponList, so a saved list
-		// longer than the bar, or an index past the weapon list, is not checked for here.
-		for(int i = 0; i < buttonList.Length; i++) {
+		// A saved list longer than the bar is read as far as the bar goes, and an index past the
+		// weapon list is taken as left over too.
+		for(int i = 0; i < buttonList.Length && i < weaponButtons.Length; i++) {
 			int n = buttonList[i];
 			// security to make sure it's a valid list
 			if(i == 0) {
@@ -325,7 +325,7 @@ public class WeaponUI : BaseUI {
 				n = 1;
 			}
 			// make sure not left over from old patches
-			if(i > 1 && n <= 1) { 
+			if(i > 1 && (n <= 1 || n >= weaponList.Length)) { 
 				n = 2;
 			}
 			weaponButtons[i].WeaponIndex = n;

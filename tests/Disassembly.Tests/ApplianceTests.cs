@@ -189,13 +189,19 @@ public class ApplianceTests : GameTest
 		pump.portafilterTargets = new[] { filter };
 		var lever = Turning("Lever", 0.2f, Vector3.forward, 45f);
 		lever.listeners = On(pump);
+		var other = Block("Steam button", 1f).AddComponent<WaterShot>();
+		other.onButtons = Resources.Load<Texture2D>("On");
+		other.offButtons = Resources.Load<Texture2D>("Off");
+		pump.otherButtons = On(other);
 		Play();
 		Tap(pump);
+		Assert.Equal("Off", other.GetComponent<Renderer>().materials[0].mainTexture.name);
 		Tap(lever);
 		Drag(-2f, 0f, 5);
 		Assert.True(water.isPlaying);
 		Host.Step(60);
 		Assert.False(water.isPlaying);
+		Assert.Equal("On", other.GetComponent<Renderer>().materials[0].mainTexture.name);
 		Tap(filter);
 		Drag(-2f, 0f, 10);
 		Assert.Equal(0.35f, filter.constrainDistance);
@@ -298,6 +304,10 @@ public class ApplianceTests : GameTest
 		float x = train.position.x;
 		Host.PressKey("UpArrow", 10);
 		Host.PressKey("H", 4);
+		Host.SetKey("LeftArrow", true);
+		Host.Step(10);
+		Assert.InRange(Held(recorder, "OnHorizontalArrow").Last(), -0.4f, -0.2f);
+		Host.SetKey("LeftArrow", false);
 		Host.Step(30);
 		float[] forward = Held(recorder, "OnForwardArrow"), horn = Held(recorder, "OnHorn");
 		Assert.True(forward.Max() > 0.29f && horn.Max() > 0.09f && forward.Last() == 0f && horn.Last() == 0f);
@@ -310,6 +320,12 @@ public class ApplianceTests : GameTest
 		Host.Click("Less");
 		Host.Step(5);
 		Assert.DoesNotContain("[button] Back", Host.ShownTexts());
+		// The rear lever is the front one's mirror: pulled back, it drives the train forward.
+		x = train.position.x;
+		train.SendMessage("OnRearThrottleRotation", -40f);
+		train.SendMessage("OnThrottleDragStop");
+		Host.Step(10);
+		Assert.True(train.position.x > x);
 	}
 }
 
@@ -320,4 +336,5 @@ public class ApplianceRecorder : Recorder
 	void OnForwardArrow(float held) { messages.Add("OnForwardArrow " + held); }
 	void OnBackArrow(float held) { messages.Add("OnBackArrow " + held); }
 	void OnHorn(float held) { messages.Add("OnHorn " + held); }
+	void OnHorizontalArrow(float held) { messages.Add("OnHorizontalArrow " + held); }
 }

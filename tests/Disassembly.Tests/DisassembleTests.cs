@@ -36,6 +36,7 @@ public class DisassembleTests : GameTest
 		Recorder listener = Listen(latch);
 		GameManager game = GameManager.GetInstance();
 		int parts = game.GetParts(), score = game.GetScore();
+		Camera.main.GetComponent<VRMouseOrbit>().weaponRaycastDistance = 1f;	// tools reach less far than the latch is
 		Host.PressKey("Alpha2");
 		Host.SetAxis("Mouse Y", 0.9f);
 		Press(1, true);
@@ -48,6 +49,7 @@ public class DisassembleTests : GameTest
 		Assert.NotEqual(Color.white, latch.GetComponent<Renderer>().sharedMaterial.color);
 		Press(0, true);
 		Host.PressKey("A", 20);
+		Assert.InRange(Vector3.Distance(GameObject.Find("Rigidbody dragger").transform.position, Camera.main.transform.position), 1f, 10f);	// the grip stays out on the latch, not at the eye
 		Press(0, false);
 		Host.Step(2);
 		Assert.Equal(DisassembleState.Disassembled, latch.GetDisassembleState());

@@ -72,6 +72,15 @@ public class LinkedTests : GameTest
 		Assert.Equal(new[] { 0f, 0f, 0f, 0f, 0f, 10f, 10f, 10f, 16f }, moved);
 		knob.SendMessage("OnLinkedRotationFree", Quaternion.AngleAxis(30f, Vector3.forward));
 		Assert.Equal(60f, knob.transform.localEulerAngles.z, 3);
+		// The delayed first move turns about the rotation parent too.
+		var arm = new GameObject("Arm").AddComponent<LinkedMovement>();
+		arm.transform.position = Vector3.right;
+		arm.linkedRotationDirection = new Vector3(0f, 0f, 9f);
+		arm.linkedRotationParent = new GameObject("Pivot").transform;
+		arm.rotateDelay = 5f;
+		arm.SendMessage("OnLinkedRotation", 0f);
+		arm.SendMessage("OnLinkedRotation", 10f);
+		Assert.Equal(1f, arm.transform.position.y, 3);
 	}
 
 	[Fact]
@@ -103,6 +112,17 @@ public class LinkedTests : GameTest
 		Assert.False(hum.isPlaying);
 		Host.Step(30);
 		Assert.Equal(354f, door.transform.localEulerAngles.y, 1);
+		// On and off again within the delays: the effects stay off, and the door turns back from where it is.
+		lamp.GetComponent<LinkedSound>().emitterOnDelay = 0.5f;
+		button.OnTouch();
+		Host.Step(6);
+		float opened = door.transform.localEulerAngles.y;
+		button.OnTouch();
+		Host.Step();
+		Assert.InRange(Mathf.DeltaAngle(opened, door.transform.localEulerAngles.y), -4f, 0f);
+		Host.Step(30);
+		Assert.False(sparks.isPlaying);
+		Assert.False(hum.isPlaying);
 	}
 
 	static GameObject Lamp(out LEDTexture led, out ParticleSystem sparks, out AudioSource hum)

@@ -195,7 +195,10 @@ public class VrTests : GameTest
 		Assert.False(hud.enabled);
 		Assert.Equal(screen, Canvas.GetDefaultCanvasMaterial().shader);
 
+		view.rotation = Quaternion.Euler(70f, 0f, 0f);
+		Host.Step();
 		orbit.TurnOn3D(false);
+		Assert.Equal(screen, Canvas.GetDefaultCanvasMaterial().shader);
 		Assert.True(hud.enabled);
 		Assert.Equal(RenderMode.ScreenSpaceOverlay, hud.renderMode);
 		Assert.Equal(Vector3.one, hud.transform.localScale);

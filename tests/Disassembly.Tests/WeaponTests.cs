@@ -109,6 +109,11 @@ public class WeaponTests : GameTest
 		Restart();
 		Level();
 		Assert.Equal(order, Bar());
+		// An order saved by a build with more slots and weapons: a slot whose weapon is gone keeps its own.
+		Restart();
+		PlayerPrefsX.SetIntArray("WeaponButtons", new[] { 0, 1, 3, 9, 2 });
+		Level();
+		Assert.Equal(new[] { "[button] weapon_eye", "[button] weapon_hand", "[button] weapon_cannon", "[button] weapon_cannon" }, Bar());
 	}
 
 	[Fact]
@@ -199,18 +204,24 @@ public class WeaponTests : GameTest
 		blast.radius = 1f;
 		var launcher = cannon.AddComponent<ProjectileLauncher>();
 		launcher.projectilePrefab = shell;
+		launcher.repeatCount = 1;
+		launcher.repeatDelay = 6f;
 		var listener = new GameObject("Listener").AddComponent<LaunchListener>();
 		launcher.launchListeners = new[] { listener.gameObject };
 		Host.Step();
 		GameManager.GetInstance().OnLoadLevel(0);
 		cannon.SendMessage("OnBomb");
 		Assert.Equal(GameManager.GetInstance().GetSlowMotion(), Time.timeScale);
-		Assert.Equal("begin complete ", listener.heard);
+		Assert.Equal("begin ", listener.heard);
 		Host.Step(10);
 		Assert.Equal(DisassembleState.Assembled, wall.GetDisassembleState());
 		Host.Step(60);
 		Assert.Equal(DisassembleState.Disassembled, wall.GetDisassembleState());
 		Assert.Empty(Object.FindObjectsOfType<Projectile>());
+		// The second shot comes after the delay (in slow motion), and only then the launch completes.
+		Host.Step(700);
+		Assert.Equal("begin complete ", listener.heard);
+		Assert.Single(Object.FindObjectsOfType<Projectile>());
 		Host.Step(600);
 		Assert.False(cannon);
 	}
