@@ -81,7 +81,7 @@ public class BaseScrollingGUI : BaseGUI {
 					if(scrollDirection == Vector2.zero || scrollDirection == Vector2.right){
 						// Velocity is 20 times the last frame's delta. Duration is |v|/20 capped
 						// at 1 s, for example a delta of 0.5 gives v = 10 and a duration of 0.5 s.
-						// When both axes are allowed, the y value overwrites the x duration.
+						// When both axes are allowed, the faster axis sets the duration.
 						scrollVelocityX = 20 * previousDeltaX;
 						
 						inertiaDuration = Mathf.Min(Mathf.Abs(scrollVelocityX) / 20.0f, 1.0f);
@@ -90,7 +90,7 @@ public class BaseScrollingGUI : BaseGUI {
 					if(scrollDirection == Vector2.zero || scrollDirection == Vector2.up){
 						scrollVelocityY = 20 * previousDeltaY;
 						
-						inertiaDuration = Mathf.Min(Mathf.Abs(scrollVelocityY) / 20.0f, 1.0f);
+						inertiaDuration = Mathf.Min(Mathf.Max(Mathf.Abs(scrollVelocityX), Mathf.Abs(scrollVelocityY)) / 20.0f, 1.0f);
 					}
 					
 			}
@@ -108,10 +108,8 @@ public class BaseScrollingGUI : BaseGUI {
 				scrollPosition.x -= frameVelocityX * Time.deltaTime;
 				scrollPosition.y += frameVelocityY * Time.deltaTime;
 				
-				// i is compared against inertiaDuration, not 1. So with a duration under 1 the
-				// velocity is cleared before it fades fully, and with exactly 1 it is cleared once
-				// it stops.
-				if(i >= inertiaDuration){
+				// The velocity is cleared once it has faded fully, at the end of the duration.
+				if(i >= 1){
 					scrollVelocityX = 0;
 					scrollVelocityY = 0;
 				}

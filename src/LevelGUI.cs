@@ -928,8 +928,8 @@ public class LevelGUI : BaseGUI
 			timeSliderState = 0;
 		}
 		
-		// The bracket keys nudge the value by 0.01 per OnGUI call without clamping; this runs
-		// after the range clamp above.
+		// The bracket keys nudge the value by 0.01 per OnGUI call; this runs after the range
+		// clamp above, and the value is kept from going below 0.
 		if (Input.GetKey(KeyCode.RightBracket))
 		{
 			timeScale += .01f;
@@ -938,6 +938,8 @@ public class LevelGUI : BaseGUI
 		{
 			timeScale -= .01f;
 		}
+		if (timeScale < 0)
+			timeScale = 0;
 		
 		return timeScale;
 	}
