@@ -109,7 +109,8 @@ public class Motor : MonoBehaviour {
 				} else {
 					yield return new WaitForSeconds(0.25f);
 				}
-				motorAudioSrc.Play();
+				// A touch off during the wait leaves the loop silent.
+				if (on) motorAudioSrc.Play();
 			}
 		}
 	}
@@ -132,7 +133,7 @@ public class Motor : MonoBehaviour {
 					Destroy(go, motorOffSoundClip.length);
 				} else {
 					yield return new WaitForSeconds(0.25f);
-					motorAudioSrc.Pause();
+					if (!on) motorAudioSrc.Pause();
 				}
 			}
 		}

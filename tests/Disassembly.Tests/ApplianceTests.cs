@@ -120,6 +120,7 @@ public class ApplianceTests : GameTest
 		var piston = Block("Piston", 1f, 1.6f).transform;
 		piston.gameObject.AddComponent<MotorLinearShaft>().linkedTranslationDirection = Vector3.up;
 		motor.motorListeners = On(piston);
+		motor.motorSoundClip = motor.motorOffSoundClip = Resources.Load<AudioClip>("Hum");
 		Play();
 		Tap(button);
 		Assert.True(button.isOn && motor.on);
@@ -133,6 +134,12 @@ public class ApplianceTests : GameTest
 		cup.transform.rotation = Quaternion.Euler(180f, 0f, 0f);
 		Host.Step();
 		Assert.True(cup.volume == 0f && !cup.liquid.GetComponent<Renderer>().enabled && surface != cup.liquid.transform.localPosition);
+		Tap(button);
+		Tap(button);
+		Tap(button);	// off again before the motor's sound starts
+		Host.Step(10);
+		Assert.False(GameObject.Find("Motor sound").GetComponent<AudioSource>().isPlaying);
+		Tap(button);
 		Tap(motor);
 		Drag(0f, 0f, 1); // the flywheel starts coming off
 		Tap(button);
