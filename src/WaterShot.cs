@@ -68,7 +68,8 @@ public class WaterShot : MonoBehaviour {
 			}
 		}
 		TurnOnOffWater();
-		StartCoroutine(TurnOnOffPump());
+		// A pump that is running already has its loop, which ends it.
+		if(!isOn) StartCoroutine(TurnOnOffPump());
 	}
 	
 	public void OnLinkedRotation(float angle) {
@@ -147,9 +148,11 @@ public class WaterShot : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 			currentTime++;
 		}
-		// Reaching the end always resets the state to off, even when the loop was cut short. A pump
-		// that ran out its time turns off here, so the other buttons are enabled again.
+		// Reaching the end always resets the state to off, even when the loop was cut short, and the
+		// lever's water state with it. A pump that ran out its time turns off here, so the other
+		// buttons are enabled again.
 		currentTime = 0.0f;
+		shootWater = false;
 		if(isOn) {
 			foreach(GameObject button in otherButtons) {
 				button.SendMessage("OnButtonEnable", true, SendMessageOptions.DontRequireReceiver);

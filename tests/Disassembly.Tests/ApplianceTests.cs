@@ -206,9 +206,17 @@ public class ApplianceTests : GameTest
 		Tap(lever);
 		Drag(-2f, 0f, 5);
 		Assert.True(water.isPlaying);
-		Host.Step(60);
+		Host.Step(30);
+		Assert.True(water.isPlaying);	// the lever's move doesn't shorten the run
+		Host.Step(30);
 		Assert.False(water.isPlaying);
 		Assert.Equal("On", other.GetComponent<Renderer>().materials[0].mainTexture.name);
+		// A second shot with the lever left open: a nudge that keeps it open starts the water.
+		Tap(pump);
+		Tap(lever);
+		Drag(0.5f, 0f, 1);
+		Assert.True(water.isPlaying);
+		Host.Step(60);
 		Tap(filter);
 		Drag(-2f, 0f, 10);
 		Assert.Equal(0.35f, filter.constrainDistance);
