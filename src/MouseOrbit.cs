@@ -76,6 +76,8 @@ public class MouseOrbit : MonoBehaviour
 		{
 			Touch touch = Input.GetTouch(0);
 			point = touch.position;
+			if (touch.phase == TouchPhase.Began)
+				pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
 			hitCameraLookDeadZone = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled && ProcessHitCameraLook(point);
 			tapped = touch.phase == TouchPhase.Ended && TouchTracker.GetTapCount(touch) == 1;
 		}
@@ -84,7 +86,7 @@ public class MouseOrbit : MonoBehaviour
 			hitCameraLookDeadZone = Input.GetMouseButton(0) && ProcessHitCameraLook(point);
 			tapped = StylusTracker.touchPhase == TouchPhase.Ended && StylusTracker.GetTapCount() == 1;
 			// A press that began on the HUD is the HUD's: its tap does not reach VRMouseOrbit, which acts
-			// on taps in the scene.
+			// on taps in the scene (and leaves such a press alone, see IsPressOnGui).
 			if (StylusTracker.touchPhase == TouchPhase.Began)
 				pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
 			else if (StylusTracker.touchPhase == TouchPhase.Ended && pressOnGui)
@@ -180,6 +182,12 @@ public class MouseOrbit : MonoBehaviour
 	public bool GetCameraLookFly()
 	{
 		return cameraLookFly;
+	}
+
+	// Whether the press held now began on the HUD; VRMouseOrbit neither walks nor drags with it.
+	public bool IsPressOnGui()
+	{
+		return pressOnGui;
 	}
 
 	public bool GetHitCameraLookDeadZone()

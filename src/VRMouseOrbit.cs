@@ -211,7 +211,7 @@ public class VRMouseOrbit : MonoBehaviour
 		if(Input.touchCount == 1)
 			mainTouch = Input.GetTouch(0);
 		// Taps and walking are both ignored while the pointer is over UI.
-		if(!EventSystem.current.IsPointerOverGameObject() && (Input.touchCount > 0 || StylusTracker.IsValidTouchPhase() || VRControllerTracker.IsValidTouchPhase()))
+		if(!EventSystem.current.IsPointerOverGameObject() && !GetComponent<MouseOrbit>().IsPressOnGui() && (Input.touchCount > 0 || StylusTracker.IsValidTouchPhase() || VRControllerTracker.IsValidTouchPhase()))
 		{
 			// A single completed tap from touch, stylus or controller chooses the action; any
 			// other touch makes the player walk.
@@ -294,7 +294,9 @@ public class VRMouseOrbit : MonoBehaviour
 	{
 		if((Input.touchCount <= 0 || mainTouch.phase != TouchPhase.Began) && (!StylusTracker.IsValidTouchPhase() || StylusTracker.touchPhase != TouchPhase.Began) && (!VRControllerTracker.IsValidTouchPhase() || VRControllerTracker.touchPhase != TouchPhase.Began))
 			return;
-		// Dragging is possible only while the hand weapon is held.
+		// Dragging is possible only while the hand weapon is held, and not with a press on the HUD.
+		if(GetComponent<MouseOrbit>().IsPressOnGui())
+			return;
 		if(!bombPrefabClone || ProductId.GetProductId(bombPrefabClone.GetComponent<Weapon>().productTag) != ProductId.WEAPON_HAND)
 			return;
 

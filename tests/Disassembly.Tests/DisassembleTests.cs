@@ -47,6 +47,11 @@ public class DisassembleTests : GameTest
 		Host.Step();
 		Assert.True(latch.GetComponent<TouchAnim>().GetSelected());
 		Assert.NotEqual(Color.white, latch.GetComponent<Renderer>().sharedMaterial.color);
+		Vector3 eye = Camera.main.transform.position;
+		Host.Click("More");	// a press on the HUD is the HUD's: the view neither walks nor pulls the latch
+		Assert.Equal(eye, Camera.main.transform.position);
+		Assert.Equal(DisassembleState.Assembled, latch.GetDisassembleState());
+		Host.SetMousePosition(640f, 360f);
 		Press(0, true);
 		Host.PressKey("A", 20);
 		Assert.InRange(Vector3.Distance(GameObject.Find("Rigidbody dragger").transform.position, Camera.main.transform.position), 1f, 10f);	// the grip stays out on the latch, not at the eye
