@@ -270,6 +270,7 @@ public class LevelGUI : BaseGUI
 				clicked = (GUILayout.Button((Texture)GetIcon((int)IconEnum.MENU), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale)) || backButtonPressed);
 				if (ProcessButtonClick(baseRect1, ref clicked))
 				{
+					Time.timeScale = 1;
 					backButtonPressed = false;
 					DestroyLevel();
 					ResumeMusic();

@@ -67,6 +67,22 @@ public class WeaponTests : GameTest
 	}
 
 	[Fact]
+	public void SlowMotionStillOnWhenTheLevelIsDoneEndsWithItsMenuButton()
+	{
+		Level();
+		Host.Click("weapon_dynamite");
+		LookAndTap(0f);
+		Host.Click("MoreArrow");
+		Host.Step(10);
+		Host.Click("Bomb");
+		Host.PressKey("LeftBracket", 10);
+		Host.Click("Camera");	// the screenshot dialog keeps the slider from closing
+		Host.Step(700);
+		Assert.True(Host.Click("Menu"));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void UndoRemovesTheLastPlacedBombFirst()
 	{
 		Level();
