@@ -187,7 +187,7 @@ public class MouseOrbit : MonoBehaviour
 	// Whether the press held now began on the HUD; VRMouseOrbit neither walks nor drags with it.
 	public bool IsPressOnGui()
 	{
-		return pressOnGui;
+		return pressOnGui && (Input.touchCount > 0 || StylusTracker.IsValidTouchPhase());
 	}
 
 	public bool GetHitCameraLookDeadZone()
