@@ -71,27 +71,28 @@ public class MouseOrbit : MonoBehaviour
 		// The look pad: held by the first finger or by the pressed mouse; a double tap on its centre,
 		// or Space pressed twice, toggles between walking and flying.
 		bool tapped = false;
+		bool began;
 		Vector3 point = Input.mousePosition;
 		if (Input.touchCount > 0)
 		{
 			Touch touch = Input.GetTouch(0);
 			point = touch.position;
-			if (touch.phase == TouchPhase.Began)
-				pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
+			began = touch.phase == TouchPhase.Began;
 			hitCameraLookDeadZone = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled && ProcessHitCameraLook(point);
 			tapped = touch.phase == TouchPhase.Ended && TouchTracker.GetTapCount(touch) == 1;
 		}
 		else
 		{
+			began = StylusTracker.touchPhase == TouchPhase.Began;
 			hitCameraLookDeadZone = Input.GetMouseButton(0) && ProcessHitCameraLook(point);
 			tapped = StylusTracker.touchPhase == TouchPhase.Ended && StylusTracker.GetTapCount() == 1;
 			// A press that began on the HUD is the HUD's: its tap does not reach VRMouseOrbit, which acts
 			// on taps in the scene (and leaves such a press alone, see IsPressOnGui).
-			if (StylusTracker.touchPhase == TouchPhase.Began)
-				pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
-			else if (StylusTracker.touchPhase == TouchPhase.Ended && pressOnGui)
+			if (StylusTracker.touchPhase == TouchPhase.Ended && pressOnGui)
 				StylusTracker.Reset();
 		}
+		if (began)
+			pressOnGui = System.Array.Exists(guiElements, element => element.Contains(new Vector2(point.x, Screen.height - point.y)));
 		Vector2 centre = new Vector2(cameraLookZone.center.x, Screen.height - cameraLookZone.center.y);
 		if (tapped && ProcessHitCameraLook(point) && Vector2.Distance(point, centre) <= 20 * cameraLookScale)
 		{
