@@ -55,7 +55,7 @@ public class Disassemble : MonoBehaviour
 
 	public bool renableCollisionsOnDisassemble = true;
 
-	public float collisionThreshold = Single.PositiveInfinity;
+	public float collisionThreshold = float.PositiveInfinity;
 
 	public float rigidbodyDieTime = 10f;
 
@@ -122,11 +122,11 @@ public class Disassemble : MonoBehaviour
 	{
 		if (float.IsNaN(base.transform.position.x) || float.IsNaN(base.transform.position.y) || float.IsNaN(base.transform.position.z))
 		{
-			Debug.LogError((object)(base.gameObject.name + " glitched out, restoring"));
+			Debug.LogError(base.gameObject.name + " glitched out, restoring");
 			Rigidbody component = GetComponent<Rigidbody>();
-			if ((bool)component)
+			if (component)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)component);
+				Destroy(component);
 			}
 			base.transform.position = lastPos;
 		}
@@ -145,7 +145,7 @@ public class Disassemble : MonoBehaviour
 	{
 		if (disassembleState != DisassembleState.Disassembled && autoDisassemble && CanDisassemble())
 		{
-			MonoBehaviour.print((object)("auto disassemble " + this));
+			print("auto disassemble " + this);
 			// Cleared before the calls so the part auto-disassembles only once, even if it is
 			// later reassembled.
 			autoDisassemble = false;
@@ -157,25 +157,25 @@ public class Disassemble : MonoBehaviour
 		}
 		if (outOfBoundsDestroy && base.transform.position.y < -50f)
 		{
-			MonoBehaviour.print((object)("out of bounds destroy " + this));
-			UnityEngine.Object.Destroy((UnityEngine.Object)base.gameObject);
+			print("out of bounds destroy " + this);
+			Destroy(base.gameObject);
 		}
 		// A disassembled part whose rigidbody has slept longer than rigidbodyDieTime since its
 		// last wake is stripped of physics. This is skipped while it is being dragged.
-		if (disassembleState == DisassembleState.Disassembled && (bool)GetComponent<Rigidbody>() && GetComponent<Rigidbody>().IsSleeping() && !progressTransform && Time.time - lastRigidbodyDieTime > rigidbodyDieTime)
+		if (disassembleState == DisassembleState.Disassembled && GetComponent<Rigidbody>() && GetComponent<Rigidbody>().IsSleeping() && !progressTransform && Time.time - lastRigidbodyDieTime > rigidbodyDieTime)
 		{
 			PrepRigidbody component = GetComponent<PrepRigidbody>();
-			if ((bool)component)
+			if (component)
 			{
 				// Freeze flags are cleared before the rigidbody is destroyed, so a rigidbody that
 				// PrepRigidbody creates later starts unconstrained.
 				component.freezePosition[0] = component.freezePosition[1] = component.freezePosition[2] = false;
 				component.freezeRotation[0] = component.freezeRotation[1] = component.freezeRotation[2] = false;
-				UnityEngine.Object.Destroy((UnityEngine.Object)GetComponent<Rigidbody>());
+				Destroy(GetComponent<Rigidbody>());
 			}
 			if (selfDestruct)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)base.gameObject);
+				Destroy(base.gameObject);
 			}
 		}
 	}
@@ -193,7 +193,7 @@ public class Disassemble : MonoBehaviour
 			// Contacts on a child collider that has its own finite threshold are forwarded to that
 			// child. Once this object's own collider has been seen, forwarding stops for the rest
 			// of the contact list.
-			if (!flag && item.thisCollider.transform.IsChildOf(base.transform) && item.thisCollider.gameObject.GetComponent<Disassemble>() != null && item.thisCollider.gameObject.GetComponent<Disassemble>().collisionThreshold != Single.PositiveInfinity)
+			if (!flag && item.thisCollider.transform.IsChildOf(base.transform) && item.thisCollider.gameObject.GetComponent<Disassemble>() != null && item.thisCollider.gameObject.GetComponent<Disassemble>().collisionThreshold != float.PositiveInfinity)
 			{
 				item.thisCollider.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
 			}
@@ -203,10 +203,10 @@ public class Disassemble : MonoBehaviour
 			if (item.otherCollider.gameObject.GetComponent<Disassemble>() == null)
 			{
 				component = item.otherCollider.gameObject.GetComponentInParent<Disassemble>();
-				if ((bool)component && component.GetDisassembled() && component.gameObject.GetComponent<Rigidbody>() == null)
+				if (component && component.GetDisassembled() && component.gameObject.GetComponent<Rigidbody>() == null)
 				{
 					component.WakeUp();
-					if ((bool)component.gameObject.GetComponent<PrepRigidbody>())
+					if (component.gameObject.GetComponent<PrepRigidbody>())
 					{
 						Rigidbody rigidbody2 = component.gameObject.GetComponent<PrepRigidbody>().CreateRigidbody();
 						rigidbody2.isKinematic = false;
@@ -234,7 +234,7 @@ public class Disassemble : MonoBehaviour
 			{
 				lastRigidbodyDieTime = Time.time;
 				PrepRigidbody component2 = GetComponent<PrepRigidbody>();
-				if ((bool)component2 && !GetComponent<Rigidbody>())
+				if (component2 && !GetComponent<Rigidbody>())
 				{
 					component2.CreateRigidbody();
 				}
@@ -255,7 +255,7 @@ public class Disassemble : MonoBehaviour
 		{
 			lastRigidbodyDieTime = Time.time;
 			PrepRigidbody component = GetComponent<PrepRigidbody>();
-			if ((bool)component && !GetComponent<Rigidbody>())
+			if (component && !GetComponent<Rigidbody>())
 			{
 				component.CreateRigidbody();
 			}
@@ -276,7 +276,7 @@ public class Disassemble : MonoBehaviour
 		{
 			if (assembleCounted == 0 && !isOptional)
 			{
-				Debug.LogError((object)(base.gameObject + " counted as disassembled"));
+				Debug.LogError(base.gameObject + " counted as disassembled");
 			}
 			GameManager.GetInstance().OnDisassemble(this);
 		}
@@ -287,10 +287,10 @@ public class Disassemble : MonoBehaviour
 		this.explodingObjects = new List<GameObject>();
 		for (int i = 0; i < explodingObjects.Length; i++)
 		{
-			if ((bool)explodingObjects[i])
+			if (explodingObjects[i])
 			{
 				Transform transform = Bomb.FindHitTargetTransform(explodingObjects[i].transform);
-				if ((bool)transform)
+				if (transform)
 				{
 					this.explodingObjects.Add(transform.gameObject);
 				}
@@ -302,7 +302,7 @@ public class Disassemble : MonoBehaviour
 	{
 		// An explosion is ignored once this part has already exploded from a real bomb. The
 		// "LinkedCrash Dummy" bomb does not set isExploded, so it can fire repeatedly.
-		if ((bool)lastBomb && isExploded)
+		if (lastBomb && isExploded)
 		{
 			return;
 		}
@@ -316,13 +316,13 @@ public class Disassemble : MonoBehaviour
 		}
 		// The part is skipped when an explodable parent was hit by the same blast, because the
 		// parent's OnExplode recurses into its children itself.
-		if ((bool)base.transform.parent && (bool)base.transform.parent.GetComponent<Disassemble>() && base.transform.parent.GetComponent<Disassemble>().canExplode && explodingObjects.Contains(base.transform.parent.gameObject))
+		if (base.transform.parent && base.transform.parent.GetComponent<Disassemble>() && base.transform.parent.GetComponent<Disassemble>().canExplode && explodingObjects.Contains(base.transform.parent.gameObject))
 		{
 			return;
 		}
 		HitPoints component = GetComponent<HitPoints>();
 		// A part with hit points left survives the blast.
-		if ((bool)component && component.hitPoints > 0f)
+		if (component && component.hitPoints > 0f)
 		{
 			return;
 		}
@@ -332,7 +332,7 @@ public class Disassemble : MonoBehaviour
 			isExploded = true;
 		}
 		PrepRigidbody component2 = GetComponent<PrepRigidbody>();
-		if ((bool)component2 && !GetComponent<Rigidbody>())
+		if (component2 && !GetComponent<Rigidbody>())
 		{
 			component2.CreateRigidbody();
 		}
@@ -343,7 +343,7 @@ public class Disassemble : MonoBehaviour
 			rigidbody2.useGravity = true;
 			rigidbody2.constraints = RigidbodyConstraints.None;
 		}
-		if ((bool)base.transform.parent && ((bool)base.transform.parent.GetComponent<Rigidbody>() || (bool)base.transform.parent.GetComponent<PrepRigidbody>()))
+		if (base.transform.parent && (base.transform.parent.GetComponent<Rigidbody>() || base.transform.parent.GetComponent<PrepRigidbody>()))
 		{
 			base.transform.parent = null;
 		}
@@ -352,7 +352,7 @@ public class Disassemble : MonoBehaviour
 			Joint[] components = GetComponents<Joint>();
 			for (int j = 0; j < components.Length; j++)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)components[j]);
+				Destroy(components[j]);
 			}
 		}
 		// Children are collected into a list before any are unparented. Changing parents while
@@ -360,7 +360,7 @@ public class Disassemble : MonoBehaviour
 		List<Transform> list = new List<Transform>();
 		foreach (Transform item in base.transform)
 		{
-			if ((bool)item.GetComponent<Rigidbody>() || (bool)item.GetComponent<PrepRigidbody>())
+			if (item.GetComponent<Rigidbody>() || item.GetComponent<PrepRigidbody>())
 			{
 				list.Add(item);
 			}
@@ -375,11 +375,11 @@ public class Disassemble : MonoBehaviour
 			}
 			Disassemble component3 = item2.GetComponent<Disassemble>();
 			Breakable component4 = item2.GetComponent<Breakable>();
-			if ((bool)component3)
+			if (component3)
 			{
 				component3.OnExplode(bomb);
 			}
-			if ((bool)component4)
+			if (component4)
 			{
 				component4.OnExplode(bomb);
 			}
@@ -400,7 +400,7 @@ public class Disassemble : MonoBehaviour
 		GameObject[] array2 = listeners;
 		foreach (GameObject gameObject in array2)
 		{
-			if ((bool)gameObject)
+			if (gameObject)
 			{
 				gameObject.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
 				gameObject.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
@@ -451,7 +451,7 @@ public class Disassemble : MonoBehaviour
 		Rigidbody rigidbody = GetComponent<Rigidbody>();
 		if (disassembleState == DisassembleState.Assembled)
 		{
-			if ((bool)GetComponent<AudioSource>() && (bool)disassembleSound)
+			if (GetComponent<AudioSource>() && disassembleSound)
 			{
 				PlayOneShot(disassembleSound);
 			}
@@ -462,7 +462,7 @@ public class Disassemble : MonoBehaviour
 				if (!HasConstraints())
 				{
 					PrepRigidbody component = GetComponent<PrepRigidbody>();
-					if ((bool)component)
+					if (component)
 					{
 						rigidbody = component.CreateRigidbody();
 					}
@@ -473,7 +473,7 @@ public class Disassemble : MonoBehaviour
 				rigidbody.isKinematic = false;
 				rigidbody.useGravity = true;
 			}
-			if ((bool)base.transform.parent && breakJoints)
+			if (base.transform.parent && breakJoints)
 			{
 				Joint[] components = base.transform.parent.GetComponents<Joint>();
 				// Only an unconstrained part is unparented immediately. A constrained part must
@@ -489,12 +489,12 @@ public class Disassemble : MonoBehaviour
 					// rigidbody is still null, joints with no connected body match instead.
 					if (components[i].connectedBody == rigidbody)
 					{
-						UnityEngine.Object.Destroy((UnityEngine.Object)components[i]);
+						Destroy(components[i]);
 					}
 				}
 			}
 			// A pure slide has its rotation frozen so it moves only along the axis.
-			if ((bool)rigidbody && constrainDistance > 0f && rotationAngle == 0f)
+			if (rigidbody && constrainDistance > 0f && rotationAngle == 0f)
 			{
 				rigidbody.freezeRotation = true;
 			}
@@ -502,7 +502,7 @@ public class Disassemble : MonoBehaviour
 			GameObject[] array = listeners;
 			foreach (GameObject gameObject in array)
 			{
-				if ((bool)gameObject)
+				if (gameObject)
 				{
 					gameObject.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
 					gameObject.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
@@ -512,16 +512,16 @@ public class Disassemble : MonoBehaviour
 		}
 		if (disassembleState == DisassembleState.InProgress)
 		{
-			if ((bool)GetComponent<AudioSource>() && (bool)finishSound)
+			if (GetComponent<AudioSource>() && finishSound)
 			{
 				PlayOneShot(finishSound);
 			}
-			if ((bool)base.transform.parent)
+			if (base.transform.parent)
 			{
 				PrepRigidbody component2 = base.transform.parent.GetComponent<PrepRigidbody>();
 				// The part is unparented only from a physics parent, so it does not inherit that
 				// body's motion once free.
-				if ((bool)base.transform.parent.GetComponent<Rigidbody>() || (bool)component2)
+				if (base.transform.parent.GetComponent<Rigidbody>() || component2)
 				{
 					base.transform.parent = null;
 				}
@@ -529,12 +529,12 @@ public class Disassemble : MonoBehaviour
 			if (!rigidbody)
 			{
 				PrepRigidbody component3 = GetComponent<PrepRigidbody>();
-				if ((bool)component3)
+				if (component3)
 				{
 					rigidbody = component3.CreateRigidbody();
 				}
 			}
-			if ((bool)rigidbody)
+			if (rigidbody)
 			{
 				rigidbody.constraints = RigidbodyConstraints.None;
 			}
@@ -551,7 +551,7 @@ public class Disassemble : MonoBehaviour
 				}
 			}
 			HitPoints component5 = GetComponent<HitPoints>();
-			if ((bool)component5)
+			if (component5)
 			{
 				component5.hitPoints = 0f;
 			}
@@ -559,14 +559,14 @@ public class Disassemble : MonoBehaviour
 			// parts and may re-enter this object through shared hierarchies.
 			disassembleState = DisassembleState.Disassembled;
 			SetGravity();
-			if ((bool)GetComponent<AudioSource>())
+			if (GetComponent<AudioSource>())
 			{
 				GetComponent<AudioSource>().Pause();
 			}
 			GameObject[] array2 = listeners;
 			foreach (GameObject gameObject2 in array2)
 			{
-				if ((bool)gameObject2)
+				if (gameObject2)
 				{
 					gameObject2.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
 					gameObject2.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
@@ -582,7 +582,7 @@ public class Disassemble : MonoBehaviour
 	public bool CanDrag()
 	{
 		TouchAnim component = GetComponent<TouchAnim>();
-		if ((bool)component && component.GetSelected())
+		if (component && component.GetSelected())
 		{
 			// A selected part can be dragged if it can come apart or already has. A blocked part
 			// can still move within its limits when it does not disassemble at the max limit,
@@ -611,7 +611,7 @@ public class Disassemble : MonoBehaviour
 	{
 		if (!CanDrag())
 		{
-			MonoBehaviour.print((object)("Can't drag " + this));
+			print("Can't drag " + this);
 			return false;
 		}
 		if (!progressTransform)
@@ -622,12 +622,12 @@ public class Disassemble : MonoBehaviour
 		progressTransform.localPosition = base.transform.localPosition;
 		progressTransform.localRotation = initialOrientation;
 		progressTouchPosition = progressTransform.InverseTransformPoint(springPos);
-		if ((bool)GetComponent<AudioSource>() && disassembleState != DisassembleState.Disassembled)
+		if (GetComponent<AudioSource>() && disassembleState != DisassembleState.Disassembled)
 		{
 			GetComponent<AudioSource>().Play();
 		}
 		PrepRigidbody component = base.gameObject.GetComponent<PrepRigidbody>();
-		if ((bool)component && !GetComponent<Rigidbody>() && !HasConstraints())
+		if (component && !GetComponent<Rigidbody>() && !HasConstraints())
 		{
 			component.CreateRigidbody();
 			GetComponent<Rigidbody>().isKinematic = false;
@@ -638,11 +638,11 @@ public class Disassemble : MonoBehaviour
 		// back on.
 		if (constrainMandatory || rotationMandatory)
 		{
-			if ((bool)base.transform.parent)
+			if (base.transform.parent)
 			{
 				Rigidbody component2 = base.transform.parent.GetComponent<Rigidbody>();
 				PrepRigidbody component3 = base.transform.parent.GetComponent<PrepRigidbody>();
-				if ((bool)component2 || (bool)component3)
+				if (component2 || component3)
 				{
 					Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
 					for (int i = 0; i < componentsInChildren.Length; i++)
@@ -659,7 +659,7 @@ public class Disassemble : MonoBehaviour
 		GameObject[] array = listeners;
 		foreach (GameObject gameObject in array)
 		{
-			if ((bool)gameObject)
+			if (gameObject)
 			{
 				gameObject.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
 			}
@@ -686,7 +686,7 @@ public class Disassemble : MonoBehaviour
 			}
 			else
 			{
-				if ((bool)progressTransform.parent)
+				if (progressTransform.parent)
 				{
 					Debug.DrawLine(progressTransform.position, progressTransform.position + progressTransform.parent.TransformDirection(initialOrientation * constrainDirection), Color.magenta);
 				}
@@ -699,7 +699,7 @@ public class Disassemble : MonoBehaviour
 				num3 = Mathf.Clamp(num3, Mathf.Min(num, num2), Mathf.Max(num, num2));
 				if (Mathf.Abs(num3) > 0f)
 				{
-					MonoBehaviour.print((object)("moved: " + num3));
+					print("moved: " + num3);
 				}
 				contDistance = num3 - distanceMoved;
 				base.transform.localPosition = contDistance * (initialOrientation * constrainDirection) + progressTransform.localPosition;
@@ -708,7 +708,7 @@ public class Disassemble : MonoBehaviour
 				GameObject[] array = listeners;
 				foreach (GameObject gameObject in array)
 				{
-					if ((bool)gameObject)
+					if (gameObject)
 					{
 						gameObject.SendMessage("OnLinkedMovement", num3, SendMessageOptions.DontRequireReceiver);
 					}
@@ -764,7 +764,7 @@ public class Disassemble : MonoBehaviour
 			GameObject[] array2 = listeners;
 			foreach (GameObject gameObject2 in array2)
 			{
-				if ((bool)gameObject2)
+				if (gameObject2)
 				{
 					gameObject2.SendMessage("OnLinkedRotationFree", localRotation, SendMessageOptions.DontRequireReceiver);
 				}
@@ -820,7 +820,7 @@ public class Disassemble : MonoBehaviour
 				GameObject[] array3 = listeners;
 				foreach (GameObject gameObject3 in array3)
 				{
-					if ((bool)gameObject3)
+					if (gameObject3)
 					{
 						gameObject3.SendMessage("OnLinkedRotation", num4, SendMessageOptions.DontRequireReceiver);
 					}
@@ -845,7 +845,7 @@ public class Disassemble : MonoBehaviour
 		originalProjected = Vector3.one;
 		distanceRotated += contAngle;
 		distanceMoved += contDistance;
-		if ((bool)GetComponent<AudioSource>())
+		if (GetComponent<AudioSource>())
 		{
 			GetComponent<AudioSource>().Pause();
 		}
@@ -871,22 +871,22 @@ public class Disassemble : MonoBehaviour
 				}
 			}
 		}
-		if ((bool)progressTransform)
+		if (progressTransform)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)progressTransform.gameObject);
+			Destroy(progressTransform.gameObject);
 			progressTransform = null;
 		}
 		// The sleep timer is refreshed so a freshly released part is not stripped of physics at
 		// once.
 		WakeUp();
-		if ((bool)GetComponent<Rigidbody>())
+		if (GetComponent<Rigidbody>())
 		{
 			GetComponent<Rigidbody>().WakeUp();
 		}
 		GameObject[] array = listeners;
 		foreach (GameObject gameObject in array)
 		{
-			if ((bool)gameObject)
+			if (gameObject)
 			{
 				gameObject.SendMessage("OnDragStop", null, SendMessageOptions.DontRequireReceiver);
 			}
@@ -899,7 +899,7 @@ public class Disassemble : MonoBehaviour
 		originalPosition = Vector3.zero;
 		initialOrientation = base.transform.localRotation;
 		distanceRotated = 0f;
-		if ((bool)progressTransform)
+		if (progressTransform)
 		{
 			progressTransform.position = base.transform.position;
 			progressTransform.localRotation = base.transform.localRotation;
@@ -908,7 +908,7 @@ public class Disassemble : MonoBehaviour
 
 	public void ReparentProgressTransform(Transform newParent)
 	{
-		if ((bool)progressTransform)
+		if (progressTransform)
 		{
 			progressTransform.parent = newParent;
 		}
@@ -953,7 +953,7 @@ public class Disassemble : MonoBehaviour
 		assembleCounted++;
 		if (assembleCounted > 1)
 		{
-			Debug.LogError((object)("Part " + base.gameObject + " assemble counted " + assembleCounted));
+			Debug.LogError("Part " + base.gameObject + " assemble counted " + assembleCounted);
 		}
 	}
 
@@ -967,7 +967,7 @@ public class Disassemble : MonoBehaviour
 		disassembleCounted++;
 		if (disassembleCounted > 1)
 		{
-			Debug.LogError((object)("Part " + base.gameObject + " disassemble counted " + disassembleCounted));
+			Debug.LogError("Part " + base.gameObject + " disassemble counted " + disassembleCounted);
 		}
 	}
 
@@ -978,21 +978,21 @@ public class Disassemble : MonoBehaviour
 
 	private void PauseParent()
 	{
-		MonoBehaviour.print((object)("pause parent: " + base.transform.parent));
-		if ((bool)base.transform.parent)
+		print("pause parent: " + base.transform.parent);
+		if (base.transform.parent)
 		{
 			Rigidbody rigidbody = base.transform.parent.GetComponent<Rigidbody>();
 			Transform transform;
 			// The loop walks up to the nearest ancestor with a rigidbody, starting at the parent.
-			for (transform = base.transform.parent; !rigidbody && (bool)transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
+			for (transform = base.transform.parent; !rigidbody && transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
 			{
 			}
-			if ((bool)rigidbody)
+			if (rigidbody)
 			{
 				Disassemble component = rigidbody.gameObject.GetComponent<Disassemble>();
-				if ((bool)component)
+				if (component)
 				{
-					MonoBehaviour.print((object)("pause parentdis: " + component));
+					print("pause parentdis: " + component);
 					component.Pause(this);
 				}
 			}
@@ -1001,17 +1001,17 @@ public class Disassemble : MonoBehaviour
 
 	private void UnPauseParent()
 	{
-		if ((bool)base.transform.parent)
+		if (base.transform.parent)
 		{
 			Rigidbody rigidbody = base.transform.parent.GetComponent<Rigidbody>();
 			Transform transform;
-			for (transform = base.transform.parent; !rigidbody && (bool)transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
+			for (transform = base.transform.parent; !rigidbody && transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
 			{
 			}
-			if ((bool)rigidbody)
+			if (rigidbody)
 			{
 				Disassemble component = rigidbody.gameObject.GetComponent<Disassemble>();
-				if ((bool)component)
+				if (component)
 				{
 					component.UnPause(this);
 				}
@@ -1023,9 +1023,9 @@ public class Disassemble : MonoBehaviour
 	{
 		// Velocities are saved only on the first pause. Repeated calls from several children do
 		// not overwrite them.
-		if ((bool)GetComponent<Rigidbody>() && !GetComponent<Rigidbody>().isKinematic && !rigidPaused)
+		if (GetComponent<Rigidbody>() && !GetComponent<Rigidbody>().isKinematic && !rigidPaused)
 		{
-			MonoBehaviour.print((object)(base.gameObject + " pause physics"));
+			print(base.gameObject + " pause physics");
 			rigidVelocity = GetComponent<Rigidbody>().velocity;
 			rigidAngularVelocity = GetComponent<Rigidbody>().angularVelocity;
 			GetComponent<Rigidbody>().isKinematic = true;
@@ -1035,9 +1035,9 @@ public class Disassemble : MonoBehaviour
 
 	private void UnPause(Disassemble childDis)
 	{
-		if ((bool)GetComponent<Rigidbody>() && GetComponent<Rigidbody>().isKinematic && rigidPaused)
+		if (GetComponent<Rigidbody>() && GetComponent<Rigidbody>().isKinematic && rigidPaused)
 		{
-			MonoBehaviour.print((object)(base.gameObject + " unpause physics"));
+			print(base.gameObject + " unpause physics");
 			GetComponent<Rigidbody>().isKinematic = false;
 			GetComponent<Rigidbody>().velocity = rigidVelocity;
 			GetComponent<Rigidbody>().angularVelocity = rigidAngularVelocity;
@@ -1052,21 +1052,21 @@ public class Disassemble : MonoBehaviour
 	{
 		List<GameObject> list = new List<GameObject>();
 		Rigidbody component = GetComponent<Rigidbody>();
-		if ((bool)component)
+		if (component)
 		{
 			component.isKinematic = false;
 			component.useGravity = true;
 		}
 		// Bodies jointed to this part are freed with it. Other child rigidbodies that are not
 		// jointed to it are fully disassembled.
-		list.AddRange((IEnumerable<GameObject>)GetConnectedToMe(base.gameObject));
+		list.AddRange(GetConnectedToMe(base.gameObject));
 		Rigidbody[] componentsInChildren = GetComponentsInChildren<Rigidbody>();
 		foreach (Rigidbody rigidbody in componentsInChildren)
 		{
 			if (!(rigidbody.gameObject == base.gameObject) && !list.Contains(rigidbody.gameObject))
 			{
 				Disassemble component2 = rigidbody.gameObject.GetComponent<Disassemble>();
-				if ((bool)component2)
+				if (component2)
 				{
 					component2.OnDisassemble();
 					component2.OnDisassemble();
@@ -1082,13 +1082,13 @@ public class Disassemble : MonoBehaviour
 		foreach (Joint joint in components)
 		{
 			// Recursion follows joints transitively. A cycle of joints would recurse without end.
-			if ((bool)joint && (bool)joint.connectedBody)
+			if (joint && joint.connectedBody)
 			{
 				list.Add(joint.connectedBody.gameObject);
 				joint.connectedBody.isKinematic = false;
 				joint.connectedBody.useGravity = true;
 				joint.connectedBody.constraints = RigidbodyConstraints.None;
-				list.AddRange((IEnumerable<GameObject>)GetConnectedToMe(joint.connectedBody.gameObject));
+				list.AddRange(GetConnectedToMe(joint.connectedBody.gameObject));
 			}
 		}
 		return list;
@@ -1112,7 +1112,7 @@ public class Disassemble : MonoBehaviour
 		audioSource.rolloffMode = AudioRolloffMode.Linear;
 		audioSource.spatialBlend = 1f;
 		audioSource.Play();
-		UnityEngine.Object.Destroy((UnityEngine.Object)gameObject, clip.length);
+		Destroy(gameObject, clip.length);
 	}
 
 	protected void OnDrawGizmosSelected()
