@@ -110,7 +110,7 @@ public class Disassemble : MonoBehaviour
 	protected void Start()
 	{
 		constrainDirection = constrainDirection.normalized;
-		initialOrientation = base.transform.localRotation;
+		initialOrientation = transform.localRotation;
 		lastRigidbodyDieTime = Time.time;
 	}
 
@@ -120,19 +120,19 @@ public class Disassemble : MonoBehaviour
 	/// </summary>
 	private void GlitchBusters()
 	{
-		if (float.IsNaN(base.transform.position.x) || float.IsNaN(base.transform.position.y) || float.IsNaN(base.transform.position.z))
+		if (float.IsNaN(transform.position.x) || float.IsNaN(transform.position.y) || float.IsNaN(transform.position.z))
 		{
-			Debug.LogError(base.gameObject.name + " glitched out, restoring");
-			Rigidbody component = GetComponent<Rigidbody>();
-			if (component)
+			Debug.LogError(gameObject.name + " glitched out, restoring");
+			Rigidbody rigidbody = GetComponent<Rigidbody>();
+			if (rigidbody)
 			{
-				Destroy(component);
+				Destroy(rigidbody);
 			}
-			base.transform.position = lastPos;
+			transform.position = lastPos;
 		}
 		else
 		{
-			lastPos = base.transform.position;
+			lastPos = transform.position;
 		}
 	}
 
@@ -155,88 +155,88 @@ public class Disassemble : MonoBehaviour
 			OnDisassemble();
 			OnDisassemble();
 		}
-		if (outOfBoundsDestroy && base.transform.position.y < -50f)
+		if (outOfBoundsDestroy && transform.position.y < -50f)
 		{
 			print("out of bounds destroy " + this);
-			Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		// A disassembled part whose rigidbody has slept longer than rigidbodyDieTime since its
 		// last wake is stripped of physics. This is skipped while it is being dragged.
 		if (disassembleState == DisassembleState.Disassembled && GetComponent<Rigidbody>() && GetComponent<Rigidbody>().IsSleeping() && !progressTransform && Time.time - lastRigidbodyDieTime > rigidbodyDieTime)
 		{
-			PrepRigidbody component = GetComponent<PrepRigidbody>();
-			if (component)
+			PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+			if (prepRigidbody)
 			{
 				// Freeze flags are cleared before the rigidbody is destroyed, so a rigidbody that
 				// PrepRigidbody creates later starts unconstrained.
-				component.freezePosition[0] = component.freezePosition[1] = component.freezePosition[2] = false;
-				component.freezeRotation[0] = component.freezeRotation[1] = component.freezeRotation[2] = false;
+				prepRigidbody.freezePosition[0] = prepRigidbody.freezePosition[1] = prepRigidbody.freezePosition[2] = false;
+				prepRigidbody.freezeRotation[0] = prepRigidbody.freezeRotation[1] = prepRigidbody.freezeRotation[2] = false;
 				Destroy(GetComponent<Rigidbody>());
 			}
 			if (selfDestruct)
 			{
-				Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 		}
 	}
 
 	protected void OnCollisionEnter(Collision collision)
 	{
-		Disassemble component = null;
-		bool flag = false;
-		foreach (ContactPoint item in collision.contacts)
+		Disassemble otherPart = null;
+		bool hitSelf = false;
+		foreach (ContactPoint contact in collision.contacts)
 		{
-			if (item.thisCollider.gameObject == base.gameObject)
+			if (contact.thisCollider.gameObject == gameObject)
 			{
-				flag = true;
+				hitSelf = true;
 			}
 			// Contacts on a child collider that has its own finite threshold are forwarded to that
 			// child. Once this object's own collider has been seen, forwarding stops for the rest
 			// of the contact list.
-			if (!flag && item.thisCollider.transform.IsChildOf(base.transform) && item.thisCollider.gameObject.GetComponent<Disassemble>() != null && item.thisCollider.gameObject.GetComponent<Disassemble>().collisionThreshold != float.PositiveInfinity)
+			if (!hitSelf && contact.thisCollider.transform.IsChildOf(transform) && contact.thisCollider.gameObject.GetComponent<Disassemble>() != null && contact.thisCollider.gameObject.GetComponent<Disassemble>().collisionThreshold != float.PositiveInfinity)
 			{
-				item.thisCollider.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
+				contact.thisCollider.gameObject.SendMessage("OnCollisionEnter", collision, SendMessageOptions.DontRequireReceiver);
 			}
 			// The other collider belongs to a sub-object rather than a part itself. Its nearest
 			// Disassemble ancestor is woken and given a rigidbody again if it had settled and lost
 			// one.
-			if (item.otherCollider.gameObject.GetComponent<Disassemble>() == null)
+			if (contact.otherCollider.gameObject.GetComponent<Disassemble>() == null)
 			{
-				component = item.otherCollider.gameObject.GetComponentInParent<Disassemble>();
-				if (component && component.GetDisassembled() && component.gameObject.GetComponent<Rigidbody>() == null)
+				otherPart = contact.otherCollider.gameObject.GetComponentInParent<Disassemble>();
+				if (otherPart && otherPart.GetDisassembled() && otherPart.gameObject.GetComponent<Rigidbody>() == null)
 				{
-					component.WakeUp();
-					if (component.gameObject.GetComponent<PrepRigidbody>())
+					otherPart.WakeUp();
+					if (otherPart.gameObject.GetComponent<PrepRigidbody>())
 					{
-						Rigidbody rigidbody2 = component.gameObject.GetComponent<PrepRigidbody>().CreateRigidbody();
-						rigidbody2.isKinematic = false;
-						rigidbody2.useGravity = true;
+						Rigidbody rigidbody = otherPart.gameObject.GetComponent<PrepRigidbody>().CreateRigidbody();
+						rigidbody.isKinematic = false;
+						rigidbody.useGravity = true;
 					}
 				}
 			}
 		}
-		if (flag)
+		if (hitSelf)
 		{
-			float magnitude = collision.relativeVelocity.magnitude;
+			float impactSpeed = collision.relativeVelocity.magnitude;
 			// A part breaks loose on impact only when relative speed exceeds collisionThreshold.
 			// The default of positive infinity means collisions never break it.
-			if (magnitude > collisionThreshold && disassembleState != DisassembleState.Disassembled)
+			if (impactSpeed > collisionThreshold && disassembleState != DisassembleState.Disassembled)
 			{
-				AudioClip audioClip = disassembleSound;
+				AudioClip sound = disassembleSound;
 				// The clip is cleared for the two calls so an impact break does not play the
 				// drag-start sound, then restored for later drags.
 				disassembleSound = null;
 				OnDisassemble();
 				OnDisassemble();
-				disassembleSound = audioClip;
+				disassembleSound = sound;
 			}
 			else if (disassembleState == DisassembleState.Disassembled)
 			{
 				lastRigidbodyDieTime = Time.time;
-				PrepRigidbody component2 = GetComponent<PrepRigidbody>();
-				if (component2 && !GetComponent<Rigidbody>())
+				PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+				if (prepRigidbody && !GetComponent<Rigidbody>())
 				{
-					component2.CreateRigidbody();
+					prepRigidbody.CreateRigidbody();
 				}
 				// While a parent is paused for a child's drag, its rigidbody is kept kinematic so
 				// the stored velocity can be restored later.
@@ -254,10 +254,10 @@ public class Disassemble : MonoBehaviour
 		if (disassembleState == DisassembleState.Disassembled)
 		{
 			lastRigidbodyDieTime = Time.time;
-			PrepRigidbody component = GetComponent<PrepRigidbody>();
-			if (component && !GetComponent<Rigidbody>())
+			PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+			if (prepRigidbody && !GetComponent<Rigidbody>())
 			{
-				component.CreateRigidbody();
+				prepRigidbody.CreateRigidbody();
 			}
 			if (!rigidPaused)
 			{
@@ -276,7 +276,7 @@ public class Disassemble : MonoBehaviour
 		{
 			if (assembleCounted == 0 && !isOptional)
 			{
-				Debug.LogError(base.gameObject + " counted as disassembled");
+				Debug.LogError(gameObject + " counted as disassembled");
 			}
 			GameManager.GetInstance().OnDisassemble(this);
 		}
@@ -289,10 +289,10 @@ public class Disassemble : MonoBehaviour
 		{
 			if (explodingObjects[i])
 			{
-				Transform transform = Bomb.FindHitTargetTransform(explodingObjects[i].transform);
-				if (transform)
+				Transform target = Bomb.FindHitTargetTransform(explodingObjects[i].transform);
+				if (target)
 				{
-					this.explodingObjects.Add(transform.gameObject);
+					this.explodingObjects.Add(target.gameObject);
 				}
 			}
 		}
@@ -316,13 +316,13 @@ public class Disassemble : MonoBehaviour
 		}
 		// The part is skipped when an explodable parent was hit by the same blast, because the
 		// parent's OnExplode recurses into its children itself.
-		if (base.transform.parent && base.transform.parent.GetComponent<Disassemble>() && base.transform.parent.GetComponent<Disassemble>().canExplode && explodingObjects.Contains(base.transform.parent.gameObject))
+		if (transform.parent && transform.parent.GetComponent<Disassemble>() && transform.parent.GetComponent<Disassemble>().canExplode && explodingObjects.Contains(transform.parent.gameObject))
 		{
 			return;
 		}
-		HitPoints component = GetComponent<HitPoints>();
+		HitPoints hitPoints = GetComponent<HitPoints>();
 		// A part with hit points left survives the blast.
-		if (component && component.hitPoints > 0f)
+		if (hitPoints && hitPoints.hitPoints > 0f)
 		{
 			return;
 		}
@@ -331,57 +331,56 @@ public class Disassemble : MonoBehaviour
 		{
 			isExploded = true;
 		}
-		PrepRigidbody component2 = GetComponent<PrepRigidbody>();
-		if (component2 && !GetComponent<Rigidbody>())
+		PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+		if (prepRigidbody && !GetComponent<Rigidbody>())
 		{
-			component2.CreateRigidbody();
+			prepRigidbody.CreateRigidbody();
 		}
-		Rigidbody[] componentsInChildren = GetComponentsInChildren<Rigidbody>();
-		foreach (Rigidbody rigidbody2 in componentsInChildren)
+		foreach (Rigidbody childBody in GetComponentsInChildren<Rigidbody>())
 		{
-			rigidbody2.isKinematic = false;
-			rigidbody2.useGravity = true;
-			rigidbody2.constraints = RigidbodyConstraints.None;
+			childBody.isKinematic = false;
+			childBody.useGravity = true;
+			childBody.constraints = RigidbodyConstraints.None;
 		}
-		if (base.transform.parent && (base.transform.parent.GetComponent<Rigidbody>() || base.transform.parent.GetComponent<PrepRigidbody>()))
+		if (transform.parent && (transform.parent.GetComponent<Rigidbody>() || transform.parent.GetComponent<PrepRigidbody>()))
 		{
-			base.transform.parent = null;
+			transform.parent = null;
 		}
 		if (breakJoints)
 		{
-			Joint[] components = GetComponents<Joint>();
-			for (int j = 0; j < components.Length; j++)
+			Joint[] joints = GetComponents<Joint>();
+			for (int j = 0; j < joints.Length; j++)
 			{
-				Destroy(components[j]);
+				Destroy(joints[j]);
 			}
 		}
 		// Children are collected into a list before any are unparented. Changing parents while
-		// enumerating base.transform would alter the collection being iterated.
-		List<Transform> list = new List<Transform>();
-		foreach (Transform item in base.transform)
+		// enumerating transform would alter the collection being iterated.
+		List<Transform> physicsChildren = new List<Transform>();
+		foreach (Transform child in transform)
 		{
-			if (item.GetComponent<Rigidbody>() || item.GetComponent<PrepRigidbody>())
+			if (child.GetComponent<Rigidbody>() || child.GetComponent<PrepRigidbody>())
 			{
-				list.Add(item);
+				physicsChildren.Add(child);
 			}
 		}
-		foreach (Transform item2 in list)
+		foreach (Transform child in physicsChildren)
 		{
 			// A jointed child stays attached unless breakJoints is set, but it still receives the
 			// explosion.
-			if (!item2.GetComponent<Joint>() || breakJoints)
+			if (!child.GetComponent<Joint>() || breakJoints)
 			{
-				item2.parent = null;
+				child.parent = null;
 			}
-			Disassemble component3 = item2.GetComponent<Disassemble>();
-			Breakable component4 = item2.GetComponent<Breakable>();
-			if (component3)
+			Disassemble childPart = child.GetComponent<Disassemble>();
+			Breakable breakable = child.GetComponent<Breakable>();
+			if (childPart)
 			{
-				component3.OnExplode(bomb);
+				childPart.OnExplode(bomb);
 			}
-			if (component4)
+			if (breakable)
 			{
-				component4.OnExplode(bomb);
+				breakable.OnExplode(bomb);
 			}
 		}
 		if (disassembleCounted == 0)
@@ -393,17 +392,16 @@ public class Disassemble : MonoBehaviour
 		GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Extrapolate;
 		// The force is scaled by mass so parts of different weight get similar speeds. For
 		// example, power 10 and mass 2 give a random force between 10 and 20.
-		float two = UnityEngine.Random.Range(0.5f * bomb.power * GetComponent<Rigidbody>().mass, bomb.power * GetComponent<Rigidbody>().mass);
-		GetComponent<Rigidbody>().AddExplosionForce(two, bomb.explosionPos, bomb.radius, bomb.under);
+		float force = UnityEngine.Random.Range(0.5f * bomb.power * GetComponent<Rigidbody>().mass, bomb.power * GetComponent<Rigidbody>().mass);
+		GetComponent<Rigidbody>().AddExplosionForce(force, bomb.explosionPos, bomb.radius, bomb.under);
 		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 		disassembleState = DisassembleState.Disassembled;
-		GameObject[] array2 = listeners;
-		foreach (GameObject gameObject in array2)
+		foreach (GameObject listener in listeners)
 		{
-			if (gameObject)
+			if (listener)
 			{
-				gameObject.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
-				gameObject.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
+				listener.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
+				listener.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -422,21 +420,20 @@ public class Disassemble : MonoBehaviour
 	{
 		// An already-disassembled part can never be disassembled again. Null entries in
 		// prerequisites are ignored. A prerequisite with no Disassemble component would throw.
-		bool flag = !GetDisassembled() && canDisassemble;
-		if (!flag)
+		bool canDisassembleNow = !GetDisassembled() && canDisassemble;
+		if (!canDisassembleNow)
 		{
-			return flag;
+			return canDisassembleNow;
 		}
-		GameObject[] array = prerequisites;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject prerequisite in prerequisites)
 		{
-			if (!(gameObject == null) && !gameObject.GetComponent<Disassemble>().GetDisassembled())
+			if (prerequisite != null && !prerequisite.GetComponent<Disassemble>().GetDisassembled())
 			{
-				flag = false;
+				canDisassembleNow = false;
 				break;
 			}
 		}
-		return flag;
+		return canDisassembleNow;
 	}
 
 	public bool HasConstraints()
@@ -461,10 +458,10 @@ public class Disassemble : MonoBehaviour
 			{
 				if (!HasConstraints())
 				{
-					PrepRigidbody component = GetComponent<PrepRigidbody>();
-					if (component)
+					PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+					if (prepRigidbody)
 					{
-						rigidbody = component.CreateRigidbody();
+						rigidbody = prepRigidbody.CreateRigidbody();
 					}
 				}
 			}
@@ -473,23 +470,23 @@ public class Disassemble : MonoBehaviour
 				rigidbody.isKinematic = false;
 				rigidbody.useGravity = true;
 			}
-			if (base.transform.parent && breakJoints)
+			if (transform.parent && breakJoints)
 			{
-				Joint[] components = base.transform.parent.GetComponents<Joint>();
+				Joint[] joints = transform.parent.GetComponents<Joint>();
 				// Only an unconstrained part is unparented immediately. A constrained part must
 				// stay under its parent so its localPosition and localRotation keep meaning during
 				// the drag.
 				if (constrainDistance == 0f && rotationAngle == 0f)
 				{
-					base.transform.parent = null;
+					transform.parent = null;
 				}
-				for (int i = 0; i < components.Length; i++)
+				for (int i = 0; i < joints.Length; i++)
 				{
 					// Only the parent's joints that hold this rigidbody are removed. If the
 					// rigidbody is still null, joints with no connected body match instead.
-					if (components[i].connectedBody == rigidbody)
+					if (joints[i].connectedBody == rigidbody)
 					{
-						Destroy(components[i]);
+						Destroy(joints[i]);
 					}
 				}
 			}
@@ -499,13 +496,12 @@ public class Disassemble : MonoBehaviour
 				rigidbody.freezeRotation = true;
 			}
 			disassembleState = DisassembleState.InProgress;
-			GameObject[] array = listeners;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject listener in listeners)
 			{
-				if (gameObject)
+				if (listener)
 				{
-					gameObject.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
-					gameObject.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
+					listener.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
+					listener.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			return;
@@ -516,22 +512,22 @@ public class Disassemble : MonoBehaviour
 			{
 				PlayOneShot(finishSound);
 			}
-			if (base.transform.parent)
+			if (transform.parent)
 			{
-				PrepRigidbody component2 = base.transform.parent.GetComponent<PrepRigidbody>();
+				PrepRigidbody parentPrepRigidbody = transform.parent.GetComponent<PrepRigidbody>();
 				// The part is unparented only from a physics parent, so it does not inherit that
 				// body's motion once free.
-				if (base.transform.parent.GetComponent<Rigidbody>() || component2)
+				if (transform.parent.GetComponent<Rigidbody>() || parentPrepRigidbody)
 				{
-					base.transform.parent = null;
+					transform.parent = null;
 				}
 			}
 			if (!rigidbody)
 			{
-				PrepRigidbody component3 = GetComponent<PrepRigidbody>();
-				if (component3)
+				PrepRigidbody prepRigidbody = GetComponent<PrepRigidbody>();
+				if (prepRigidbody)
 				{
-					rigidbody = component3.CreateRigidbody();
+					rigidbody = prepRigidbody.CreateRigidbody();
 				}
 			}
 			if (rigidbody)
@@ -540,20 +536,19 @@ public class Disassemble : MonoBehaviour
 			}
 			if (renableCollisionsOnDisassemble)
 			{
-				Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
-				foreach (Collider collider in componentsInChildren)
+				foreach (Collider collider in GetComponentsInChildren<Collider>())
 				{
-					Disassemble component4 = collider.gameObject.GetComponent<Disassemble>();
-					if (!component4 || component4.renableCollisionsOnDisassemble)
+					Disassemble part = collider.gameObject.GetComponent<Disassemble>();
+					if (!part || part.renableCollisionsOnDisassemble)
 					{
 						collider.enabled = true;
 					}
 				}
 			}
-			HitPoints component5 = GetComponent<HitPoints>();
-			if (component5)
+			HitPoints hitPoints = GetComponent<HitPoints>();
+			if (hitPoints)
 			{
-				component5.hitPoints = 0f;
+				hitPoints.hitPoints = 0f;
 			}
 			// The state is set before SetGravity, because SetGravity calls OnDisassemble on child
 			// parts and may re-enter this object through shared hierarchies.
@@ -563,13 +558,12 @@ public class Disassemble : MonoBehaviour
 			{
 				GetComponent<AudioSource>().Pause();
 			}
-			GameObject[] array2 = listeners;
-			foreach (GameObject gameObject2 in array2)
+			foreach (GameObject listener in listeners)
 			{
-				if (gameObject2)
+				if (listener)
 				{
-					gameObject2.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
-					gameObject2.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
+					listener.SendMessage("OnAchievementTracker", this, SendMessageOptions.DontRequireReceiver);
+					listener.SendMessage("OnLinkedDisassemble", disassembleState, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			if (disassembleCounted == 0)
@@ -581,8 +575,8 @@ public class Disassemble : MonoBehaviour
 
 	public bool CanDrag()
 	{
-		TouchAnim component = GetComponent<TouchAnim>();
-		if (component && component.GetSelected())
+		TouchAnim touchAnim = GetComponent<TouchAnim>();
+		if (touchAnim && touchAnim.GetSelected())
 		{
 			// A selected part can be dragged if it can come apart or already has. A blocked part
 			// can still move within its limits when it does not disassemble at the max limit,
@@ -593,8 +587,8 @@ public class Disassemble : MonoBehaviour
 			}
 			if (!CanDisassemble())
 			{
-				Reconstrain component2 = GetComponent<Reconstrain>();
-				if (component2 != null && component2.GetCurrentConstraint() != null && component2.GetCurrentConstraint().constrainCondition == ConstraintCondition.Disassembled)
+				Reconstrain reconstrain = GetComponent<Reconstrain>();
+				if (reconstrain != null && reconstrain.GetCurrentConstraint() != null && reconstrain.GetCurrentConstraint().constrainCondition == ConstraintCondition.Disassembled)
 				{
 					return false;
 				}
@@ -618,18 +612,18 @@ public class Disassemble : MonoBehaviour
 		{
 			progressTransform = new GameObject("Progress Transform").transform;
 		}
-		progressTransform.parent = base.transform.parent;
-		progressTransform.localPosition = base.transform.localPosition;
+		progressTransform.parent = transform.parent;
+		progressTransform.localPosition = transform.localPosition;
 		progressTransform.localRotation = initialOrientation;
 		progressTouchPosition = progressTransform.InverseTransformPoint(springPos);
 		if (GetComponent<AudioSource>() && disassembleState != DisassembleState.Disassembled)
 		{
 			GetComponent<AudioSource>().Play();
 		}
-		PrepRigidbody component = base.gameObject.GetComponent<PrepRigidbody>();
-		if (component && !GetComponent<Rigidbody>() && !HasConstraints())
+		PrepRigidbody prepRigidbody = gameObject.GetComponent<PrepRigidbody>();
+		if (prepRigidbody && !GetComponent<Rigidbody>() && !HasConstraints())
 		{
-			component.CreateRigidbody();
+			prepRigidbody.CreateRigidbody();
 			GetComponent<Rigidbody>().isKinematic = false;
 			GetComponent<Rigidbody>().useGravity = true;
 		}
@@ -638,16 +632,16 @@ public class Disassemble : MonoBehaviour
 		// back on.
 		if (constrainMandatory || rotationMandatory)
 		{
-			if (base.transform.parent)
+			if (transform.parent)
 			{
-				Rigidbody component2 = base.transform.parent.GetComponent<Rigidbody>();
-				PrepRigidbody component3 = base.transform.parent.GetComponent<PrepRigidbody>();
-				if (component2 || component3)
+				Rigidbody parentRigidbody = transform.parent.GetComponent<Rigidbody>();
+				PrepRigidbody parentPrepRigidbody = transform.parent.GetComponent<PrepRigidbody>();
+				if (parentRigidbody || parentPrepRigidbody)
 				{
-					Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
-					for (int i = 0; i < componentsInChildren.Length; i++)
+					Collider[] colliders = GetComponentsInChildren<Collider>();
+					for (int i = 0; i < colliders.Length; i++)
 					{
-						componentsInChildren[i].enabled = false;
+						colliders[i].enabled = false;
 					}
 				}
 			}
@@ -656,12 +650,11 @@ public class Disassemble : MonoBehaviour
 		{
 			OnDisassemble();
 		}
-		GameObject[] array = listeners;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject listener in listeners)
 		{
-			if (gameObject)
+			if (listener)
 			{
-				gameObject.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
+				listener.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		return true;
@@ -675,8 +668,6 @@ public class Disassemble : MonoBehaviour
 		}
 		if (constrainDistance > 0f)
 		{
-			float num = constrainMinDistance;
-			float num2 = constrainDistance;
 			// A zero originalPosition is the unset marker. The first DoDrag only records the touch
 			// point, so movement starts on the second call.
 			if (originalPosition == Vector3.zero)
@@ -695,29 +686,28 @@ public class Disassemble : MonoBehaviour
 				// either order. For example, with min -1, max 2, carried 1.5 and a new offset 1,
 				// the total 2.5 clamps to 2 and contDistance becomes 0.5.
 				contDistance = Vector3.Dot(progressTransform.InverseTransformPoint(springPos) - progressTouchPosition, constrainDirection);
-				float num3 = distanceMoved + contDistance;
-				num3 = Mathf.Clamp(num3, Mathf.Min(num, num2), Mathf.Max(num, num2));
-				if (Mathf.Abs(num3) > 0f)
+				float totalDistance = distanceMoved + contDistance;
+				totalDistance = Mathf.Clamp(totalDistance, Mathf.Min(constrainMinDistance, constrainDistance), Mathf.Max(constrainMinDistance, constrainDistance));
+				if (Mathf.Abs(totalDistance) > 0f)
 				{
-					print("moved: " + num3);
+					print("moved: " + totalDistance);
 				}
-				contDistance = num3 - distanceMoved;
-				base.transform.localPosition = contDistance * (initialOrientation * constrainDirection) + progressTransform.localPosition;
-				Debug.DrawLine(base.transform.TransformPoint(originalPosition), progressTransform.position, Color.red);
-				Debug.DrawLine(progressTransform.position, base.transform.position, Color.green);
-				GameObject[] array = listeners;
-				foreach (GameObject gameObject in array)
+				contDistance = totalDistance - distanceMoved;
+				transform.localPosition = contDistance * (initialOrientation * constrainDirection) + progressTransform.localPosition;
+				Debug.DrawLine(transform.TransformPoint(originalPosition), progressTransform.position, Color.red);
+				Debug.DrawLine(progressTransform.position, transform.position, Color.green);
+				foreach (GameObject listener in listeners)
 				{
-					if (gameObject)
+					if (listener)
 					{
-						gameObject.SendMessage("OnLinkedMovement", num3, SendMessageOptions.DontRequireReceiver);
+						listener.SendMessage("OnLinkedMovement", totalDistance, SendMessageOptions.DontRequireReceiver);
 					}
 				}
-				if (num3 <= constrainMinDistance && disassembleOnExceedMinConstraint)
+				if (totalDistance <= constrainMinDistance && disassembleOnExceedMinConstraint)
 				{
 					OnDisassemble();
 				}
-				if (num3 >= constrainDistance && disassembleOnExceedConstraint)
+				if (totalDistance >= constrainDistance && disassembleOnExceedConstraint)
 				{
 					OnDisassemble();
 				}
@@ -738,7 +728,7 @@ public class Disassemble : MonoBehaviour
 		{
 			originalProjected = projected;
 			projectedDelta = projected;
-			originalLocalRotation = base.transform.localRotation;
+			originalLocalRotation = transform.localRotation;
 			if (originalProjected == Vector3.zero)
 			{
 				distanceRotated = 0f;
@@ -761,39 +751,38 @@ public class Disassemble : MonoBehaviour
 			quaternion = Quaternion.AngleAxis(angle, axis);
 			localRotation = quaternion;
 			distanceRotated = angle;
-			GameObject[] array2 = listeners;
-			foreach (GameObject gameObject2 in array2)
+			foreach (GameObject listener in listeners)
 			{
-				if (gameObject2)
+				if (listener)
 				{
-					gameObject2.SendMessage("OnLinkedRotationFree", localRotation, SendMessageOptions.DontRequireReceiver);
+					listener.SendMessage("OnLinkedRotationFree", localRotation, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
 		else
 		{
-			Vector3 axis2;
-			Quaternion.FromToRotation(projectedDelta, projected).ToAngleAxis(out contAngle, out axis2);
+			Vector3 axis;
+			Quaternion.FromToRotation(projectedDelta, projected).ToAngleAxis(out contAngle, out axis);
 			// When the limit has been hit, the pose holds until the pointer comes back near the
 			// limit direction, with a cosine of at least 0.95. This stops a wrap-around from
 			// jumping the part to the far side.
 			if (hitRotationLimit && Vector3.Dot(projectedDelta.normalized, projected.normalized) < 0.95f)
 			{
-				localRotation = base.transform.localRotation;
+				localRotation = transform.localRotation;
 				contAngle = 0f;
 			}
 			else
 			{
 				// FromToRotation gives an unsigned angle around an arbitrary axis. The angle is
 				// signed by aligning the axis with rotationDirection.
-				if (Vector3.Dot(rotationDirection, axis2) < 0f)
+				if (Vector3.Dot(rotationDirection, axis) < 0f)
 				{
-					axis2 *= -1f;
+					axis *= -1f;
 					contAngle *= -1f;
 				}
-				float num4 = distanceRotated + contAngle;
-				num4 = Mathf.Clamp(num4, rotationMinAngle, rotationAngle);
-				contAngle = num4 - distanceRotated;
+				float totalAngle = distanceRotated + contAngle;
+				totalAngle = Mathf.Clamp(totalAngle, rotationMinAngle, rotationAngle);
+				contAngle = totalAngle - distanceRotated;
 				// A step over 90 degrees is folded into distanceRotated and the reference is
 				// rebased. This keeps FromToRotation from becoming ambiguous near 180 degrees.
 				if (Mathf.Abs(contAngle) > 90f)
@@ -802,14 +791,14 @@ public class Disassemble : MonoBehaviour
 					distanceRotated += contAngle;
 					contAngle = 0f;
 				}
-				if (num4 <= rotationMinAngle || num4 >= rotationAngle)
+				if (totalAngle <= rotationMinAngle || totalAngle >= rotationAngle)
 				{
 					// At a limit the reference vector is advanced only by the clamped amount, so
 					// the part rests exactly at the limit.
-					projectedDelta = Quaternion.AngleAxis(contAngle, axis2) * projectedDelta;
+					projectedDelta = Quaternion.AngleAxis(contAngle, axis) * projectedDelta;
 					localRotation = originalLocalRotation * Quaternion.FromToRotation(originalProjected, projectedDelta);
 					contAngle = 0f;
-					distanceRotated = num4;
+					distanceRotated = totalAngle;
 					hitRotationLimit = true;
 				}
 				else
@@ -817,12 +806,11 @@ public class Disassemble : MonoBehaviour
 					hitRotationLimit = false;
 					localRotation = originalLocalRotation * Quaternion.FromToRotation(originalProjected, projected);
 				}
-				GameObject[] array3 = listeners;
-				foreach (GameObject gameObject3 in array3)
+				foreach (GameObject listener in listeners)
 				{
-					if (gameObject3)
+					if (listener)
 					{
-						gameObject3.SendMessage("OnLinkedRotation", num4, SendMessageOptions.DontRequireReceiver);
+						listener.SendMessage("OnLinkedRotation", totalAngle, SendMessageOptions.DontRequireReceiver);
 					}
 				}
 			}
@@ -835,7 +823,7 @@ public class Disassemble : MonoBehaviour
 		{
 			OnDisassemble();
 		}
-		base.transform.localRotation = localRotation;
+		transform.localRotation = localRotation;
 	}
 
 	public void StopDrag()
@@ -861,11 +849,10 @@ public class Disassemble : MonoBehaviour
 		}
 		if (disassembleState == DisassembleState.InProgress && renableCollisionsOnDisassemble)
 		{
-			Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
-			foreach (Collider collider in componentsInChildren)
+			foreach (Collider collider in GetComponentsInChildren<Collider>())
 			{
-				Disassemble component = collider.gameObject.GetComponent<Disassemble>();
-				if (!component || component.renableCollisionsOnDisassemble)
+				Disassemble part = collider.gameObject.GetComponent<Disassemble>();
+				if (!part || part.renableCollisionsOnDisassemble)
 				{
 					collider.enabled = true;
 				}
@@ -883,12 +870,11 @@ public class Disassemble : MonoBehaviour
 		{
 			GetComponent<Rigidbody>().WakeUp();
 		}
-		GameObject[] array = listeners;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject listener in listeners)
 		{
-			if (gameObject)
+			if (listener)
 			{
-				gameObject.SendMessage("OnDragStop", null, SendMessageOptions.DontRequireReceiver);
+				listener.SendMessage("OnDragStop", null, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -897,12 +883,12 @@ public class Disassemble : MonoBehaviour
 	{
 		originalProjected = Vector3.zero;
 		originalPosition = Vector3.zero;
-		initialOrientation = base.transform.localRotation;
+		initialOrientation = transform.localRotation;
 		distanceRotated = 0f;
 		if (progressTransform)
 		{
-			progressTransform.position = base.transform.position;
-			progressTransform.localRotation = base.transform.localRotation;
+			progressTransform.position = transform.position;
+			progressTransform.localRotation = transform.localRotation;
 		}
 	}
 
@@ -935,7 +921,7 @@ public class Disassemble : MonoBehaviour
 	public void SetDistanceMoved(float dist)
 	{
 		distanceMoved = dist;
-		originalPosition = base.transform.position;
+		originalPosition = transform.position;
 	}
 
 	public bool GetRigidPaused()
@@ -953,7 +939,7 @@ public class Disassemble : MonoBehaviour
 		assembleCounted++;
 		if (assembleCounted > 1)
 		{
-			Debug.LogError("Part " + base.gameObject + " assemble counted " + assembleCounted);
+			Debug.LogError("Part " + gameObject + " assemble counted " + assembleCounted);
 		}
 	}
 
@@ -967,7 +953,7 @@ public class Disassemble : MonoBehaviour
 		disassembleCounted++;
 		if (disassembleCounted > 1)
 		{
-			Debug.LogError("Part " + base.gameObject + " disassemble counted " + disassembleCounted);
+			Debug.LogError("Part " + gameObject + " disassemble counted " + disassembleCounted);
 		}
 	}
 
@@ -978,22 +964,22 @@ public class Disassemble : MonoBehaviour
 
 	private void PauseParent()
 	{
-		print("pause parent: " + base.transform.parent);
-		if (base.transform.parent)
+		print("pause parent: " + transform.parent);
+		if (transform.parent)
 		{
-			Rigidbody rigidbody = base.transform.parent.GetComponent<Rigidbody>();
-			Transform transform;
+			Rigidbody rigidbody = transform.parent.GetComponent<Rigidbody>();
+			Transform ancestor;
 			// The loop walks up to the nearest ancestor with a rigidbody, starting at the parent.
-			for (transform = base.transform.parent; !rigidbody && transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
+			for (ancestor = transform.parent; !rigidbody && ancestor.parent; rigidbody = ancestor.parent.GetComponent<Rigidbody>(), ancestor = ancestor.parent)
 			{
 			}
 			if (rigidbody)
 			{
-				Disassemble component = rigidbody.gameObject.GetComponent<Disassemble>();
-				if (component)
+				Disassemble parentPart = rigidbody.gameObject.GetComponent<Disassemble>();
+				if (parentPart)
 				{
-					print("pause parentdis: " + component);
-					component.Pause(this);
+					print("pause parentdis: " + parentPart);
+					parentPart.Pause(this);
 				}
 			}
 		}
@@ -1001,19 +987,19 @@ public class Disassemble : MonoBehaviour
 
 	private void UnPauseParent()
 	{
-		if (base.transform.parent)
+		if (transform.parent)
 		{
-			Rigidbody rigidbody = base.transform.parent.GetComponent<Rigidbody>();
-			Transform transform;
-			for (transform = base.transform.parent; !rigidbody && transform.parent; rigidbody = transform.parent.GetComponent<Rigidbody>(), transform = transform.parent)
+			Rigidbody rigidbody = transform.parent.GetComponent<Rigidbody>();
+			Transform ancestor;
+			for (ancestor = transform.parent; !rigidbody && ancestor.parent; rigidbody = ancestor.parent.GetComponent<Rigidbody>(), ancestor = ancestor.parent)
 			{
 			}
 			if (rigidbody)
 			{
-				Disassemble component = rigidbody.gameObject.GetComponent<Disassemble>();
-				if (component)
+				Disassemble parentPart = rigidbody.gameObject.GetComponent<Disassemble>();
+				if (parentPart)
 				{
-					component.UnPause(this);
+					parentPart.UnPause(this);
 				}
 			}
 		}
@@ -1025,7 +1011,7 @@ public class Disassemble : MonoBehaviour
 		// not overwrite them.
 		if (GetComponent<Rigidbody>() && !GetComponent<Rigidbody>().isKinematic && !rigidPaused)
 		{
-			print(base.gameObject + " pause physics");
+			print(gameObject + " pause physics");
 			rigidVelocity = GetComponent<Rigidbody>().velocity;
 			rigidAngularVelocity = GetComponent<Rigidbody>().angularVelocity;
 			GetComponent<Rigidbody>().isKinematic = true;
@@ -1037,7 +1023,7 @@ public class Disassemble : MonoBehaviour
 	{
 		if (GetComponent<Rigidbody>() && GetComponent<Rigidbody>().isKinematic && rigidPaused)
 		{
-			print(base.gameObject + " unpause physics");
+			print(gameObject + " unpause physics");
 			GetComponent<Rigidbody>().isKinematic = false;
 			GetComponent<Rigidbody>().velocity = rigidVelocity;
 			GetComponent<Rigidbody>().angularVelocity = rigidAngularVelocity;
@@ -1050,26 +1036,25 @@ public class Disassemble : MonoBehaviour
 
 	private void SetGravity()
 	{
-		List<GameObject> list = new List<GameObject>();
-		Rigidbody component = GetComponent<Rigidbody>();
-		if (component)
+		List<GameObject> connected = new List<GameObject>();
+		Rigidbody rigidbody = GetComponent<Rigidbody>();
+		if (rigidbody)
 		{
-			component.isKinematic = false;
-			component.useGravity = true;
+			rigidbody.isKinematic = false;
+			rigidbody.useGravity = true;
 		}
 		// Bodies jointed to this part are freed with it. Other child rigidbodies that are not
 		// jointed to it are fully disassembled.
-		list.AddRange(GetConnectedToMe(base.gameObject));
-		Rigidbody[] componentsInChildren = GetComponentsInChildren<Rigidbody>();
-		foreach (Rigidbody rigidbody in componentsInChildren)
+		connected.AddRange(GetConnectedToMe(gameObject));
+		foreach (Rigidbody childBody in GetComponentsInChildren<Rigidbody>())
 		{
-			if (!(rigidbody.gameObject == base.gameObject) && !list.Contains(rigidbody.gameObject))
+			if (childBody.gameObject != gameObject && !connected.Contains(childBody.gameObject))
 			{
-				Disassemble component2 = rigidbody.gameObject.GetComponent<Disassemble>();
-				if (component2)
+				Disassemble childPart = childBody.gameObject.GetComponent<Disassemble>();
+				if (childPart)
 				{
-					component2.OnDisassemble();
-					component2.OnDisassemble();
+					childPart.OnDisassemble();
+					childPart.OnDisassemble();
 				}
 			}
 		}
@@ -1077,21 +1062,20 @@ public class Disassemble : MonoBehaviour
 
 	private List<GameObject> GetConnectedToMe(GameObject me)
 	{
-		List<GameObject> list = new List<GameObject>();
-		Joint[] components = me.GetComponents<Joint>();
-		foreach (Joint joint in components)
+		List<GameObject> connected = new List<GameObject>();
+		foreach (Joint joint in me.GetComponents<Joint>())
 		{
 			// Recursion follows joints transitively. A cycle of joints would recurse without end.
 			if (joint && joint.connectedBody)
 			{
-				list.Add(joint.connectedBody.gameObject);
+				connected.Add(joint.connectedBody.gameObject);
 				joint.connectedBody.isKinematic = false;
 				joint.connectedBody.useGravity = true;
 				joint.connectedBody.constraints = RigidbodyConstraints.None;
-				list.AddRange(GetConnectedToMe(joint.connectedBody.gameObject));
+				connected.AddRange(GetConnectedToMe(joint.connectedBody.gameObject));
 			}
 		}
-		return list;
+		return connected;
 	}
 
 	private Vector3 ProjectOntoPlane(Vector3 project, Vector3 plane)
@@ -1104,15 +1088,15 @@ public class Disassemble : MonoBehaviour
 	{
 		// A separate positioned object is used so the sound keeps playing and stays in place after
 		// the part moves or is destroyed. It is destroyed when the clip ends.
-		GameObject gameObject = new GameObject("Disassemble sound");
-		AudioSource audioSource = gameObject.AddComponent<AudioSource>();
-		gameObject.transform.position = base.transform.position;
+		GameObject soundObject = new GameObject("Disassemble sound");
+		AudioSource audioSource = soundObject.AddComponent<AudioSource>();
+		soundObject.transform.position = transform.position;
 		audioSource.playOnAwake = false;
 		audioSource.clip = clip;
 		audioSource.rolloffMode = AudioRolloffMode.Linear;
 		audioSource.spatialBlend = 1f;
 		audioSource.Play();
-		Destroy(gameObject, clip.length);
+		Destroy(soundObject, clip.length);
 	}
 
 	protected void OnDrawGizmosSelected()
@@ -1120,7 +1104,7 @@ public class Disassemble : MonoBehaviour
 		if (constrainDirection != Vector3.zero)
 		{
 			Gizmos.color = new Color(1f, 0.5f, 0f);
-			Gizmos.DrawRay(base.transform.position, constrainDistance * base.transform.TransformDirection(constrainDirection).normalized);
+			Gizmos.DrawRay(transform.position, constrainDistance * transform.TransformDirection(constrainDirection).normalized);
 		}
 	}
 }
