@@ -103,8 +103,8 @@ public class Liquid : MonoBehaviour {
 			return;
 		}
 		
-		UnityStandardAssets.Water.WaterTile[] watertile2 = liquid.GetComponentsInChildren<UnityStandardAssets.Water.WaterTile>();
-		foreach (UnityStandardAssets.Water.WaterTile t in watertile2) {
+		UnityStandardAssets.Water.WaterTile[] shownTiles = liquid.GetComponentsInChildren<UnityStandardAssets.Water.WaterTile>();
+		foreach (UnityStandardAssets.Water.WaterTile t in shownTiles) {
 			t.gameObject.GetComponent<Renderer>().enabled = true;
 		}
 		if (!liquid.GetComponent<Renderer>().enabled) liquid.GetComponent<Renderer>().enabled = true;

@@ -77,8 +77,8 @@ public class Sink : MonoBehaviour {
 			splash.emit = true;
 		}
 		if (liquidSplashSystem) {
-            ParticleSystem splash2 = (ParticleSystem)Instantiate(liquidSplashSystem, liquidSplashSystem.transform.position, liquidSplashSystem.transform.rotation);
-            splash2.Play();
+            ParticleSystem splash = (ParticleSystem)Instantiate(liquidSplashSystem, liquidSplashSystem.transform.position, liquidSplashSystem.transform.rotation);
+            splash.Play();
 		}
 
 		// A splash always empties the sink fully and tells listeners it is empty.
@@ -89,7 +89,7 @@ public class Sink : MonoBehaviour {
 		// play splash sound clip
 		if (splashSoundClip) {
 			GameObject splashSound = new GameObject("Splash sound");
-			AudioSource splashSource = (AudioSource) splashSound.AddComponent<AudioSource>();
+			AudioSource splashSource = splashSound.AddComponent<AudioSource>();
 			splashSound.transform.position = transform.position; 
 			splashSource.playOnAwake = false;
 			splashSource.clip = splashSoundClip;

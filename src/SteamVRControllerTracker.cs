@@ -126,8 +126,8 @@ public class SteamVRControllerTracker : MonoBehaviour
 			{
 				if (btnTracker.direction != Vector2.zero)
 				{
-					Vector2 playerFace = Controller.GetAxis();
-					if (Vector2.Dot(playerFace, btnTracker.direction) >= 0.5f)
+					Vector2 touchpadAxis = Controller.GetAxis();
+					if (Vector2.Dot(touchpadAxis, btnTracker.direction) >= 0.5f)
 					{
 						isDown = true;
 					}

@@ -17,14 +17,14 @@ public class Tap : MonoBehaviour {
     private AudioSource drainAudioSrc;
     private bool isOn = false;
     private bool sinkHasWater = false;
-    private Disassemble pipeTarget0;
+    private Disassemble pipeTarget;
 
     // Use this for initialization
     protected void Start() {
         // instantiate audio source for tap sound effect
         if (tapSoundClip) {
             GameObject go = new GameObject("Tap sound");
-            tapAudioSrc = (AudioSource)go.AddComponent<AudioSource>();
+            tapAudioSrc = go.AddComponent<AudioSource>();
             go.transform.position = transform.position;
             tapAudioSrc.playOnAwake = false;
             tapAudioSrc.loop = true;
@@ -33,7 +33,7 @@ public class Tap : MonoBehaviour {
         }
         if (drainSoundClip) {
             GameObject go = new GameObject("Drain sound");
-            drainAudioSrc = (AudioSource)go.AddComponent<AudioSource>();
+            drainAudioSrc = go.AddComponent<AudioSource>();
             go.transform.position = transform.position;
             drainAudioSrc.playOnAwake = false;
             drainAudioSrc.loop = true;
@@ -132,7 +132,7 @@ public class Tap : MonoBehaviour {
             // next one along has been disassembled, in which case water comes out at the current
             // one.
             for (int i = 1; i < pipeTargets.Length; i++) {
-                pipeTarget0 = pipeTargets[i];
+                pipeTarget = pipeTargets[i];
                 if (i < (pipeTargets.Length - 1) && pipeTargets[i + 1].GetDisassembled()) {
                     break;
                 }
@@ -142,11 +142,11 @@ public class Tap : MonoBehaviour {
             waterDraining = isOn || sinkHasWater;
 
             // set pipe target to start emitting
-            ParticleEmitter[] emitters = pipeTarget0.GetComponentsInChildren<ParticleEmitter>();
+            ParticleEmitter[] emitters = pipeTarget.GetComponentsInChildren<ParticleEmitter>();
             foreach (ParticleEmitter emitter in emitters) {
                 emitter.emit = waterDraining;
             }
-            ParticleSystem[] particleSystems = pipeTarget0.GetComponentsInChildren<ParticleSystem>();
+            ParticleSystem[] particleSystems = pipeTarget.GetComponentsInChildren<ParticleSystem>();
             foreach (ParticleSystem particleSystem in particleSystems) {
                 if (waterDraining) {
                     particleSystem.Play();

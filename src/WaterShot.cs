@@ -18,7 +18,7 @@ public class WaterShot : MonoBehaviour {
 	private bool isOn;
 	private bool shootWater;
 	private bool canOn = true;
- 	private Disassemble portafilterTarget0;
+ 	private Disassemble portafilterTarget;
 	private AudioSource pumpAudioSrc;
 	
 	// Use this for initialization
@@ -76,20 +76,20 @@ public class WaterShot : MonoBehaviour {
 		if(!isOn) {
 			return;
 		}
-		bool temp;
+		bool shoot;
 		// The lever must pass 5 degrees to start the water. The particles are only restarted when
 		// the state actually changes.
 		if (angle > 5.0f)
 		{
-		    temp = true;
+		    shoot = true;
 		}
 		else
 		{
-		    temp = false;
+		    shoot = false;
 		}
 
-		if(shootWater != temp) {
-			shootWater = temp;
+		if(shootWater != shoot) {
+			shootWater = shoot;
 			TurnOnOffWater();
 		}
 	}
@@ -104,14 +104,14 @@ public class WaterShot : MonoBehaviour {
 			// This picks the last target before the first disassembled follower. If none is
 			// disassembled, it picks the final target.
 			for(int i=0; i<portafilterTargets.Length; i++) {
-				portafilterTarget0 = portafilterTargets[i];
+				portafilterTarget = portafilterTargets[i];
 				if(i<portafilterTargets.Length-1 && portafilterTargets[i+1].GetDisassembled()) {
 					break;
 				}
 			}
 		}
 		// All matching emitters were stopped above, so only the chosen target can play.
-		foreach(ParticleSystem particle in portafilterTarget0.GetComponentsInChildren<ParticleSystem>()) {
+		foreach(ParticleSystem particle in portafilterTarget.GetComponentsInChildren<ParticleSystem>()) {
 			if(particle.name == emitterName) {
 				if(isOn && shootWater) {
 					particle.Play();
