@@ -131,16 +131,16 @@ public class LevelGUI : BaseGUI
 			showCompletionDialog = true;
 			
 			GameObject go = new GameObject("Complete sound");
-			AudioSource cameraAudioSrc = (AudioSource)go.AddComponent(typeof(AudioSource));
+			AudioSource completeAudioSrc = (AudioSource)go.AddComponent(typeof(AudioSource));
 			go.transform.position = transform.position;
-			cameraAudioSrc.playOnAwake = false;
-			cameraAudioSrc.loop = false;
-			cameraAudioSrc.clip = completeSound;
-			cameraAudioSrc.rolloffMode = AudioRolloffMode.Linear;
-			cameraAudioSrc.Play();
+			completeAudioSrc.playOnAwake = false;
+			completeAudioSrc.loop = false;
+			completeAudioSrc.clip = completeSound;
+			completeAudioSrc.rolloffMode = AudioRolloffMode.Linear;
+			completeAudioSrc.Play();
 			// The temporary sound object removes itself once the clip has played; completeSound
 			// must be set, or clip.length fails.
-			Destroy(go, cameraAudioSrc.clip.length);
+			Destroy(go, completeAudioSrc.clip.length);
 		}
 		
 		if (buttonMenuHeight < 300 && buttonMenuOpening)
@@ -213,14 +213,14 @@ public class LevelGUI : BaseGUI
 			string bestTimeString = GameManager.GetInstance().GetBestTimeString();
 			string endTimeString = GameManager.GetInstance().GetEndTimeString();
 			
-			Rect baseRect1 = new Rect(
+			Rect completionRect = new Rect(
 				Screen.width / 2 - 160 * scale,
 				Screen.height / 2 - 140 * scale,
 				320 * scale,
 				280 * scale);
-			deadZones.Add(baseRect1);
+			deadZones.Add(completionRect);
 			
-			GUILayout.BeginArea(baseRect1, GUI.skin.GetStyle("DialogBackdrop"));
+			GUILayout.BeginArea(completionRect, GUI.skin.GetStyle("DialogBackdrop"));
 			GUILayout.BeginHorizontal();
 			GUILayout.Space(20 * scale);
 			GUILayout.BeginVertical();
@@ -256,7 +256,7 @@ public class LevelGUI : BaseGUI
 			GUILayout.FlexibleSpace();
 				
 				clicked = GUILayout.Button((Texture)GetIcon((int)IconEnum.RESTART), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale));
-				if (ProcessButtonClick(baseRect1, ref clicked))
+				if (ProcessButtonClick(completionRect, ref clicked))
 				{
 					Time.timeScale = 1;
 					showCompletionDialog = false;
@@ -268,7 +268,7 @@ public class LevelGUI : BaseGUI
 				GUILayout.Space(10 * scale);
 				
 				clicked = (GUILayout.Button((Texture)GetIcon((int)IconEnum.MENU), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale)) || backButtonPressed);
-				if (ProcessButtonClick(baseRect1, ref clicked))
+				if (ProcessButtonClick(completionRect, ref clicked))
 				{
 					Time.timeScale = 1;
 					backButtonPressed = false;
@@ -295,15 +295,15 @@ public class LevelGUI : BaseGUI
 		{
 			caption = "Demolished " + levelName + " in Disassembly 3D for Android!";
 			
-			Rect baseRect2 = new Rect(
+			Rect screenshotRect = new Rect(
 				Screen.width / 2 - 160 * scale,
 				Screen.height / 2 - 145 * scale,
 				320 * scale,
 				290 * scale);
 				
-			deadZones.Add(baseRect2);
+			deadZones.Add(screenshotRect);
 
-			GUILayout.BeginArea(baseRect2, GUI.skin.GetStyle("DialogBackdrop"));
+			GUILayout.BeginArea(screenshotRect, GUI.skin.GetStyle("DialogBackdrop"));
 			
 			GUILayout.BeginVertical();
 			GUILayout.Space(10 * scale);
@@ -316,9 +316,9 @@ public class LevelGUI : BaseGUI
 				// Fits the preview into a 280x160 box (times scale) and keeps the aspect ratio.
 				// Example: at scale 1 a 1280x720 shot gives min(0.219, 0.222), so it is drawn
 				// about 280x158.
-				float width = 280 * scale / screenshotTexture.width;
-				float height = 160 * scale / screenshotTexture.height;
-				float shotScale = Mathf.Min(width, height);
+				float widthRatio = 280 * scale / screenshotTexture.width;
+				float heightRatio = 160 * scale / screenshotTexture.height;
+				float shotScale = Mathf.Min(widthRatio, heightRatio);
 				GUILayout.Box(
 					screenshotTexture, 
 					GUILayout.Width(screenshotTexture.width * shotScale), 
@@ -334,7 +334,7 @@ public class LevelGUI : BaseGUI
 			GUILayout.FlexibleSpace();
 				
 				clicked = GUILayout.Button((Texture)GetIcon((int)IconEnum.SAVE), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale));
-				if (ProcessButtonClick(baseRect2, ref clicked))
+				if (ProcessButtonClick(screenshotRect, ref clicked))
 				{
 					PhotoAlbumUtils.SaveImageToPhotoAlbum("Screenshot.png");
 					
@@ -345,7 +345,7 @@ public class LevelGUI : BaseGUI
 				GUILayout.Space(10 * scale);
 				
 				clicked = GUILayout.Button((Texture)GetIcon((int)IconEnum.SHARE), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale));
-				if (ProcessButtonClick(baseRect2, ref clicked))
+				if (ProcessButtonClick(screenshotRect, ref clicked))
 				{
 					ShareAndroid.OpenAndroidShare(caption, Application.temporaryCachePath + "/Screenshot.png");
 				}
@@ -353,7 +353,7 @@ public class LevelGUI : BaseGUI
 				GUILayout.Space(10 * scale);
 				
 				clicked = GUILayout.Button((Texture)GetIcon((int)IconEnum.MENU), GUILayout.Width(60 * scale), GUILayout.Height(40 * scale));
-				if (ProcessButtonClick(baseRect2, ref clicked) || backButtonPressed)
+				if (ProcessButtonClick(screenshotRect, ref clicked) || backButtonPressed)
 				{
 					backButtonPressed = false;
 					Destroy(screenshotTexture);
@@ -468,7 +468,7 @@ public class LevelGUI : BaseGUI
 				// mouse y is flipped.
 				if (Input.GetMouseButtonDown(0))
 				{				
-					Vector3 fingerPos = new Vector3((float)Input.mousePosition.x, Screen.height - (float)Input.mousePosition.y, 0);
+					Vector3 fingerPos = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0);
 					if (!confirmRect.Contains(fingerPos))
 					{
 						StartCoroutine(SetBoolField("showExitConfirmation", false));
@@ -793,7 +793,7 @@ public class LevelGUI : BaseGUI
 		if (fs != null)
 		{
 			pngBytes = new byte[fs.Length];
-			fs.Read(pngBytes, 0, pngBytes.Length); ;
+			fs.Read(pngBytes, 0, pngBytes.Length);
 			fs.Close();
 		}
 		
@@ -864,10 +864,9 @@ public class LevelGUI : BaseGUI
 	protected float ProcessTimeSlider(Rect baseRect, float timeScale)
 	{
 		bool	pointFound = false;
-		Rect	solidDeadZone = baseRect;
 		// Thumb rectangle: the thumb slides over width minus its own 48*scale width, so timeScale
 		// 1 puts its right edge at the end of the track.
-		Rect	solidDeadZone2 = new Rect(solidDeadZone.x + timeScale * (solidDeadZone.width - 48 * scale), solidDeadZone.y, 48 * scale, 40 * scale);
+		Rect	thumbRect = new Rect(baseRect.x + timeScale * (baseRect.width - 48 * scale), baseRect.y, 48 * scale, 40 * scale);
 
 		Vector3 position = Input.mousePosition;
 		Vector3 inactiveFinger = Vector3.zero;
@@ -877,7 +876,7 @@ public class LevelGUI : BaseGUI
 		// stops the drag.
 		for (int i = 0; i < Input.touchCount; i++)
 		{
-			if (solidDeadZone2.Contains(new Vector3(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y, 0)))
+			if (thumbRect.Contains(new Vector3(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y, 0)))
 			{
 				if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
 				{
@@ -890,7 +889,7 @@ public class LevelGUI : BaseGUI
 					timeSliderState = 1;
 				}
 			}
-			else if (solidDeadZone.Contains(new Vector3(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y, 0)))
+			else if (baseRect.Contains(new Vector3(Input.GetTouch(i).position.x, Screen.height - Input.GetTouch(i).position.y, 0)))
 			{
 				inactiveFinger = Input.GetTouch(i).position;
 			}
@@ -905,7 +904,7 @@ public class LevelGUI : BaseGUI
 		
 		if (StylusTracker.touchPhase == TouchPhase.Began || StylusTracker.touchPhase == TouchPhase.Moved)
 		{
-			if (solidDeadZone2.Contains(new Vector3(position.x, Screen.height - position.y, 0)))
+			if (thumbRect.Contains(new Vector3(position.x, Screen.height - position.y, 0)))
 			{
 				pointFound = true;
 				timeSliderState = 1;
@@ -914,11 +913,11 @@ public class LevelGUI : BaseGUI
 		
 		// The value only changes while a drag is active and the point stays inside the track;
 		// otherwise the drag state resets, and a new press must land on the thumb.
-		if ((Input.touchCount > 0 || StylusTracker.IsValidTouchPhase()) && timeSliderState == 1 && solidDeadZone.Contains(new Vector3(position.x, Screen.height - position.y, 0)))
+		if ((Input.touchCount > 0 || StylusTracker.IsValidTouchPhase()) && timeSliderState == 1 && baseRect.Contains(new Vector3(position.x, Screen.height - position.y, 0)))
 		{
 			// Maps the finger x into 0..1, leaving half the 48*scale thumb width at each end.
 			// Example: scale 1, x offset 124 and width 448 give (124-24)/400 = 0.25.
-			timeScale = (position.x - solidDeadZone.x - 24 * scale) / (solidDeadZone.width - 48 * scale);
+			timeScale = (position.x - baseRect.x - 24 * scale) / (baseRect.width - 48 * scale);
 			if (timeScale < 0)
 				timeScale = 0;
 			if (timeScale > 1)

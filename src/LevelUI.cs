@@ -192,9 +192,9 @@ public class LevelUI: BaseUI
 			completePanel.SetActive(true);
 			
 			// Play audio
-			GameObject audiosource = new GameObject("Complete sound");
-			AudioSource audio = (AudioSource) audiosource.AddComponent<AudioSource>();
-			audiosource.transform.position = transform.position;
+			GameObject soundObject = new GameObject("Complete sound");
+			AudioSource audio = soundObject.AddComponent<AudioSource>();
+			soundObject.transform.position = transform.position;
 			audio.playOnAwake = false;
 			audio.loop = false;
 			audio.clip = completeSound;
@@ -202,7 +202,7 @@ public class LevelUI: BaseUI
 			audio.Play();
 			// The temporary sound object removes itself after the clip length; completeSound must
 			// be assigned or clip.length throws.
-			Destroy(audiosource, audio.clip.length);
+			Destroy(soundObject, audio.clip.length);
 		}
 		
 		// Check VR/ScreenShot/Bomb buttons visibility
@@ -496,9 +496,9 @@ public class LevelUI: BaseUI
 		if (mouseOrbit) { mouseOrbit.HighlightSelected(false); }
 		
 		// Apply sound after hiding the ui
-		GameObject audiosource = new GameObject("Camera sound");
-		AudioSource cameraAudioSrc = (AudioSource) audiosource.AddComponent<AudioSource>();
-		audiosource.transform.position = transform.position;
+		GameObject soundObject = new GameObject("Camera sound");
+		AudioSource cameraAudioSrc = soundObject.AddComponent<AudioSource>();
+		soundObject.transform.position = transform.position;
 		cameraAudioSrc.playOnAwake = false;
 		cameraAudioSrc.loop = false;
 		cameraAudioSrc.clip = cameraSound;
@@ -529,7 +529,7 @@ public class LevelUI: BaseUI
 			yield return 0;
 		}
 		
-		Destroy(audiosource);
+		Destroy(soundObject);
 		
 		// Restore panels
 		scorePanel.SetActive(true);

@@ -195,13 +195,13 @@ public class VRMouseOrbit : MonoBehaviour
 		var colliders = bombPrefabClone.GetComponentsInChildren<Collider>();
 		foreach(var collider in colliders)
 			collider.enabled = true;
-		GameObject bold = bombPrefabClone;
+		GameObject placedBomb = bombPrefabClone;
 		// The reference is cleared before notifying, so listeners see no held clone and a later
 		// tap cannot place it again.
 		bombPrefabClone = null;
 		foreach(GameObject listener in listeners)
-			listener.SendMessage("OnBombPlaced", bold, SendMessageOptions.DontRequireReceiver);
-		bold.SendMessage("OnBombPlaced", bold, SendMessageOptions.DontRequireReceiver);
+			listener.SendMessage("OnBombPlaced", placedBomb, SendMessageOptions.DontRequireReceiver);
+		placedBomb.SendMessage("OnBombPlaced", placedBomb, SendMessageOptions.DontRequireReceiver);
 		GameManager.GetInstance().EnableTimer(true);
 	}
 
@@ -343,9 +343,9 @@ public class VRMouseOrbit : MonoBehaviour
 		if(!springJoint) // Must assure this is initted on drag
 		{
 			var go = new GameObject("Rigidbody dragger");
-			Rigidbody bodyy = go.AddComponent<Rigidbody>();
+			Rigidbody draggerBody = go.AddComponent<Rigidbody>();
 			springJoint = go.AddComponent<SpringJoint>();
-			bodyy.isKinematic = true;
+			draggerBody.isKinematic = true;
 		}
 		springJoint.transform.position = hit.point;
 		springJoint.anchor = Vector3.zero;
@@ -504,19 +504,19 @@ public class VRMouseOrbit : MonoBehaviour
 	/// none. It then prefers a Weapon layer child that the gaze ray hits directly; in that case hit
 	/// is overwritten with that hit.
 	/// </summary>
-	Transform FindHitTargetTransform(Transform colliderTrans, RaycastHit hit0, out RaycastHit hit)
+	Transform FindHitTargetTransform(Transform colliderTrans, RaycastHit originalHit, out RaycastHit hit)
 	{
 		var concaveRehit = colliderTrans.GetComponent<ConcaveRehit>();
 		if(concaveRehit && concaveRehit.parentObject)
 			colliderTrans = concaveRehit.parentObject.transform;
 
 		TouchAnim touchAnim = colliderTrans.GetComponent<TouchAnim>();
-		Transform o = colliderTrans;
-		hit = hit0;
+		Transform hitTarget = colliderTrans;
+		hit = originalHit;
 		while(!touchAnim && colliderTrans.parent)
 		{
 			touchAnim = colliderTrans.parent.GetComponent<TouchAnim>();
-			o = colliderTrans.parent;
+			hitTarget = colliderTrans.parent;
 			colliderTrans = colliderTrans.parent;
 		}
 		if(touchAnim)
@@ -532,7 +532,7 @@ public class VRMouseOrbit : MonoBehaviour
 					{
 						hit = weaponHit;
 						touchAnim = anim;
-						o = anim.transform;
+						hitTarget = anim.transform;
 						break;
 					}
 			}
@@ -548,6 +548,6 @@ public class VRMouseOrbit : MonoBehaviour
 			}
 		}
 
-		return o;
+		return hitTarget;
 	}
 }
