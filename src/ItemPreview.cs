@@ -56,11 +56,11 @@ public class ItemPreview : BaseScrollingGUI
 
 	public void LoadImages()
 	{
-		string titleSuffix = "@4x";
+		string suffix = "@4x";
 		
 		for (int i = 0; i < itemImages.Length; i++)
 		{
-			itemImages[i].texture = Resources.Load(itemImages[i].imageName+titleSuffix) as Texture2D;
+			itemImages[i].texture = Resources.Load(itemImages[i].imageName+suffix) as Texture2D;
 		}
 	}
 

@@ -37,8 +37,8 @@ public class MainMenu : BaseScrollingGUI
     /// </summary>
     protected void Start()
     {
-        GameObject purchaseMangerObject = GameObject.Find("/PurchaseManager");
-        if (!purchaseMangerObject)
+        GameObject purchaseManagerObject = GameObject.Find("/PurchaseManager");
+        if (!purchaseManagerObject)
         {
             print("Warning: PurchaseManager not found");
             return;
@@ -46,7 +46,7 @@ public class MainMenu : BaseScrollingGUI
         // If the object is missing, purchaseManager stays null. Then every item button opens the
         // preview instead of loading, and no shop button or offer box is drawn, because every
         // purchase check starts with purchaseManager.
-        purchaseManager = (PurchaseManager)purchaseMangerObject.GetComponent("PurchaseManager");
+        purchaseManager = (PurchaseManager)purchaseManagerObject.GetComponent("PurchaseManager");
     }
 
     /// <summary>
@@ -114,9 +114,9 @@ public class MainMenu : BaseScrollingGUI
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
 
-        DrawItemButton("Shack", "House0", (Texture2D)GetLevelIcon(0), itemPackHeading, itemPackProductId, itemPack2Images);
-        DrawItemButton("Modern House 1", "House1", (Texture2D)GetLevelIcon(1), itemPackHeading, itemPackProductId, itemPack2Images);
-        DrawItemButton("Beach Tower", "House2", (Texture2D)GetLevelIcon(2), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Shack", "House0", GetLevelIcon(0), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Modern House 1", "House1", GetLevelIcon(1), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Beach Tower", "House2", GetLevelIcon(2), itemPackHeading, itemPackProductId, itemPack2Images);
             
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
@@ -133,9 +133,9 @@ public class MainMenu : BaseScrollingGUI
         GUILayout.Space(25 * scale);
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        DrawItemButton("Suburb House", "House3", (Texture2D)GetLevelIcon(3), itemPackHeading, itemPackProductId, itemPack2Images);
-        DrawItemButton("Douglas House", "House4", (Texture2D)GetLevelIcon(4), itemPackHeading, itemPackProductId, itemPack2Images);
-        DrawItemButton("Petronas Towers", "House5", (Texture2D)GetLevelIcon(5), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Suburb House", "House3", GetLevelIcon(3), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Douglas House", "House4", GetLevelIcon(4), itemPackHeading, itemPackProductId, itemPack2Images);
+        DrawItemButton("Petronas Towers", "House5", GetLevelIcon(5), itemPackHeading, itemPackProductId, itemPack2Images);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
@@ -162,9 +162,9 @@ public class MainMenu : BaseScrollingGUI
         GUILayout.Space(25 * scale);
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        DrawItemButton("Modern House 2", "House6", (Texture2D)GetLevelIcon(6), itemPackHeading, itemPackProductId, itemPack3Images);
-        DrawItemButton("Parking Garage", "House7", (Texture2D)GetLevelIcon(7), itemPackHeading, itemPackProductId, itemPack3Images);
-        DrawItemButton("Marina Bay", "House8", (Texture2D)GetLevelIcon(8), itemPackHeading, itemPackProductId, itemPack3Images);
+        DrawItemButton("Modern House 2", "House6", GetLevelIcon(6), itemPackHeading, itemPackProductId, itemPack3Images);
+        DrawItemButton("Parking Garage", "House7", GetLevelIcon(7), itemPackHeading, itemPackProductId, itemPack3Images);
+        DrawItemButton("Marina Bay", "House8", GetLevelIcon(8), itemPackHeading, itemPackProductId, itemPack3Images);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
@@ -189,9 +189,9 @@ public class MainMenu : BaseScrollingGUI
         GUILayout.Space(25 * scale);
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        DrawItemButton("Restau rant", "House9", (Texture2D)GetLevelIcon(9), itemPackHeading, itemPackProductId, itemPack4Images);
-        DrawItemButton("Villa Savoye", "House10", (Texture2D)GetLevelIcon(10), itemPackHeading, itemPackProductId, itemPack4Images);
-        DrawItemButton("Neusch wanstein", "House11", (Texture2D)GetLevelIcon(11), itemPackHeading, itemPackProductId, itemPack4Images);
+        DrawItemButton("Restau rant", "House9", GetLevelIcon(9), itemPackHeading, itemPackProductId, itemPack4Images);
+        DrawItemButton("Villa Savoye", "House10", GetLevelIcon(10), itemPackHeading, itemPackProductId, itemPack4Images);
+        DrawItemButton("Neusch wanstein", "House11", GetLevelIcon(11), itemPackHeading, itemPackProductId, itemPack4Images);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
@@ -216,9 +216,9 @@ public class MainMenu : BaseScrollingGUI
         GUILayout.Space(25 * scale);
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
-        DrawItemButton("Osama's House", "House12", (Texture2D)GetLevelIcon(12), itemPackHeading, itemPackProductId, itemPack5Images);
-        DrawItemButton("Falling water", "House13", (Texture2D)GetLevelIcon(13), itemPackHeading, itemPackProductId, itemPack5Images);
-        DrawItemButton("Empire State", "House14", (Texture2D)GetLevelIcon(14), itemPackHeading, itemPackProductId, itemPack5Images);
+        DrawItemButton("Osama's House", "House12", GetLevelIcon(12), itemPackHeading, itemPackProductId, itemPack5Images);
+        DrawItemButton("Falling water", "House13", GetLevelIcon(13), itemPackHeading, itemPackProductId, itemPack5Images);
+        DrawItemButton("Empire State", "House14", GetLevelIcon(14), itemPackHeading, itemPackProductId, itemPack5Images);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
 
@@ -339,18 +339,18 @@ public class MainMenu : BaseScrollingGUI
     {
         // The preview is configured on a new instance of the itemPreview prefab before SwitchGUI
         // receives it.
-        GameObject tmp = Instantiate(itemPreview, Vector3.zero, Quaternion.identity) as GameObject;
-        ItemPreview itemPreviewComponent = (ItemPreview)tmp.GetComponent("ItemPreview");
+        GameObject previewGUI = Instantiate(itemPreview, Vector3.zero, Quaternion.identity) as GameObject;
+        ItemPreview itemPreviewComponent = (ItemPreview)previewGUI.GetComponent("ItemPreview");
 
         itemPreviewComponent.productId = productId;
         itemPreviewComponent.itemTitle = itemTitle;
         itemPreviewComponent.itemImages = previewImages;
 
-        SwitchGUI(tmp);
+        SwitchGUI(previewGUI);
 
         // Destroy is deferred to the end of the frame, so the instance still exists during the
         // SwitchGUI call above.
-        Destroy(tmp);
+        Destroy(previewGUI);
     }
 
     /// <summary>

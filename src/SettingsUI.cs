@@ -272,13 +272,13 @@ public class SettingsUI : BaseUI {
 	/// </summary>
 	void ConvertGraphicsQualityToBool() {
 		currentIndex = GameManager.GetInstance().GetGraphicsQuality();
-		if(currentIndex == 0) {
+		if(currentIndex == HardwareDetect.SimpleIndex) {
 			graphicsLowToggle.isOn = true;
-		} else if(currentIndex == 1) {
+		} else if(currentIndex == HardwareDetect.GoodIndex) {
 			graphicsMediumToggle.isOn = true;
-		} else if(currentIndex == 2) {
+		} else if(currentIndex == HardwareDetect.BeautifulIndex) {
 			graphicsHighToggle.isOn = true;
-		} else if(currentIndex == 3) {
+		} else if(currentIndex == HardwareDetect.FantasticIndex) {
 			graphicsUltraToggle.isOn = true;
 		}
 	}
@@ -290,19 +290,19 @@ public class SettingsUI : BaseUI {
 	void ConvertGraphicsQualityToInt() {
 		currentIndex = GameManager.GetInstance().GetGraphicsQuality();
 		if(graphicsLowToggle.isOn && currentIndex != HardwareDetect.SimpleIndex) {
-			GameManager.GetInstance().SetGraphicsQuality(0);
+			GameManager.GetInstance().SetGraphicsQuality(HardwareDetect.SimpleIndex);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
 		if(graphicsMediumToggle.isOn && currentIndex != HardwareDetect.GoodIndex) {
-			GameManager.GetInstance().SetGraphicsQuality(1);
+			GameManager.GetInstance().SetGraphicsQuality(HardwareDetect.GoodIndex);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
 		if(graphicsHighToggle.isOn && currentIndex != HardwareDetect.BeautifulIndex) {
-			GameManager.GetInstance().SetGraphicsQuality(2);
+			GameManager.GetInstance().SetGraphicsQuality(HardwareDetect.BeautifulIndex);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
 		if(graphicsUltraToggle.isOn && currentIndex != HardwareDetect.FantasticIndex) {
-			GameManager.GetInstance().SetGraphicsQuality(3);
+			GameManager.GetInstance().SetGraphicsQuality(HardwareDetect.FantasticIndex);
 			graphicsRestartText.gameObject.SetActive( true );
 		}
 	}

@@ -115,13 +115,11 @@ public class WeaponGUI : BaseGUI, SubGUI {
         float scaleCameraLook = 1;
         bool isShowTimeSlider = false;
         bool isCameraLookHelpShowing = false;
-        bool foundClose = false;
-        bool foundScreenshot = false;
-        bool foundExitButton = false;
+        bool showCompletionDialog = false;
+        bool showScreenshotDialog = false;
+        bool showExitConfirmation = false;
 
-        // Flips y because IMGUI measures from the top while Input measures from the bottom.
-        Vector3 mousePos = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 0); // bypass GUI.matrix scaling
-        bool foundButton = false;
+        bool clicked = false;
 
         // preload logic
         if (preloading) {
@@ -148,18 +146,18 @@ public class WeaponGUI : BaseGUI, SubGUI {
                 isCameraLookHelpShowing = option.BoolValue;
             }
             if (option.Name == "ShowCompletionDialog") {
-                foundClose = option.BoolValue;
+                showCompletionDialog = option.BoolValue;
             }
             if (option.Name == "ShowScreenshotDialog") {
-                foundScreenshot = option.BoolValue;
+                showScreenshotDialog = option.BoolValue;
             }
             if ("ShowExitConfirmation" == option.Name) {
-                foundExitButton = option.BoolValue;
+                showExitConfirmation = option.BoolValue;
             }
         }
 
         // unselect weapon if forced help
-        if (isShowTimeSlider || isCameraLookHelpShowing || foundClose || foundScreenshot || foundExitButton) {
+        if (isShowTimeSlider || isCameraLookHelpShowing || showCompletionDialog || showScreenshotDialog || showExitConfirmation) {
             // Any help or dialog overlay forces slot 0 and skips the toolbar for this frame.
             buttonIndex = 0;
             FireSelectionChanged(buttonIndex);
@@ -199,9 +197,9 @@ public class WeaponGUI : BaseGUI, SubGUI {
             } else {
                 GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace(); // center
-                foundButton = GUILayout.Button(new GUIContent("Shop", GetIcon(0)), GUI.skin.GetStyle("BuyButton"), 
+                clicked = GUILayout.Button(new GUIContent("Shop", GetIcon(0)), GUI.skin.GetStyle("BuyButton"), 
                         GUILayout.Width(200*scale), GUILayout.Height(35*scale));
-                if (ProcessButtonClick(infoRect, ref foundButton)) {
+                if (ProcessButtonClick(infoRect, ref clicked)) {
                     SwitchToPreview(parent, GetWeapon(buttonIndex).name, GetWeapon(buttonIndex).productTag, 
                             GetWeapon(buttonIndex).previewImages);
                 }
@@ -226,8 +224,8 @@ public class WeaponGUI : BaseGUI, SubGUI {
             // The left arrow stops at weaponIdx 3, so cycling never reaches weapons 0 to 2 from
             // these slots.
             if (weaponButtons[buttonIndex].weaponIdx > 2) {
-                foundButton = GUILayout.Button(GetIcon(1), GUILayout.Width(20*scale), GUILayout.Height(60*scale));
-                if (ProcessButtonClick(infoRect, ref foundButton)) {
+                clicked = GUILayout.Button(GetIcon(1), GUILayout.Width(20*scale), GUILayout.Height(60*scale));
+                if (ProcessButtonClick(infoRect, ref clicked)) {
                     weaponButtons[buttonIndex].weaponIdx--;
                     GetComponent<AudioSource>().PlayOneShot(buttonSound);
                     SaveButtonList();
@@ -240,8 +238,8 @@ public class WeaponGUI : BaseGUI, SubGUI {
             }
             GUILayout.FlexibleSpace();
             if (weaponButtons[buttonIndex].weaponIdx < weaponList.Length-1) {
-                foundButton = GUILayout.Button(GetIcon(2), GUILayout.Width(20*scale), GUILayout.Height(60*scale));
-                if (ProcessButtonClick(infoRect, ref foundButton)) {
+                clicked = GUILayout.Button(GetIcon(2), GUILayout.Width(20*scale), GUILayout.Height(60*scale));
+                if (ProcessButtonClick(infoRect, ref clicked)) {
                     // Bound is rechecked because the click handler runs after the button was drawn
                     // for the current index.
                     if (weaponButtons[buttonIndex].weaponIdx < weaponList.Length-1) {
@@ -272,7 +270,7 @@ public class WeaponGUI : BaseGUI, SubGUI {
         GUILayout.BeginHorizontal(); // buttons
         GUILayout.FlexibleSpace();
 
-        foundButton = false;
+        clicked = false;
         // center region
         weaponButtonsLength = Mathf.FloorToInt((Screen.width-leftTaskEdge-45*scale)/(35*scale));
         if (weaponButtonsLength > weaponButtons.Length) {
@@ -286,25 +284,25 @@ public class WeaponGUI : BaseGUI, SubGUI {
                 GUILayout.Button(GetIcon(GetWeapon(i).productTag.ToLowerInvariant()), GetScaleStyle("ButtonHighlight"), 
                         GUILayout.Width(30*scale), GUILayout.Height(30*scale));
             } else {
-                foundButton = GUILayout.Button(GetIcon(GetWeapon(i).productTag.ToLowerInvariant()), 
+                clicked = GUILayout.Button(GetIcon(GetWeapon(i).productTag.ToLowerInvariant()), 
                         GUILayout.Width(30*scale), GUILayout.Height(30*scale));
             }
 
-            ProcessButtonClick(btnRect, ref foundButton);
+            ProcessButtonClick(btnRect, ref clicked);
             // Holding a slot's key selects it, the same as a click.
             if (Input.GetKey(weaponButtons[i].buttonKeyCode)) {
-                foundButton = true;
+                clicked = true;
             }
 
-            if (foundButton && buttonIndex != i) {
+            if (clicked && buttonIndex != i) {
                 buttonIndex = i;
                 GetComponent<AudioSource>().PlayOneShot(buttonSound);
                 FireSelectionChanged(buttonIndex);
             }
         }
         GUILayout.Space(10*scale);
-        foundButton = GUILayout.Button(GetIcon(3), GUILayout.Width(30*scale), GUILayout.Height(30*scale));
-        if (ProcessButtonClick(btnRect, ref foundButton)) {
+        clicked = GUILayout.Button(GetIcon(3), GUILayout.Width(30*scale), GUILayout.Height(30*scale));
+        if (ProcessButtonClick(btnRect, ref clicked)) {
             GetComponent<AudioSource>().PlayOneShot(buttonSound);
             // The trailing button asks every listener to remove the placed bomb.
             foreach (GameObject go in listeners) {
@@ -320,15 +318,15 @@ public class WeaponGUI : BaseGUI, SubGUI {
 
     public void SwitchToPreview(BaseGUI parent, string itemTitle, string productTag, ItemPackImage[] previewImages) {
         // The preview object is only used to push its GUI and is destroyed straight after.
-        GameObject itemPreview = (GameObject)Instantiate(this.itemPreview, Vector3.zero, Quaternion.identity);
-        ItemPreview cs = itemPreview.GetComponent<ItemPreview>();
-        cs.productId = ProductId.GetProductId(productTag);
-        cs.itemTitle = itemTitle;
-        cs.itemImages = previewImages;
-        cs.previousGui = parent.gameObject;
+        GameObject previewGUI = (GameObject)Instantiate(itemPreview, Vector3.zero, Quaternion.identity);
+        ItemPreview previewGUIScript = previewGUI.GetComponent<ItemPreview>();
+        previewGUIScript.productId = ProductId.GetProductId(productTag);
+        previewGUIScript.itemTitle = itemTitle;
+        previewGUIScript.itemImages = previewImages;
+        previewGUIScript.previousGui = parent.gameObject;
 
-        cs.PushGUI(parent.gameObject, itemPreview);
-        Destroy(itemPreview);
+        previewGUIScript.PushGUI(parent.gameObject, previewGUI);
+        Destroy(previewGUI);
     }
 
     /// <summary>
