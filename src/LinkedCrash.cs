@@ -37,7 +37,7 @@ public class LinkedCrash : MonoBehaviour {
 		List<Disassemble> dislist = new List<Disassemble>();
 		foreach(GameObject g in onCollisionWith){
 			if(other.gameObject==g){
-				bool velocityGood = false;
+				bool anyAssembled = false;
 				
 				// Only parts still Assembled are collected, and the crash effects run only if at
 				// least one qualifies.
@@ -45,12 +45,12 @@ public class LinkedCrash : MonoBehaviour {
 					if(dg==null){continue;}
 					Disassemble dis = dg.GetComponent<Disassemble>();
 					if(dis && dis.GetDisassembleState()==DisassembleState.Assembled){
-						velocityGood = true;
+						anyAssembled = true;
 						dislist.Add(dis);
 					}
 				}
 				
-				if(velocityGood) {
+				if(anyAssembled) {
 					// play collision
 					StartCoroutine(DoLinkedCrash(dislist));
 					if(crashSound){

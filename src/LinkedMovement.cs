@@ -28,13 +28,13 @@ public class LinkedMovement : MonoBehaviour {
 	}
 	
 	//called by a Linked event
-	public void OnLinkedRotationFree(Quaternion angle){
+	public void OnLinkedRotationFree(Quaternion rotation){
 		if(linkedMovementMode==LinkedMovementMode.FreeRotation){
 			float outangle;
 			Vector3 outaxis;
 			// Only the angle of the incoming rotation drives translation and scale; rotation
 			// reuses its axis, scaled by the magnitude of linkedRotationDirection.
-			angle.ToAngleAxis(out outangle, out outaxis);
+			rotation.ToAngleAxis(out outangle, out outaxis);
 			if(linkedTranslationDirection!=Vector3.zero || linkedScaleDirection!=Vector3.zero){
 				DoLinkedMovement(outangle);	
 			}
@@ -46,9 +46,9 @@ public class LinkedMovement : MonoBehaviour {
 	}
 	
 	//called by a Linked event
-	public void OnLinkedMovement(float deltadist){
+	public void OnLinkedMovement(float dist){
 		if(linkedMovementMode==LinkedMovementMode.Translation){
-			DoLinkedMovement(deltadist);
+			DoLinkedMovement(dist);
 		}
 	}
 
@@ -75,7 +75,7 @@ public class LinkedMovement : MonoBehaviour {
 				if(Mathf.Abs(rotateDelay) > 0 && Mathf.Abs(deltaangle) > rotateDelay){
 					transform.Translate(deltaTranslate);
 					if(linkedRotationParent){
-						transform.RotateAround(linkedRotationParent.transform.position,linkedRotationParent.transform.TransformDirection(linkedRotationDirection),Mathf.Sign(deltaangle)* deltaRotate.magnitude);
+						transform.RotateAround(linkedRotationParent.position,linkedRotationParent.TransformDirection(linkedRotationDirection),Mathf.Sign(deltaangle)* deltaRotate.magnitude);
 					}else{
 						transform.localRotation *= Quaternion.AngleAxis(Mathf.Sign(deltaangle)* deltaRotate.magnitude ,linkedRotationDirection);
 					}
@@ -90,7 +90,7 @@ public class LinkedMovement : MonoBehaviour {
 						// With a parent set, the rotation turns about the parent's position, along
 						// the direction taken in the parent's space.
 						if(linkedRotationParent){
-							transform.RotateAround(linkedRotationParent.transform.position,linkedRotationParent.transform.TransformDirection(linkedRotationDirection),Mathf.Sign(deltaangle)* deltaRotate.magnitude);
+							transform.RotateAround(linkedRotationParent.position,linkedRotationParent.TransformDirection(linkedRotationDirection),Mathf.Sign(deltaangle)* deltaRotate.magnitude);
 						}else{
 							transform.localRotation *= Quaternion.AngleAxis(Mathf.Sign(deltaangle)* deltaRotate.magnitude ,linkedRotationDirection);
 						}

@@ -49,9 +49,9 @@ public class LinkedMovementCurve : MonoBehaviour {
 	
 		// Input is divided by scaleX before sampling and the result multiplied by scaleY. With the
 		// default curve, scaleX 2 and scaleY 3, an offset of 1 gives 1.5 along each direction.
-		Vector3 deltaTranslate = curve.Evaluate((float)(offset/scaleX)) * scaleY * linkedTranslationDirection;
-		Vector3 deltaRotate = curve.Evaluate((float)(offset/scaleX)) * scaleY * linkedRotationDirection;
-		Vector3 deltaScale = curve.Evaluate((float)(offset/scaleX)) * scaleY * linkedScaleDirection;
+		Vector3 deltaTranslate = curve.Evaluate(offset/scaleX) * scaleY * linkedTranslationDirection;
+		Vector3 deltaRotate = curve.Evaluate(offset/scaleX) * scaleY * linkedRotationDirection;
+		Vector3 deltaScale = curve.Evaluate(offset/scaleX) * scaleY * linkedScaleDirection;
 		
 		if(linkedTranslationDirection!=Vector3.zero){
 			transform.localPosition = oriPosition + deltaTranslate;

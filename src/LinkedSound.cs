@@ -24,8 +24,8 @@ public class LinkedSound : MonoBehaviour {
 			on = true;
 			yield return new WaitForSeconds(emitterOnDelay);
 			
-			AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
-			foreach(AudioSource a in childSystems){
+			AudioSource[] childSources = GetComponentsInChildren<AudioSource>();
+			foreach(AudioSource a in childSources){
 				if(a && on){a.Play();}
 			}
 		}
@@ -38,8 +38,8 @@ public class LinkedSound : MonoBehaviour {
 		
 		yield return new WaitForSeconds(emitterOffDelay);
 		
-		AudioSource[] childSystems = GetComponentsInChildren<AudioSource>();
-		foreach(AudioSource a in childSystems){
+		AudioSource[] childSources = GetComponentsInChildren<AudioSource>();
+		foreach(AudioSource a in childSources){
 			if(a && !on){a.Stop();}
 		}
 	}

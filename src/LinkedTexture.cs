@@ -21,9 +21,9 @@ public class LinkedTexture : MonoBehaviour {
 		}
 	}
 	
-	public void OnLinkedMovement(float deltadist){
+	public void OnLinkedMovement(float dist){
 		if(linkedMovementMode==LinkedMovementMode.Translation){
-			DoLinkedMovement(deltadist);
+			DoLinkedMovement(dist);
 		}
 	}
 

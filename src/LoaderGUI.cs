@@ -11,9 +11,9 @@ public class LoaderGUI : BaseGUI
 	/// Runs on regaining focus, including the return from the download UI, so the package check
 	/// repeats each time the app is resumed.
 	/// </summary>
-	void OnApplicationFocus(bool f)
+	void OnApplicationFocus(bool hasFocus)
 	{
-		if (f)
+		if (hasFocus)
 		{
 			if (!Application.isEditor)
 			{

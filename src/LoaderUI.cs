@@ -16,9 +16,9 @@ public class LoaderUI: BaseUI
 	/// <summary>
 	/// Checked on every focus gain, since the user may return from a download or settings screen.
 	/// </summary>
-	private void OnApplicationFocus (bool f)
+	private void OnApplicationFocus (bool hasFocus)
 	{
-		if (f)
+		if (hasFocus)
 		{
 			if (!Application.isEditor)
 			{

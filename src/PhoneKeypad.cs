@@ -59,10 +59,10 @@ public class PhoneKeypad : MonoBehaviour {
 			canOn = false;
 			if (clearScreenOnDisassemble && screenText) screenText.text = string.Empty;
 			
-			foreach (GameObject gm in listeners)
+			foreach (GameObject listener in listeners)
 			{
 				// The original disassembly state is passed on to every listener.
-				gm.SendMessage("OnLinkedDisassemble", distate, SendMessageOptions.DontRequireReceiver);
+				listener.SendMessage("OnLinkedDisassemble", distate, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

@@ -44,24 +44,24 @@ public class Reparenter : MonoBehaviour {
 	private void Detach()
 	{
 		List<Transform> toBeRemoved = new List<Transform>();
-		bool reparent = false;
+		bool isAttached = false;
 
 		if (transform.parent)
 		{
-			foreach (Transform go in transform)
+			foreach (Transform child in transform)
 			{
-				reparent = false;
+				isAttached = false;
 				foreach (GameObject attached in attachedObjects)
 				{
-					if (attached == go.gameObject)
+					if (attached == child.gameObject)
 					{
-						reparent = true;
+						isAttached = true;
 						break;
 					}
 				}
-				if (!reparent)
+				if (!isAttached)
 				{
-					toBeRemoved.Add(go);
+					toBeRemoved.Add(child);
 				}
 			}
 			

@@ -76,7 +76,7 @@ public class RicePot : MonoBehaviour {
 
 		// Allowed slide grows with the tangent of the angle in degrees, capped at 89: 45 degrees
 		// gives 0.5.
-		dis.constrainDistance = 0.5f * Mathf.Tan((angle > 89 ? 89 : angle) * 0.017453292f);
+		dis.constrainDistance = 0.5f * Mathf.Tan((angle > 89 ? 89 : angle) * Mathf.Deg2Rad);
 		if (dis.GetDistanceMoved() > dis.constrainDistance) {
 			// Negative, so the fake drag below pulls the part back to the new limit.
 			float backDist = dis.constrainDistance - dis.GetDistanceMoved();

@@ -42,8 +42,7 @@ public class VRUIEnabler : MonoBehaviour
 		// angle.
 		if(angle < angleOnThreshold &&	!ui.GetComponent<Canvas>().enabled)
 		{
-			var ucf = Canvas.GetDefaultCanvasMaterial();
-			ucf.shader = uiShader;
+			Canvas.GetDefaultCanvasMaterial().shader = uiShader;
 			// The menu is placed once when it appears, uiDistance ahead and uiOffset lower, and
 			// then stays still in the world.
 			ui.transform.position = transform.position + uiDistance*transform.TransformDirection(Vector3.forward);
@@ -55,8 +54,7 @@ public class VRUIEnabler : MonoBehaviour
 		}
 		else if(angle > angleOffThreshold &&	ui.GetComponent<Canvas>().enabled)
 		{
-			var ucf = Canvas.GetDefaultCanvasMaterial();
-			ucf.shader = oriShader;
+			Canvas.GetDefaultCanvasMaterial().shader = oriShader;
 			ui.GetComponent<Canvas>().enabled = false;
 		}
 		
