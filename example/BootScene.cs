@@ -18,7 +18,7 @@ public static class BootScene
 			UiScreens.Boot(music);
 			return;
 		}
-		var title = (GameObject)Object.Instantiate(Screens.title);
+		var title = Object.Instantiate(Screens.title);
 		title.name = "TitleScreen";
 		title.SetActive(false);
 		var loader = new GameObject("Loader").AddComponent<LoaderGUI>();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 and 13: switches, appliances and the control pad, added to the example's level; parts are tapped and
+// Switches, appliances and the control pad, added to the example's level; parts are tapped and
 // dragged with the hand tool through the camera's VRMouseOrbit, as the player does.
 public class ApplianceTests : GameTest
 {

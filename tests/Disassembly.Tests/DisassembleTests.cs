@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 8: taking parts apart.
+// Taking parts apart.
 public class DisassembleTests : GameTest
 {
 	static Recorder Listen(Disassemble part)

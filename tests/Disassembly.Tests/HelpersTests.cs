@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 17: the helpers other code and scenes use.
+// The helpers other code and scenes use.
 public class HelpersTests : GameTest
 {
 	[Fact]

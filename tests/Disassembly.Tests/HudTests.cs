@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 and 12: the level HUD (LevelGUI; LevelUI with --ui), completion and records, restart, back to the menu,
+// The level HUD (LevelGUI; LevelUI with --ui), completion and records, restart, back to the menu,
 // screenshots; from the start, through the title and the main menu into the first level.
 public class HudTests : GameTest
 {

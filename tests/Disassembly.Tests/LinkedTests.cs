@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 9: linked mechanisms, driven by their senders: a dragged part, a LinkedMover, a ButtonSwitch.
+// Linked mechanisms, driven by their senders: a dragged part, a LinkedMover, a ButtonSwitch.
 public class LinkedTests : GameTest
 {
 	// Takes hold of the part off its centre (a zero touch point reads as unset).
@@ -92,7 +92,7 @@ public class LinkedTests : GameTest
 		var door = new GameObject("Door").AddComponent<LinkedMovement>();
 		door.linkedRotationDirection = new Vector3(0f, 90f, 0f);
 		mover.listeners = new[] { door.gameObject };
-		GameObject lamp = Lamp(out LEDTexture led, out ParticleSystem sparks, out AudioSource hum);
+		GameObject lamp = Lamp(out _, out ParticleSystem sparks, out AudioSource hum);
 		button.listeners = new[] { mover.gameObject, lamp };
 		Host.Step();
 		button.OnTouch();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 4, 5, 6 and 16: the store page, help and about, settings, achievements.
+// The store page, help and about, settings, achievements.
 public class MenuTests : GameTest
 {
 	static void Start()

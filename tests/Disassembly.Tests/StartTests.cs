@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1, 2, 3 and 15: the start-up gate, the title, the main menu and level loading, the music; in both screen sets.
+// The start-up gate, the title, the main menu and level loading, the music; in both screen sets.
 public class StartTests : GameTest
 {
 	static void Start(bool ui, bool data = true)

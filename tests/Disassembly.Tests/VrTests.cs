@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Valve.VR;
 using Xunit;
 
-// Job 14: VR and 3D mode.
+// VR and 3D mode.
 public class VrTests : GameTest
 {
 	const EVRButtonId Pad = EVRButtonId.k_EButton_SteamVR_Touchpad, Trigger = EVRButtonId.k_EButton_SteamVR_Trigger;

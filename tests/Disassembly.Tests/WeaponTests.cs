@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 11: weapons and explosions.
+// Weapons and explosions.
 public class WeaponTests : GameTest
 {
 	// The level as the start builds it, with the purchase manager the boot scene leaves.

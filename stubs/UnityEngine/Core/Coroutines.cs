@@ -101,23 +101,22 @@ namespace UnityEngine
 					}
 					continue;
 				}
-				object y = top.Current;
-				if (y is IEnumerator nested)
+				object yielded = top.Current;
+				if (yielded is IEnumerator nested)
 				{
 					c.stack.Push(nested);
 					continue;
 				}
-				if (y is WaitForSeconds w)
+				if (yielded is WaitForSeconds w)
 					c.resumeAt = Time.time + w.seconds;
-				c.waitingOn = y;
+				c.waitingOn = yielded;
 				return;
 			}
 		}
 
 		static bool Ready(Coroutine c, Phase phase)
 		{
-			object y = c.waitingOn;
-			switch (y)
+			switch (c.waitingOn)
 			{
 				case WaitForFixedUpdate _:
 					return phase == Phase.Fixed;

@@ -4,7 +4,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		static float step = 1f / 30f;
-		static float scaledTimeBeforeFixed;
+		static float frameDeltaTime;
 
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
@@ -30,12 +30,12 @@ namespace UnityEngine
 
 		internal static void BeginFixedStep()
 		{
-			scaledTimeBeforeFixed = deltaTime;
+			frameDeltaTime = deltaTime;
 			fixedTime += fixedDeltaTime;
 			deltaTime = fixedDeltaTime;
 		}
 
-		internal static void EndFixedStep() { deltaTime = scaledTimeBeforeFixed; }
+		internal static void EndFixedStep() { deltaTime = frameDeltaTime; }
 
 		internal static void Reset()
 		{

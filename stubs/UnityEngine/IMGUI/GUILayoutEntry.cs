@@ -19,7 +19,7 @@ namespace UnityEngine
 		public void Apply(GUILayoutOption[] options)
 		{
 			foreach (GUILayoutOption o in options)
-				if (o.height)
+				if (o.isHeight)
 				{
 					fixedH = true;
 					minH = maxH = o.value;
@@ -160,7 +160,7 @@ namespace UnityEngine
 			}
 			stretchW = Mathf.Max(stretchW, 1);
 			foreach (GUILayoutOption o in options)
-				if (!o.height)
+				if (!o.isHeight)
 					Apply(new[] { o });
 		}
 
@@ -185,7 +185,7 @@ namespace UnityEngine
 				stretchH = Mathf.Max(stretchH, c.stretchH);
 			}
 			foreach (GUILayoutOption o in options)
-				if (o.height)
+				if (o.isHeight)
 					Apply(new[] { o });
 		}
 

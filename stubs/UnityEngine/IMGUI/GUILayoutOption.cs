@@ -3,12 +3,12 @@ namespace UnityEngine
 {
 	public sealed class GUILayoutOption
 	{
-		internal readonly bool height;
+		internal readonly bool isHeight;
 		internal readonly float value;
 
-		internal GUILayoutOption(bool height, float value)
+		internal GUILayoutOption(bool isHeight, float value)
 		{
-			this.height = height;
+			this.isHeight = isHeight;
 			this.value = value;
 		}
 	}

@@ -105,9 +105,9 @@ namespace UnityEngine
 					w = w.normalized * MaxAngularVelocity;
 				for (int i = 0; i < 3; i++)
 				{
-					if ((constraints & (RigidbodyConstraints)(2 << i)) != 0)
+					if ((constraints & (RigidbodyConstraints)((int)RigidbodyConstraints.FreezePositionX << i)) != 0)
 						v[i] = 0f;
-					if ((constraints & (RigidbodyConstraints)(16 << i)) != 0)
+					if ((constraints & (RigidbodyConstraints)((int)RigidbodyConstraints.FreezeRotationX << i)) != 0)
 						w[i] = 0f;
 				}
 				velocityValue = v;

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
 	public class Scrollbar : Selectable
 	{
 		float valueField;
-		float sizeField = 0.2f;
+		float handleSize = 0.2f;
 
 		public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
@@ -30,11 +30,11 @@ namespace UnityEngine.UI
 			var corners = new Vector3[4];
 			((RectTransform)transform).GetWorldCorners(corners);
 			Vector3 min = corners[0], max = corners[2];
-			bool across = max.x - min.x >= max.y - min.y;
-			float length = across ? max.x - min.x : max.y - min.y;
-			float handle = sizeField * length;
+			bool horizontal = max.x - min.x >= max.y - min.y;
+			float length = horizontal ? max.x - min.x : max.y - min.y;
+			float handle = handleSize * length;
 			if (length - handle > 0f)
-				value = ((across ? point.x - min.x : point.y - min.y) - handle / 2f) / (length - handle);
+				value = ((horizontal ? point.x - min.x : point.y - min.y) - handle / 2f) / (length - handle);
 		}
 	}
 }
