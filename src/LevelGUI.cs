@@ -659,18 +659,18 @@ public class LevelGUI : BaseGUI
 		// are handed to mouseOrbit, so their additions count.
 		if (subGUIs != null && loadingLevel == null)
 		{
-			SubGUIOption option1 = new SubGUIOption("CameraLookScale", cameraLookScale);
-			SubGUIOption option2 = new SubGUIOption("ShowTimeSlider", showTimeSlider);
-			SubGUIOption option3 = new SubGUIOption("IsCameraLookHelpShowing", isCameraLookHelpShowing);
-			SubGUIOption option4 = new SubGUIOption("ShowCompletionDialog", showCompletionDialog);
-			SubGUIOption option5 = new SubGUIOption("ShowScreenshotDialog", showScreenshotDialog);
-			SubGUIOption option6 = new SubGUIOption("ShowExitConfirmation", showExitConfirmation);
+			SubGUIOption cameraLookScaleOption = new SubGUIOption("CameraLookScale", cameraLookScale);
+			SubGUIOption timeSliderOption = new SubGUIOption("ShowTimeSlider", showTimeSlider);
+			SubGUIOption cameraLookHelpOption = new SubGUIOption("IsCameraLookHelpShowing", isCameraLookHelpShowing);
+			SubGUIOption completionDialogOption = new SubGUIOption("ShowCompletionDialog", showCompletionDialog);
+			SubGUIOption screenshotDialogOption = new SubGUIOption("ShowScreenshotDialog", showScreenshotDialog);
+			SubGUIOption exitConfirmationOption = new SubGUIOption("ShowExitConfirmation", showExitConfirmation);
 			
 			foreach (BaseGUI baseGui in subGUIs)
 			{
 				SubGUI subGui = baseGui as SubGUI;
 				if (subGui != null)
-					subGui.OnSubGUI(this, deadZones, interactiveDeadZones, new SubGUIOption[] { option1, option2, option3, option4, option5, option6 } );
+					subGui.OnSubGUI(this, deadZones, interactiveDeadZones, new SubGUIOption[] { cameraLookScaleOption, timeSliderOption, cameraLookHelpOption, completionDialogOption, screenshotDialogOption, exitConfirmationOption } );
 			}
 		}
 		

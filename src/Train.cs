@@ -27,15 +27,15 @@ public class Train : MonoBehaviour {
 	private float			frontThrottle;
 	private float			tempFrontThrottle;
 	
-	public void OnForwardArrow(float deltatime) {
-		if(deltatime > 0.0f) {
-			HandleThrottle(deltatime);
+	public void OnForwardArrow(float heldTime) {
+		if(heldTime > 0.0f) {
+			HandleThrottle(heldTime);
 		}
 	}
 	
-	public void OnBackArrow(float deltatime) {
-		if(deltatime > 0.0f) {
-			HandleThrottle(-deltatime);
+	public void OnBackArrow(float heldTime) {
+		if(heldTime > 0.0f) {
+			HandleThrottle(-heldTime);
 		}
 	}	
 	
@@ -55,7 +55,7 @@ public class Train : MonoBehaviour {
 	}
 	
 	private void HandleThrottle(float deltathrottle) {
-		// The throttle moves 5 degrees per unit of deltatime and stays strictly inside ±90. A step
+		// The throttle moves 5 degrees per second of the hold and stays strictly inside ±90. A step
 		// that would reach the limit is dropped, not clamped.
 		if(Mathf.Abs(frontThrottle+5.0f*deltathrottle) < 90.0f) {
 			frontThrottle += 5.0f*deltathrottle;
